@@ -1,0 +1,11 @@
+using System.ComponentModel;
+
+namespace Zallevio.Infrastructure.Interface
+{
+    public interface IBaseOption : INotifyPropertyChanged
+    {
+        bool IsFullFilled { get; }
+        bool IsEnable { get; }
+        void ResetDefault();
+    }
+}

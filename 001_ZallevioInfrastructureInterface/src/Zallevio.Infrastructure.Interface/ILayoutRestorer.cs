@@ -1,0 +1,7 @@
+namespace Zallevio.Infrastructure.Interface
+{
+    public interface ILayoutRestorer
+    {
+        void RestoreLayout();
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace Zallevio.Infrastructure.Interface
+{
+    public interface INotifyClosePage
+    {
+        #region Methods
+
+        Boolean CanClose();
+        void Close();
+
+        #endregion Methods
+    }
+
+    
+}

@@ -1,0 +1,11 @@
+namespace Zallevio.Infrastructure.Interface
+{
+    public interface IRestoreLayout
+    {
+        #region Methods
+
+        void RestoreLayout();
+
+        #endregion Methods
+    }
+}

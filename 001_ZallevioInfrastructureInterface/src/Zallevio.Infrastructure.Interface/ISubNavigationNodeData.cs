@@ -1,0 +1,37 @@
+using System;
+
+namespace Zallevio.Infrastructure.Interface
+{
+    public interface ISubNavigationNodeData : IBaseNavigationNodeData
+    {
+        #region Events
+
+        event ConnectionChangingEventHandler ConnectionChanging;
+        event ConnectionChangedEventHandler ConnectionChanged;
+
+        #endregion Events
+
+        #region Properties
+
+        DateTime CreateTime { get; }
+        string Value { get; }
+        bool IgnoreChanged { get; set; }
+        bool HasChanged { get; }
+        NavigationNodeCommandType CommandType { get; set; }
+
+        #endregion Properties
+    }
+
+    public delegate bool ConnectionChangingEventHandler(IConnectionNode newConnectionNode);
+
+
+    public enum NavigationNodeCommandType
+    {
+        Null,
+        New,
+        Rename,
+        Delete,
+        Updated,
+        Saved
+    }
+}

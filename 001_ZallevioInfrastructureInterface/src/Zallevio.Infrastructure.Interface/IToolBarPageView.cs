@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Zallevio.Infrastructure.Interface
+{
+    public interface IToolBarPageView
+    {
+        #region Properties
+
+        IReadOnlyList<ToolBarCommand> ToolBarCommands { get; }
+
+        #endregion Properties
+    }
+}

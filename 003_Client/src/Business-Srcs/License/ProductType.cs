@@ -1,0 +1,12 @@
+using System;
+
+namespace Zallevio.Common.Business.License
+{
+    [Serializable]
+    public enum ProductType
+    {
+        Beta,
+        Trial,
+        Product
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zallevio.Common.Business
+{
+    public enum PartitionType
+    {
+        Partition,
+        Subpartition
+    }
+}

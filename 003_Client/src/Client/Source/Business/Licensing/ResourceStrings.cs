@@ -1,0 +1,55 @@
+namespace Licensing
+{
+    using System;
+    using System.Reflection;
+    using System.Text;
+
+    internal class ResourceStrings
+    {
+        internal static readonly byte[] Payload;
+
+        static ResourceStrings()
+        {
+            if (Payload == null)
+            {
+                var name = "VG9zc2thLkNvbW1vbi5CdXNpbmVzcyQ=";
+                var nameBytes = Convert.FromBase64String(name);
+                name = Encoding.UTF8.GetString(nameBytes, 0, nameBytes.Length);
+                var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(name);
+                Payload = ResourceDecoder.ReadResourceSafe(97L, stream);
+            }
+        }
+
+        internal static string ReadString(int aOffset)
+        {
+            int length;
+            var lead = Payload[aOffset];
+            if ((lead & 0x80) == 0)
+            {
+                length = lead;
+                aOffset++;
+            }
+            else if ((lead & 0x40) == 0)
+            {
+                length = ((lead & 0x7F) << 8) | Payload[aOffset + 1];
+                aOffset += 2;
+            }
+            else
+            {
+                length = ((lead & 0x3F) << 24)
+                         | (Payload[aOffset + 1] << 16)
+                         | (Payload[aOffset + 2] << 8)
+                         | Payload[aOffset + 3];
+                aOffset += 4;
+            }
+
+            if (length < 1)
+            {
+                return string.Empty;
+            }
+
+            var text = Encoding.Unicode.GetString(Payload, aOffset, length);
+            return string.Intern(text);
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+
+namespace Zallevio.Common.Business
+{
+    public enum DBObjectType
+    {
+        Unknown,
+        [StringValue("TABLE")]
+        [System.ComponentModel.Description("Table")]
+        Table,
+        [StringValue("PARTITIONED TABLE")]
+        [System.ComponentModel.Description("Partitioned Table")]
+        PartitionedTable,
+        [StringValue("TABLE PARTITION")]
+        [System.ComponentModel.Description("Table Partition")]
+        TablePartition,
+        [StringValue("TABLE SUBPARTITION")]
+        [System.ComponentModel.Description("Table SubPartition")]
+        TableSubPartition,
+        [StringValue("TEMPORARY TABLE")]
+        [System.ComponentModel.Description("Temporary Table")]
+        TemporaryTable,
+        [StringValue("VIEW")]
+        [System.ComponentModel.Description("View")]
+        View,
+        [StringValue("Index")]
+        [System.ComponentModel.Description("Index")]
+        Index
+    }
+}

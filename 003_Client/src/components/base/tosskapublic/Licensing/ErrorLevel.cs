@@ -1,0 +1,4 @@
+namespace Licensing
+{
+    public enum ErrorLevel{None, Error, Warning, Info, Verbose}
+}

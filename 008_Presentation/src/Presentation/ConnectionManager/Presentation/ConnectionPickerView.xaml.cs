@@ -1,0 +1,26 @@
+using System.ComponentModel.Composition;
+using System.Windows;
+using System.Windows.Controls;
+
+using Zallevio.ConnectionManager.Applications.Views;
+
+
+namespace Zallevio.ConnectionManager.Presentation
+{
+    [Export(typeof(IConnectionPickerView))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public partial class ConnectionPickerView : Window, IConnectionPickerView
+    {
+        public ConnectionPickerView()
+        {
+            InitializeComponent();
+        }
+
+
+        public bool? ShowDialog(object aOwner)
+        {
+            this.Owner = aOwner as System.Windows.Window;
+            return ShowDialog();
+        }
+    }
+}

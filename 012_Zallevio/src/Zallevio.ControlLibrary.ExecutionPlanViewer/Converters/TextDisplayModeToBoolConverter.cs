@@ -1,0 +1,26 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace Zallevio.ControlLibrary.ExecutionPlanViewer.Converters
+{
+    /// <summary>Конвертер типа отображения плана в булевскую переменную</summary>
+    public class TextDisplayModeToBoolConverter : IValueConverter
+    {
+        #region IValueConverter Members
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == null)
+                return null;
+
+            return (PlanDisplayMode)value == PlanDisplayMode.Text;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return (bool)value ? PlanDisplayMode.Text : PlanDisplayMode.Graphic;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+
+namespace Zallevio.ControlLibrary.ExecutionPlanViewer.Converters
+{
+    public class TextDisplayModeToVisibilityConverter : IValueConverter
+    {
+        #region IValueConverter Members
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == null)
+                return null;
+
+            return (PlanDisplayMode)value == PlanDisplayMode.Text ? Visibility.Visible : Visibility.Hidden;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return (Visibility)value == Visibility.Visible ? PlanDisplayMode.Text : PlanDisplayMode.Graphic;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,4 @@
+namespace Zallevio.ControlLibrary.ExecutionPlanViewer.Model
+{
+    using System.Runtime.CompilerServices;
+}

@@ -1,0 +1,4 @@
+namespace Zallevio.Module.Common.Applications.DataModel.ExtractSQL
+{
+    public delegate void EventHandler<Exception>(Exception ex);
+}

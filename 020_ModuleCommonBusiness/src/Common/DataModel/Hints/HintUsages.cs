@@ -1,0 +1,14 @@
+using System;
+
+namespace Zallevio.Module.Common.Business.Hints
+{
+    [Serializable]
+    public enum HintUsages
+    {
+        None,
+
+        Enable,
+
+        Disable,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zallevio.Module.Common.Business.DataModel
+{
+    public enum TestRunExecuteMode
+    {
+        ServerStatic,
+        ServerDynamic,
+    }
+}

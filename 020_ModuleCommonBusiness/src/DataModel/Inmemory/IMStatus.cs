@@ -1,0 +1,13 @@
+namespace Zallevio.Module.Common.Business.DataModel
+{
+    public enum IMStatus
+    {
+        NotInmemory,
+
+        Populated,
+
+        AlterInmemory,
+
+        OutOfMemory,
+    }
+}

@@ -1,0 +1,13 @@
+namespace Zallevio.Module.Common.Business.DataModel
+{
+    public enum TestRunAbortType
+    {
+        NULL,
+
+        TerminatedByCriteria,
+
+        UserAborted,
+
+        Other,
+    }
+}

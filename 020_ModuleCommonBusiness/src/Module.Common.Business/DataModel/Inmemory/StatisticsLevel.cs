@@ -1,0 +1,9 @@
+namespace Zallevio.Module.Common.Business.DataModel
+{
+    public enum StatisticsLevel
+    {
+        All = 0,
+
+        Typical = 1,
+    }
+}

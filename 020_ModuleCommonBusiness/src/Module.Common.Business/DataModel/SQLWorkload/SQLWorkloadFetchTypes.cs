@@ -1,0 +1,11 @@
+namespace Zallevio.Module.Common.Business.DataModel.SQLWorkload
+{
+    public enum SQLWorkloadFetchTypes
+    {
+        None,
+
+        SGA,
+
+        AWR,
+    }
+}

@@ -1,0 +1,34 @@
+using Zallevio.Module.Common.Business.Parser;
+using Zallevio.Common.Business;
+using System.Collections.Generic;
+
+namespace PlanAnalysis
+{
+  public class IndexedObjectGroup
+  {
+    private int id;
+
+    private List<DBObjectWithIndex> dbObjects;
+
+    public IndexedObjectGroup(int aId, IReadOnlyList<DBObjectWithIndex> aDBObjects)
+    {
+      ID = aId;
+      DBObjects = [];
+      DBObjects.AddRange(aDBObjects);
+    }
+
+    public int ID
+    {
+      get => id;
+      private set => id = value;
+    }
+
+    public List<DBObjectWithIndex> DBObjects
+    {
+      get => dbObjects;
+      private set => dbObjects = value;
+    }
+
+    public string DisplayLabel => string.Format(ResourceStrings.DecodeString(44035), ResourceStrings.DecodeString(44048), ID);
+  }
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+namespace PlanAnalysis
+{
+  public class IndexedObjectGroupList : List<IndexedObjectGroup> { }
+}

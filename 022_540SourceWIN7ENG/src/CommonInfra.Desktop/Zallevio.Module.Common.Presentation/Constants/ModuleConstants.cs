@@ -1,0 +1,4 @@
+namespace Zallevio.Module.Common.Presentation.Constants
+{
+    public abstract class ModuleConstants { }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Data;
+using Zallevio.Common.Business.Models;
+using Zallevio.Common.Business.Models.DBMS.Elements;
+using Zallevio.Module.Common.Applications.ExtendedAttribute;
+using Zallevio.Module.Common.Applications.Grid;
+using Zallevio.Module.Common.Applications.Ribbon;
+using Zallevio.Module.Common.Applications.Util;
+using Zallevio.Module.Common.Business.Chart.Model;
+using Zallevio.Module.Common.Business.Grid;
+using Zallevio.Module.Common.Business.Interface;
+using Zallevio.Module.Common.Business.Interfaces;
+using Zallevio.Module.Common.Business.Interfaces.SQLCoach;
+using Zallevio.Module.Common.Business.Interfaces.SQLTuning;
+using Zallevio.Module.Common.Business.Util;
+using Zallevio.Module.Common.Business.Util.Log;
+using Zallevio.Module.Common.Domain.Constant;
+using Zallevio.Module.Common.Domain.Interfaces;
+using Zallevio.Module.Common.Domain.Interfaces.SQLTuning;
+
+namespace Zallevio.Module.Common.Presentation.Converters
+{
+    public class
+        CompareItemEqualsSQLSimulationToVisibilityConverter : System.Windows.Markup.MarkupExtension,
+            System.Windows.Data.IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (values == null || values.Any(a => a == DependencyProperty.UnsetValue))
+                return Visibility.Collapsed;
+
+            var compareSource = (Zallevio.ControlLibrary.ExecutionPlanCompareViewer.Model.PlanCompareItem) values[0];
+            var selectedSQLSimulationKey = (string) values[1];
+
+            return compareSource.Key.Equals(selectedSQLSimulationKey) ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter,
+            System.Globalization.CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override object ProvideValue(IServiceProvider serviceProvider)
+        {
+            return this;
+        }
+    }
+}

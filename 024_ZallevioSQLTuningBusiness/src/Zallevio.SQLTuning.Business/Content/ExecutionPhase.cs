@@ -1,0 +1,14 @@
+namespace App.Content
+{
+    public enum ExecutionPhase
+    {
+        Unknown = 0,
+        Initial = 1,
+        Parsed = 2,
+        Planned = 3,
+        Executed = 4,
+        Measured = 5,
+        Reported = 6,
+        Finished = 7
+    }
+}

@@ -1,0 +1,5 @@
+namespace App.Content
+{
+    internal delegate void CombinationHandler(Combination aCombination);
+    public delegate bool SqlHandler(string aSQL);
+}

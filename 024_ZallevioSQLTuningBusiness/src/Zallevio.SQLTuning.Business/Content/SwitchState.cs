@@ -1,0 +1,8 @@
+namespace App.Content
+{
+    public enum SwitchState
+    {
+        Off = 0,
+        On = 1
+    }
+}

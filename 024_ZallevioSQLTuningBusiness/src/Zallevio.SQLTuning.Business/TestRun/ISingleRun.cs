@@ -1,0 +1,9 @@
+using Zallevio.SQLTuning.Interfaces;
+
+namespace Zallevio.SQLTuning.Business.TestRun
+{
+    public interface ITestRunSingleOptions : ITestRunOptions
+    {
+        ISingleRunTimeRetrieva Retrieval { get; }
+    }
+}

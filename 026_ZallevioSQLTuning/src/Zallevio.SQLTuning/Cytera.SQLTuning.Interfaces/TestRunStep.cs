@@ -1,0 +1,9 @@
+namespace Zallevio.SQLTuning.Interfaces
+{
+    public enum TestRunStep
+    {
+        TestRunSQL = 0,
+
+        Completed
+    }
+}

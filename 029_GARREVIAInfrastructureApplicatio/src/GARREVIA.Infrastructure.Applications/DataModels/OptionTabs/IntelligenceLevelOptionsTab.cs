@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using Zallevio.SQLTuning.Interfaces;
+using System.Reflection;
+using System.Waf.Foundation;
+using App;
+using System.ComponentModel.Composition;
+using System.ComponentModel;
+
+namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
+{
+    public class IntelligenceLevelOptionsTab : BaseOptionTab
+    {
+        private PropertyInfo mSetter;
+        private int _CurrentSelectedID;
+        private List<PredefinedLevels> mPredefinedLevelList;
+        private IIntelligenceLevelOption mOptions;
+
+        public IntelligenceLevelOptionsTab(IIntelligenceLevelOption aOption, string aTabTitle)
+            : base(aOption, aTabTitle)
+        {
+            mOptions = aOption;
+            _CurrentSelectedID = GetLevelSelectedID(aOption.PredefinedLevel);
+            aOption.PropertyChanged += AOption_PropertyChanged;
+            PropertyChanged += IntelligenceLevelOptionsTab_PropertyChanged;
+        }
+
+        private void AOption_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == ChangeNotifier.GetPropertyName(() => mOptions.PredefinedLevel))
+            {
+                CurrentSelectedID = GetLevelSelectedID(mOptions.PredefinedLevel);
+            }
+        }
+
+        private void IntelligenceLevelOptionsTab_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == ChangeNotifier.GetPropertyName(() => CurrentLevelSelected))
+            {
+                SetPredefinedLevel(CurrentLevelSelected);
+            }
+        }
+
+        private void SetPredefinedLevel(PredefinedLevels aLevel)
+        {
+            if (mSetter == null)
+            {
+                mSetter = mOptions.GetType().GetProperty(ChangeNotifier.GetPropertyName(() => mOptions.PredefinedLevel));
+            }
+
+            mSetter.SetValue(mOptions, aLevel);
+        }
+
+        public int CurrentSelectedID
+        {
+            get { return _CurrentSelectedID; }
+            set
+            {
+                if (_CurrentSelectedID != value)
+                {
+                    SetProperty(ref _CurrentSelectedID, value);
+                    RaisePropertyChanged(ChangeNotifier.GetPropertyName(() => CurrentLevelSelected));
+                }
+            }
+        }
+
+        public int MaxNumber
+        {
+            get { return PredefinedLevelList.Count - 1; }
+        }
+
+        public int MinNumber
+        {
+            get { return 0; }
+        }
+
+        public PredefinedLevels CurrentLevelSelected
+        {
+            get { return PredefinedLevelList[CurrentSelectedID]; }
+        }
+
+        public int GetLevelSelectedID(PredefinedLevels aPredefinedLevel)
+        {
+            return PredefinedLevelList.IndexOf(aPredefinedLevel);
+        }
+
+        public List<PredefinedLevels> PredefinedLevelList
+        {
+            get
+            {
+                if (mPredefinedLevelList == null)
+                {
+                    var levels = Enum.GetValues(typeof(PredefinedLevels));
+                    mPredefinedLevelList = new List<PredefinedLevels>();
+                    foreach (PredefinedLevels item in levels)
+                    {
+                        mPredefinedLevelList.Add(item);
+                    }
+                }
+
+                return mPredefinedLevelList;
+            }
+        }
+
+        public IIntelligenceLevelOption IntelligenceLevelOption
+        {
+            get { return mOptions; }
+        }
+    }
+}
