@@ -26,6 +26,10 @@ namespace Zallevio.Infrastructure.Interface
         [Zallevio.Common.Business.StringValue("UseZallevioPlanTable")]
         UseZallevioPlanTable,
         [Zallevio.Common.Business.StringValue("UseSpecifiedPlanTable")]
-        UseSpecifiedPlanTable
+        UseSpecifiedPlanTable,
+        // the names the plan helper (017) and the options (019) use for the same three sources
+        Default = UseOraclePlanTable, ForSession = UseOraclePlanTable, None = UseOraclePlanTable, HistoricSQL = UseOraclePlanTable,
+        Zallevio = UseZallevioPlanTable, ForSchema = UseZallevioPlanTable, BuiltInSQL = UseZallevioPlanTable,
+        UserSpecied = UseSpecifiedPlanTable, ForUser = UseSpecifiedPlanTable
     }
 }

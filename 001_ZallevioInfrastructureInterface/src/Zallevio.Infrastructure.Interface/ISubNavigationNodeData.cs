@@ -32,6 +32,9 @@ namespace Zallevio.Infrastructure.Interface
         Rename,
         Delete,
         Updated,
-        Saved
+        Saved,
+        // the names the other parts use: the same commands, and the states of a session's node
+        None = Null, Create = New, Removal = Delete, UPDATE = Updated,
+        SelfCommand, Analysis, CommandAnalyzed, NewOpenExplicitly, NewOpenImplicitly, ChangeConnection, ConnectionChanged = ChangeConnection, RED, UNCHANGE
     }
 }

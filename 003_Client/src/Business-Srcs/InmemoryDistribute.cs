@@ -15,6 +15,11 @@ namespace Zallevio.Common.Business
         ByPartition,
         [Description("By Subpartition")]
         BySubpartition,
+        Default = Null,
+        None = Null,
+        AUTO = Auto,
+        AutoDistribute = Auto,
+        ByRowid = ByRowIdRange,
     }
 
 }

@@ -11,7 +11,10 @@ namespace Zallevio.Common.Business
         [Description("Duplicate All")]
         DuplicateAll,
         [Description("No Duplicate")]
-        NoDuplicate
+        NoDuplicate,
+        Default = Null,
+        None = Null,
+        NONE = Null
     }
 
 }

@@ -16,5 +16,7 @@ namespace Zallevio.Common.Business
         High,
         [Description("Critical")]
         Critical,
+        Default = Null,
+        NONE = None,
     }
 }

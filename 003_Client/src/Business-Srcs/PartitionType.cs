@@ -3,6 +3,10 @@ namespace Zallevio.Common.Business
     public enum PartitionType
     {
         Partition,
-        Subpartition
+        Subpartition,
+        User,
+        System,
+        Main = Partition,
+        Sub = Subpartition
     }
 }

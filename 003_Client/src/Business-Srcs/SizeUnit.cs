@@ -13,6 +13,7 @@ namespace Zallevio.Common.Business
         M,
         G,
         T,
+        TB = T,
         EB
     }
 }

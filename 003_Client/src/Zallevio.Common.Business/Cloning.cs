@@ -68,7 +68,7 @@ namespace Licensing
 
             var result = new char[size];
 
-            Convert.ToBase64CharArray(bytes, 0, bytes.Length, result, 0);
+            Array.Resize(ref result, Convert.ToBase64CharArray(bytes, 0, bytes.Length, result, 0));
 
             return result;
         }

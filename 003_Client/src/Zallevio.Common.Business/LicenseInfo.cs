@@ -102,5 +102,10 @@ namespace Licensing
       get { return _seats; }
       set { _seats = value; }
     }
+
+    /// <summary>
+    /// The status the licence dialog shows.
+    /// </summary>
+    public LicenseStatus Status { get; set; }
   }
 }

@@ -43,20 +43,20 @@ namespace Licensing
     /// <param name="SiteMessage"></param>
     public void SaveLicense(string key, string SiteMessage)
     {
-      RegistryKey regkey = GetKey(RootKey, registrykey, true);
-      RegistryKey companykey = GetKey(regkey, _company, true);
-      RegistryKey productkey = GetKey(companykey, _product, true);
+      RegistryKey regkey = OpenKey(RootKey, registrykey, true);
+      RegistryKey companykey = OpenKey(regkey, _company, true);
+      RegistryKey productkey = OpenKey(companykey, _product, true);
 
       if (!string.IsNullOrEmpty(key))
       {
         string cryptkey = TripleDesCipher.Encrypt(key);
-        SetValue(productkey, LicenseKey, cryptkey);
+        SetKeyValue(productkey, LicenseKey, cryptkey);
       }
 
       if (!string.IsNullOrEmpty(SiteMessage))
       {
         string cryptSM = TripleDesCipher.Encrypt(SiteMessage);
-        SetValue(productkey, RegistryLicenseStore.SiteMessage, cryptSM);
+        SetKeyValue(productkey, RegistryLicenseStore.SiteMessage, cryptSM);
       }
     }
 
@@ -71,29 +71,29 @@ namespace Licensing
       LicenseKey = string.Empty;
       SiteMessage = string.Empty;
 
-      RegistryKey regkey = GetKey(RootKey, registrykey, false);
+      RegistryKey regkey = OpenKey(RootKey, registrykey, false);
 
       if (regkey == null)
         return false;
 
-      RegistryKey companykey = GetKey(regkey, _company, false);
+      RegistryKey companykey = OpenKey(regkey, _company, false);
 
       if (companykey == null)
         return false;
 
-      RegistryKey productkey = GetKey(companykey, _product, false);
+      RegistryKey productkey = OpenKey(companykey, _product, false);
 
       if (productkey == null)
         return false;
 
-      object objkey = GetValue(productkey, RegistryLicenseStore.LicenseKey, string.Empty);
+      object objkey = GetKeyValue(productkey, RegistryLicenseStore.LicenseKey, string.Empty);
 
       if (string.IsNullOrEmpty(objkey.ToString()))
         LicenseKey = string.Empty;
       else
         LicenseKey = TripleDesCipher.Decrypt(objkey.ToString());
 
-      object objSM = GetValue(productkey, RegistryLicenseStore.SiteMessage, string.Empty);
+      object objSM = GetKeyValue(productkey, RegistryLicenseStore.SiteMessage, string.Empty);
 
       if (string.IsNullOrEmpty(objSM.ToString()))
         SiteMessage = string.Empty;
@@ -111,25 +111,25 @@ namespace Licensing
     /// </summary>
     public void DeleteLicense()
     {
-      RegistryKey regkey = GetKey(RootKey, registrykey, false);
+      RegistryKey regkey = OpenKey(RootKey, registrykey, false);
 
       if (regkey == null)
         return;
 
-      RegistryKey companykey = GetKey(regkey, _company, false);
+      RegistryKey companykey = OpenKey(regkey, _company, false);
 
       if (companykey == null)
         return;
 
-      RegistryKey productkey = GetKey(companykey, _product, false);
+      RegistryKey productkey = OpenKey(companykey, _product, false);
 
       if (productkey == null)
         return;
 
-      if (IsExistValue(productkey, LicenseKey))
+      if (IsKeyExist(productkey, LicenseKey))
         productkey.DeleteValue(LicenseKey);
 
-      if (IsExistValue(productkey, SiteMessage))
+      if (IsKeyExist(productkey, SiteMessage))
         productkey.DeleteValue(SiteMessage);
     }
 
@@ -140,17 +140,17 @@ namespace Licensing
       if (Environment.Is64BitOperatingSystem == true && Environment.Is64BitProcess == false)
       {
         RegistryKey regkeyCurrentUser = RegistryKey.FromHandle(Registry.CurrentUser.Handle, RegistryView.Registry64);
-        rkPersonalSetting1 = GetKey(regkeyCurrentUser, "Software", false);
+        rkPersonalSetting1 = OpenKey(regkeyCurrentUser, "Software", false);
       }
       else
       {
-        rkPersonalSetting1 = GetKey(Registry.CurrentUser, "Software", false);
+        rkPersonalSetting1 = OpenKey(Registry.CurrentUser, "Software", false);
       }
 
       if (rkPersonalSetting1 == null)
         throw new Exception(string.Format("{0}/{1} 레지스트리 키가 없습니다.", Registry.CurrentUser.Name, "Software"));
 
-      RegistryKey rkPersonalSetting2 = GetKey(rkPersonalSetting1, "TalvaZa", false);
+      RegistryKey rkPersonalSetting2 = OpenKey(rkPersonalSetting1, "TalvaZa", false);
 
       if (rkPersonalSetting2 == null)
         throw new Exception(string.Format("{0}/{1} 레지스트리 키가 없습니다.", rkPersonalSetting1.Name, "TalvaZa"));

@@ -18,5 +18,16 @@ namespace Zallevio.Common.Business
         ForCapacityHigh,
         [Description("No MemCompress")]
         NoMemCompress,
+        [Description("For Query")]
+        Query,
+        Default = Null,
+        DEFAULT = Null,
+        None = Null,
+        NONE = Null,
+        NoCompression = NoMemCompress,
+        DMLCompress = ForDML,
+        QueryLow = ForQueryLow,
+        QueryHigh = ForQueryHigh,
+        Capacity = ForCapacityLow,
     }
 }

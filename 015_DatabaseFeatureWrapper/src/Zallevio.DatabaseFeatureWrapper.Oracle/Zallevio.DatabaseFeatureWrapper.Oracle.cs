@@ -50,7 +50,7 @@ namespace OracleDataAccess
             }
         }
 
-        private OracleClientLib.OracleConnection GetConnection()
+        protected OracleClientLib.OracleConnection GetConnection()
         {
             if (m_connection == null)
             {

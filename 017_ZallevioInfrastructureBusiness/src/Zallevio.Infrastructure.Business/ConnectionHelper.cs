@@ -5,9 +5,7 @@ using System.Linq;
 using EmbeddedResources;
 using Zallevio.Connection.Oracle;
 using Zallevio.Connection.Oracle.Utils;
-using Zallevio.ConnectionManager.DataAccess;
 using Zallevio.ConnectionManager.Interfaces;
-using Zallevio.ConnectionManager.Utils;
 using Zallevio.ControlLibrary.ExecutionPlanViewer.Model;
 using Zallevio.DatabaseFeatureWrapper.Oracle;
 
@@ -15,8 +13,8 @@ namespace Zallevio.Infrastructure.Business
 {
     public static class ConnectionHelper
     {
-        private static readonly string GET_USER_QUERY = @"SELECT {0} ""{1}"", {0} ""{2}"" {0} ""{3}"" FROM ALL_USERS";
-        private static readonly string MIN_GET_USER_QUERY = @"SELECT USER_ID ""{0}"", USERNAME ""{1}"", {0} ""{2}"" {0} ""{3}"" FROM USER_USERS";
+        private static readonly string GET_USER_QUERY = @"SELECT USER_ID ""UserID"", USERNAME ""UserName"", ORACLE_MAINTAINED ""ORACLE_MAINTAINED"" FROM ALL_USERS";
+        private static readonly string MIN_GET_USER_QUERY = @"SELECT USER_ID ""UserID"", USERNAME ""UserName"" FROM USER_USERS";
         /// <summary>
         /// GetAllUser
         /// </summary>

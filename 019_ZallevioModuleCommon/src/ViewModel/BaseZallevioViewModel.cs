@@ -224,7 +224,7 @@ namespace Zallevio.Module.Common.Applications.ViewModels
     /// <returns>PLAN_TABLE var mı</returns>
     private bool CheckRealDataPlanTable()
     {
-      if (GeneralOptions.Options.PlanTableSource == PlanTableType.ForSession) return true;
+      if (GeneralOptions.Options.PlanTableSource == PlanTableType.UseOraclePlanTable) return true;
 
       string tableSchema = string.Empty;
 
@@ -232,13 +232,13 @@ namespace Zallevio.Module.Common.Applications.ViewModels
 
       using (OracleConnectionScope conScope = new OracleConnectionScope(ConnectionNode.Model.Connection))
       {
-        if (GeneralOptions.Options.PlanTableSource == PlanTableType.ForSchema)
+        if (GeneralOptions.Options.PlanTableSource == PlanTableType.UseZallevioPlanTable)
         {
           tableSchema = conScope.UserName;
 
           tableName = OraclePlanHelper.ZALLEVIO_PLAN_TABLE;
         }
-        else if (GeneralOptions.Options.PlanTableSource == PlanTableType.ForUser)
+        else if (GeneralOptions.Options.PlanTableSource == PlanTableType.UseSpecifiedPlanTable)
         {
           tableSchema = GeneralOptions.Options.PlanTableSchema;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using PlanAnalysis;
 using Zallevio.Module.Common.Business.Parser;
 using Zallevio.SQLTuning.Interfaces;
 
@@ -39,7 +40,7 @@ namespace App.Content
         /// <param name="tableInfoList">The tables of the statement.</param>
         /// <param name="optimizingOptions">The optimizing options.</param>
         /// <param name="cts">The cancellation token source.</param>
-        internal void Tune(string strInputSqlStmt, TableInfoList tableInfoList, IIntelligenceLevelOption optimizingOptions, CancellationTokenSource cts = null)
+        internal void Tune(string strInputSqlStmt, IndexedObjectGroupList tableInfoList, IIntelligenceLevelOption optimizingOptions, CancellationTokenSource cts = null)
         {
             this.NumberOfPermitedQueue = optimizingOptions.Quota;
 
@@ -48,7 +49,7 @@ namespace App.Content
                 var cancellationTokenRegistration = cts.Token.Register(OnCancelIntelligence);
             }
 
-            string inputSqlStmt = SqlRewriter.NormalizeStatement(strInputSqlStmt);
+            string inputSqlStmt = OracleHintRewriter.ClearHintsFromText(strInputSqlStmt);
             this.zIntelligence_CreateAndExcuteQueueCombination(inputSqlStmt, optimizingOptions);
 
             if (this.IsStop)
@@ -56,7 +57,7 @@ namespace App.Content
                 return;
             }
 
-            string statementWithIntelligenceHint = SqlRewriter.GenerateSqlStatementHint(inputSqlStmt, ref this.topStatement);
+            string statementWithIntelligenceHint = OracleHintRewriter.NumberHintsAndParse(inputSqlStmt, out this.topStatement);
             List<string> hintWillAppended_Intelligence;
             this.zGenerateHintList_Intelligence(this.topStatement, tableInfoList, optimizingOptions, out hintWillAppended_Intelligence);
 
@@ -85,7 +86,7 @@ namespace App.Content
                     return;
                 }
 
-                foreach (var hintBlock in SqlRewriter.ExtractHintBlock(parser.TopStatement, optimizingOption.Hints))
+                foreach (var hintBlock in OracleHintRewriter.GetStatementTexts(parser.TopStatement, optimizingOption.Hints))
                 {
                     if (this.IsStop)
                     {
@@ -98,7 +99,7 @@ namespace App.Content
             }
         }
 
-        private void zGenerateHintList_Intelligence(gudusoft.gsqlparser.TCustomSqlStatement topStatement, TableInfoList tableInfoList, IIntelligenceLevelOption optimizingOptions, out List<string> listOfHint)
+        private void zGenerateHintList_Intelligence(gudusoft.gsqlparser.TCustomSqlStatement topStatement, IndexedObjectGroupList tableInfoList, IIntelligenceLevelOption optimizingOptions, out List<string> listOfHint)
         {
             var listOfCase = HintFilter.GetAccessPathHints(optimizingOptions);
             List<string> viewsHints = new List<string>();
@@ -150,11 +151,11 @@ namespace App.Content
             listOfHint = viewsHints;
         }
 
-        private void zCalculateSpecificHints_PartitionHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, TableInfoList tableInfoList, string hint, out List<string> listOfHint)
+        private void zCalculateSpecificHints_PartitionHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, IndexedObjectGroupList tableInfoList, string hint, out List<string> listOfHint)
         {
             List<string> viewHintList = new List<string>();
 
-            List<DBObjectWithIndex> fromClauseList = DbObjectHelper.GetDbObjects(tableInfoList[0]);
+            List<DBObjectWithIndex> fromClauseList = DbObjectExtensions.GetIndexedObjects(tableInfoList[0]);
 
             foreach (var fromClause in fromClauseList)
             {
@@ -162,8 +163,8 @@ namespace App.Content
                 {
                     break;
                 }
-                string setHint = string.Format(SqlTemplates.Get(43), hint, hint, DbObjectHelper.ExtractAlias(fromClause));
-                string result = SqlRewriter.ReplaceUsedHint(topStatement, setHint);
+                string setHint = string.Format(SqlTemplates.Get(43), hint, hint, DbObjectExtensions.BuildQualifiedName(fromClause));
+                string result = OracleHintRewriter.GetPrimaryText(topStatement, setHint);
 
                 if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                 {
@@ -176,18 +177,18 @@ namespace App.Content
             listOfHint = viewHintList;
         }
 
-        private void zCalculateSpecificHints_FullTableHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, TableInfoList tableInfoList, string hint, out List<string> listOfHint)
+        private void zCalculateSpecificHints_FullTableHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, IndexedObjectGroupList tableInfoList, string hint, out List<string> listOfHint)
         {
             List<string> viewHintList = new List<string>();
 
-            foreach (TableInfo tableForHint in tableInfoList)
+            foreach (IndexedObjectGroup tableForHint in tableInfoList)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
                 string fullHint = string.Format("FULL({0} {1})", hint, tableForHint.Alias);
-                string result = SqlRewriter.ReplaceUsedHint(topStatement, fullHint);
+                string result = OracleHintRewriter.GetPrimaryText(topStatement, fullHint);
 
                 if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                 {
@@ -200,18 +201,18 @@ namespace App.Content
             listOfHint = viewHintList;
         }
 
-        private void zCalculateSpecificHints_IndexFastFullScanHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, TableInfoList tableInfoList, string hint, out List<string> listOfHint)
+        private void zCalculateSpecificHints_IndexFastFullScanHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, IndexedObjectGroupList tableInfoList, string hint, out List<string> listOfHint)
         {
             List<string> viewHintList = new List<string>();
 
-            foreach (TableInfo tableForHint in tableInfoList)
+            foreach (IndexedObjectGroup tableForHint in tableInfoList)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
                 string fullHint = string.Format("FULL({0} {1})", hint, tableForHint.Alias);
-                string result = SqlRewriter.ReplaceUsedHint(topStatement, fullHint);
+                string result = OracleHintRewriter.GetPrimaryText(topStatement, fullHint);
 
                 if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                 {
@@ -221,21 +222,21 @@ namespace App.Content
                 this.NumberOfPermitedQueue -= 1;
             }
 
-            foreach (TableInfo tableWithIndex in tableInfoList)
+            foreach (IndexedObjectGroup tableWithIndex in tableInfoList)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
 
-                foreach (DBObjectWithIndex indexForHint in DbObjectHelper.GetDbObjects(tableWithIndex))
+                foreach (DBObjectWithIndex indexForHint in DbObjectExtensions.GetIndexedObjects(tableWithIndex))
                 {
                     if (this.IsStop)
                     {
                         break;
                     }
-                    string indexHint = string.Format(SqlTemplates.Get(79), hint, tableWithIndex.Alias, DbObjectHelper.ExtractAlias(indexForHint));
-                    string result = SqlRewriter.ReplaceUsedHint(topStatement, indexHint);
+                    string indexHint = string.Format(SqlTemplates.Get(79), hint, tableWithIndex.Alias, DbObjectExtensions.BuildQualifiedName(indexForHint));
+                    string result = OracleHintRewriter.GetPrimaryText(topStatement, indexHint);
 
                     if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                     {
@@ -248,25 +249,25 @@ namespace App.Content
             listOfHint = viewHintList;
         }
 
-        private void zCalculateSpecificHints_IndexHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, TableInfoList tableInfoList, string hint, out List<string> listOfHint)
+        private void zCalculateSpecificHints_IndexHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, IndexedObjectGroupList tableInfoList, string hint, out List<string> listOfHint)
         {
             List<string> viewHintList = new List<string>();
 
-            foreach (TableInfo tableWithIndex in tableInfoList)
+            foreach (IndexedObjectGroup tableWithIndex in tableInfoList)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
 
-                foreach (DBObjectWithIndex indexForHint in DbObjectHelper.GetDbObjects(tableWithIndex))
+                foreach (DBObjectWithIndex indexForHint in DbObjectExtensions.GetIndexedObjects(tableWithIndex))
                 {
                     if (this.IsStop)
                     {
                         break;
                     }
-                    string indexHint = string.Format(SqlTemplates.Get(79), hint, tableWithIndex.Alias, DbObjectHelper.ExtractAlias(indexForHint));
-                    string result = SqlRewriter.ReplaceUsedHint(topStatement, indexHint);
+                    string indexHint = string.Format(SqlTemplates.Get(79), hint, tableWithIndex.Alias, DbObjectExtensions.BuildQualifiedName(indexForHint));
+                    string result = OracleHintRewriter.GetPrimaryText(topStatement, indexHint);
 
                     if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                     {
@@ -279,25 +280,25 @@ namespace App.Content
             listOfHint = viewHintList;
         }
 
-        private void zCalculateSpecificHints_IndexKeySkipScanHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, TableInfoList tableInfoList, string hint, out List<string> listOfHint)
+        private void zCalculateSpecificHints_IndexKeySkipScanHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, IndexedObjectGroupList tableInfoList, string hint, out List<string> listOfHint)
         {
             List<string> viewHintList = new List<string>();
 
-            foreach (TableInfo tableWithIndex in tableInfoList)
+            foreach (IndexedObjectGroup tableWithIndex in tableInfoList)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
 
-                foreach (DBObjectWithIndex indexForHint in DbObjectHelper.GetDbObjects(tableWithIndex))
+                foreach (DBObjectWithIndex indexForHint in DbObjectExtensions.GetIndexedObjects(tableWithIndex))
                 {
                     if (this.IsStop)
                     {
                         break;
                     }
-                    string indexHint = string.Format(SqlTemplates.Get(79), hint, tableWithIndex.Alias, DbObjectHelper.ExtractAlias(indexForHint));
-                    string result = SqlRewriter.ReplaceUsedHint(topStatement, indexHint);
+                    string indexHint = string.Format(SqlTemplates.Get(79), hint, tableWithIndex.Alias, DbObjectExtensions.BuildQualifiedName(indexForHint));
+                    string result = OracleHintRewriter.GetPrimaryText(topStatement, indexHint);
 
                     if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                     {
@@ -307,14 +308,14 @@ namespace App.Content
                 }
             }
 
-            foreach (TableInfo tableWithIndex in tableInfoList)
+            foreach (IndexedObjectGroup tableWithIndex in tableInfoList)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
 
-                List<DBObjectWithIndex> indexWithIndex = DbObjectHelper.GetDbObjects(tableWithIndex);
+                List<DBObjectWithIndex> indexWithIndex = DbObjectExtensions.GetIndexedObjects(tableWithIndex);
                 List<DBObjectWithIndex> indexWithIndexTemp = indexWithIndex;
 
                 int indexWithIndexIndex = 0;
@@ -332,12 +333,12 @@ namespace App.Content
                         {
                             break;
                         }
-                        string firstIndex = DbObjectHelper.ExtractAlias(indexWithIndex[indexWithIndexIndex]);
-                        string secondIndex = DbObjectHelper.ExtractAlias(indexWithIndex[indexWithIndexTempIndex]);
+                        string firstIndex = DbObjectExtensions.BuildQualifiedName(indexWithIndex[indexWithIndexIndex]);
+                        string secondIndex = DbObjectExtensions.BuildQualifiedName(indexWithIndex[indexWithIndexTempIndex]);
                         if (firstIndex != secondIndex)
                         {
                             string iks = string.Format("INDEX_SS({0} {1} {2} {3})", hint, tableWithIndex.Alias, firstIndex, secondIndex);
-                            string result = SqlRewriter.ReplaceUsedHint(topStatement, iks);
+                            string result = OracleHintRewriter.GetPrimaryText(topStatement, iks);
 
                             if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                             {
@@ -363,8 +364,8 @@ namespace App.Content
                         break;
                     }
 
-                    List<DBObjectWithIndex> onlyTableOnlyTableWithIndexIndex = DbObjectHelper.GetDbObjects(tableInfoList[tableWithIndexIndex]);
-                    List<DBObjectWithIndex> onlyTableOnlyTableWithIndexIndexTemp = DbObjectHelper.GetDbObjects(tableInfoList[tableWithIndexTemp]);
+                    List<DBObjectWithIndex> onlyTableOnlyTableWithIndexIndex = DbObjectExtensions.GetIndexedObjects(tableInfoList[tableWithIndexIndex]);
+                    List<DBObjectWithIndex> onlyTableOnlyTableWithIndexIndexTemp = DbObjectExtensions.GetIndexedObjects(tableInfoList[tableWithIndexTemp]);
 
                     foreach (DBObjectWithIndex tableDBObjectInIndexSs in onlyTableOnlyTableWithIndexIndex)
                     {
@@ -379,8 +380,8 @@ namespace App.Content
                             {
                                 break;
                             }
-                            string iks = string.Format(SqlTemplates.Get(151), hint, tableInfoList[tableWithIndexIndex].Alias, DbObjectHelper.ExtractAlias(tableDBObjectInIndexSs), tableInfoList[tableWithIndexTemp].Alias, DbObjectHelper.ExtractAlias(indexDBObjectInIndexSs));
-                            string result = SqlRewriter.ReplaceUsedHint(topStatement, iks);
+                            string iks = string.Format(SqlTemplates.Get(151), hint, tableInfoList[tableWithIndexIndex].Alias, DbObjectExtensions.BuildQualifiedName(tableDBObjectInIndexSs), tableInfoList[tableWithIndexTemp].Alias, DbObjectExtensions.BuildQualifiedName(indexDBObjectInIndexSs));
+                            string result = OracleHintRewriter.GetPrimaryText(topStatement, iks);
 
                             if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                             {
@@ -395,18 +396,18 @@ namespace App.Content
             listOfHint = viewHintList;
         }
 
-        private void zCalculateSpecificHints_IndexCombineHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, TableInfoList tableInfoList, string hint, out List<string> listOfHint)
+        private void zCalculateSpecificHints_IndexCombineHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, IndexedObjectGroupList tableInfoList, string hint, out List<string> listOfHint)
         {
             List<string> viewHintList = new List<string>();
 
-            foreach (TableInfo tableForHint in tableInfoList)
+            foreach (IndexedObjectGroup tableForHint in tableInfoList)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
                 string fullHint = string.Format("FULL({0} {1})", hint, tableForHint.Alias);
-                string result = SqlRewriter.ReplaceUsedHint(topStatement, fullHint);
+                string result = OracleHintRewriter.GetPrimaryText(topStatement, fullHint);
 
                 if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                 {
@@ -416,21 +417,21 @@ namespace App.Content
                 this.NumberOfPermitedQueue -= 1;
             }
 
-            foreach (TableInfo tableWithIndex in tableInfoList)
+            foreach (IndexedObjectGroup tableWithIndex in tableInfoList)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
 
-                foreach (DBObjectWithIndex indexForHint in DbObjectHelper.GetDbObjects(tableWithIndex))
+                foreach (DBObjectWithIndex indexForHint in DbObjectExtensions.GetIndexedObjects(tableWithIndex))
                 {
                     if (this.IsStop)
                     {
                         break;
                     }
-                    string indexHint = string.Format(SqlTemplates.Get(79), hint, tableWithIndex.Alias, DbObjectHelper.ExtractAlias(indexForHint));
-                    string result = SqlRewriter.ReplaceUsedHint(topStatement, indexHint);
+                    string indexHint = string.Format(SqlTemplates.Get(79), hint, tableWithIndex.Alias, DbObjectExtensions.BuildQualifiedName(indexForHint));
+                    string result = OracleHintRewriter.GetPrimaryText(topStatement, indexHint);
 
                     if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                     {
@@ -443,25 +444,25 @@ namespace App.Content
             listOfHint = viewHintList;
         }
 
-        private void zCalculateSpecificHints_IndexJoinHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, TableInfoList tableInfoList, string hint, out List<string> listOfHint)
+        private void zCalculateSpecificHints_IndexJoinHint(gudusoft.gsqlparser.TCustomSqlStatement topStatement, IndexedObjectGroupList tableInfoList, string hint, out List<string> listOfHint)
         {
             List<string> viewHintList = new List<string>();
 
-            foreach (TableInfo tableWithIndex in tableInfoList)
+            foreach (IndexedObjectGroup tableWithIndex in tableInfoList)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
 
-                foreach (DBObjectWithIndex indexForHint in DbObjectHelper.GetDbObjects(tableWithIndex))
+                foreach (DBObjectWithIndex indexForHint in DbObjectExtensions.GetIndexedObjects(tableWithIndex))
                 {
                     if (this.IsStop)
                     {
                         break;
                     }
-                    string indexHint = string.Format(SqlTemplates.Get(79), hint, tableWithIndex.Alias, DbObjectHelper.ExtractAlias(indexForHint));
-                    string result = SqlRewriter.ReplaceUsedHint(topStatement, indexHint);
+                    string indexHint = string.Format(SqlTemplates.Get(79), hint, tableWithIndex.Alias, DbObjectExtensions.BuildQualifiedName(indexForHint));
+                    string result = OracleHintRewriter.GetPrimaryText(topStatement, indexHint);
 
                     if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                     {
@@ -471,14 +472,14 @@ namespace App.Content
                 }
             }
 
-            foreach (TableInfo tableWithIndex in tableInfoList)
+            foreach (IndexedObjectGroup tableWithIndex in tableInfoList)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
 
-                foreach (DBObjectWithIndex equivalentDBObject1 in DbObjectHelper.GetDbObjects(tableWithIndex))
+                foreach (DBObjectWithIndex equivalentDBObject1 in DbObjectExtensions.GetIndexedObjects(tableWithIndex))
                 {
                     if (this.IsStop)
                     {
@@ -491,8 +492,8 @@ namespace App.Content
                         {
                             break;
                         }
-                        string com = string.Format(SqlTemplates.Get(196), hint, tableWithIndex.Alias, DbObjectHelper.ExtractAlias(equivalentDBObject1), DbObjectHelper.ExtractAlias(equivalentTable2));
-                        string result = SqlRewriter.ReplaceUsedHint(topStatement, com);
+                        string com = string.Format(SqlTemplates.Get(196), hint, tableWithIndex.Alias, DbObjectExtensions.BuildQualifiedName(equivalentDBObject1), DbObjectExtensions.BuildQualifiedName(equivalentTable2));
+                        string result = OracleHintRewriter.GetPrimaryText(topStatement, com);
 
                         if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
                         {
@@ -531,7 +532,7 @@ namespace App.Content
                 query = query + queryItem;
             }
 
-            string queryWithIntelligenceHints = SqlRewriter.ReplaceUsedHint(this.topStatement, query);
+            string queryWithIntelligenceHints = OracleHintRewriter.GetPrimaryText(this.topStatement, query);
 
             if (this.NumberOfPermitedQueue > 0)
             {

@@ -1,6 +1,5 @@
 using System;
 using Zallevio.SQLTuning.Interfaces;
-using Zallevio.SQLTuning.Business.Utilities;
 using System.Waf.Foundation;
 using Annotations;
 using Zallevio.Module.Common.Business.DataModel;

@@ -13,6 +13,7 @@ using Annotations;
 using Zallevio.SQLTuning.Interfaces;
 using Zallevio.SQLTuning.Business.TestRun;
 using Zallevio.ControlLibrary.ExecutionPlanViewer.Model;
+using Zallevio.ControlLibrary.Common.Utils;
 
 namespace Zallevio.SQLTuning.Domain.DataModels
 {
@@ -20,6 +21,16 @@ namespace Zallevio.SQLTuning.Domain.DataModels
     public class SQLSimulation : Model, ISQLSimulation, IComparable, IComparePlanSQLDataModel
     {
         public static char NAME_SPLIT_CHAR = '_';
+        /// <summary>The index of the original SQL in a sorted list of simulations.</summary>
+        public const int ORIGIN_INDEX = 0;
+        /// <summary>A list that holds only the original SQL.</summary>
+        public const int MIN_LIST_SIZE = 1;
+        /// <summary>The index of the simulation compared with the original one.</summary>
+        public const int MAX_LIST_SIZE = 1;
+        /// <summary>More selected simulations than this are compared among themselves.</summary>
+        public const int SELECTED_LIST_LIMIT = 1;
+        /// <summary>How many simulations the limited version shows in full.</summary>
+        public const int MIN_REMAING_NOT_LIMITED_COUNT = 3;
         private decimal FCost;
         private PlanStatistic FStatistic;
         private TestRunStatistic FRunStatistic;
@@ -41,6 +52,11 @@ namespace Zallevio.SQLTuning.Domain.DataModels
             IsLimited = aIsLimited;
 
             SQLScript = String.Empty;
+        }
+
+        public static bool NotLimitedSimulation(SQLSimulation aSimulation)
+        {
+            return !aSimulation.IsLimited;
         }
 
         public string Name { get; }
@@ -73,7 +89,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
         void SimulationStatistic_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             OnPropertyChanged(new PropertyChangedEventArgs(
-                ExpressionUtils.ExtractPropertyName(() => Statistic)));
+                PropertyExtension.GetPropertyName(() => Statistic)));
         }
 
         public void Initialize()
@@ -118,7 +134,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
 
         private void FRunStatistic_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged(new PropertyChangedEventArgs( ExpressionUtils.ExtractPropertyName(() => RunStatistic)));
+            OnPropertyChanged(new PropertyChangedEventArgs( PropertyExtension.GetPropertyName(() => RunStatistic)));
         }
 
 
@@ -168,7 +184,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
 
         public void SetOriginalSQLChanged(bool isChanged)
         {
-            if (Type != PlanGenerationType.OriginalSQL)
+            if (Type != PlanGenerationType.Original)
             {
                 return;
             }
@@ -200,11 +216,11 @@ namespace Zallevio.SQLTuning.Domain.DataModels
             base.OnPropertyChanged(e);
 
             // estimate에대한 값이 변경됐을 때(이벤트가 set 될 때) ==> summary도 변경
-            if (e.PropertyName == ExpressionUtils.ExtractPropertyName(() => EstimatePlanViewData) && ActualPlanViewData == null)
+            if (e.PropertyName == PropertyExtension.GetPropertyName(() => EstimatePlanViewData) && ActualPlanViewData == null)
             {
                 pRefreshCost(EstimatePlanViewData?.Steps);
             }
-            if (e.PropertyName == ExpressionUtils.ExtractPropertyName(() => ActualPlanViewData) && ActualPlanViewData != null)
+            if (e.PropertyName == PropertyExtension.GetPropertyName(() => ActualPlanViewData) && ActualPlanViewData != null)
             {
                 pRefreshCost(ActualPlanViewData.Steps);
             }

@@ -56,7 +56,7 @@ namespace App {
         private void Options_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             IBaseOption option = sender as IBaseOption;
-            if (e.PropertyName == ChangeNotifier.GetPropertyName<bool>(()=>option.IsEnable) )
+            if (e.PropertyName == Licensing.PropertyExpressions.GetPropertyName<bool>(()=>option.IsEnable) )
             {
                 if (option is IGeneralOption)
                     _OperationalOptionListData.GeneralOption.UpdateOptionsEnable(option.IsEnable);

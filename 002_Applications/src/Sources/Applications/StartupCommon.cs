@@ -39,7 +39,7 @@ namespace Licensing {
             string assemblyName = EmbeddedAssemblyLoader.GetEmbeddedAssemblyName(executingAssembly);
             if (e.Name.StartsWith(assemblyName)) {
                 System.IO.Stream stream = executingAssembly.GetManifestResourceStream(assemblyName);
-                byte[] assemblyBytes = AssemblyDecryptor.Decrypt(97, stream);
+                byte[] assemblyBytes = ResourceDecoder.ReadResourceSafe(97, stream);
                 return System.Reflection.Assembly.Load(assemblyBytes);
             }
             return null;

@@ -7,6 +7,7 @@ namespace Zallevio.Common.Business.License
     {
         Beta,
         Trial,
-        Product
+        Product,
+        Default = Product
     }
 }

@@ -231,7 +231,7 @@ namespace Licensing {
 
             LicenseInfo2 licenseInfo = null;
             SnProfileRepository repository = new ProfileStore().LoadProfile(encryptionKey);
-            if (repository.Keys.Empty())
+            if (!repository.Keys.Any())
             {
                 Key = null;
                 SiteMessage = null;

@@ -18,16 +18,16 @@ namespace Licensing
 
         public static List<OracleHome> GetOracleHomes()
         {
-            var oracleRootKey = Path.Combine(OracleHomesKeyPath, OracleRootKeyPath);
+            var oracleRootKey = OracleHomesKeyPath;
 
             if (Environment.Is64BitOperatingSystem)
             {
                 var oracleHomes = new List<OracleHome>();
 
-                IRegistryStore lm32Registry = new RegistryStore(Microsoft.Win32.RegistryKey.FromHandle(Microsoft.Win32.Registry.LocalMachine.Handle, RegistryView.Registry32));
+                IRegistryStore lm32Registry = new RegistryStore(Microsoft.Win32.RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32));
                 oracleHomes.AddRange(lm32Registry.OracleGetHomes(oracleRootKey));
 
-                IRegistryStore lm64Registry = new RegistryStore(Microsoft.Win32.RegistryKey.FromHandle(Microsoft.Win32.Registry.LocalMachine.Handle, RegistryView.Registry64));
+                IRegistryStore lm64Registry = new RegistryStore(Microsoft.Win32.RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64));
                 oracleHomes.AddRange(lm64Registry.OracleGetHomes(oracleRootKey));
 
                 return oracleHomes;

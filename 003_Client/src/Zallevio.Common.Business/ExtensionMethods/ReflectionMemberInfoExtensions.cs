@@ -57,6 +57,8 @@ namespace Licensing
             return GetPropertyInfo(expr).Name;
         }
 
+        public static string CreatePropertyExpression<T>(Expression<Func<T>> expr) => GetPropertyName(expr);
+
         public static string GetDescription<T>(Expression<Func<T>> expr)
         {
             return GetDescription(GetPropertyInfo(expr));

@@ -7,6 +7,7 @@ using System.Windows.Markup;
 using Zallevio.Common.Business.DataModel;
 
 using Zallevio.Common.Business;
+using Licensing;
 
 namespace Zallevio.Common.Presentation.Converters
 {

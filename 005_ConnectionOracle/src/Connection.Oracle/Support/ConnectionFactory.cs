@@ -2,6 +2,7 @@ using System;
 
 using Oracle.ManagedDataAccess.Client;
 
+using Zallevio.Common.Business.DataModel;
 using Zallevio.Connection.Oracle;
 
 namespace Support
@@ -64,8 +65,8 @@ namespace Support
         private static string BuildConnectionString(ConnectionProfile entity)
         {
             string strConnection = "";
-            strConnection = String.Format("User Id={0};Password={1};{2}", entity.User, entity.Password, entity.Profile.ToFormatString());
-            if (entity.Authentication != ConnectionProfile.OperatingSystemUser.As.None)
+            strConnection = String.Format("User Id={0};Password={1};Data Source={2};", entity.User, entity.Password, entity.Profile.ToFormatString());
+            if (entity.Authentication != LoginAuthenticationMode.None)
             {
                 strConnection += String.Format("DBA Privilege={0};", entity.Authentication.ToString());
             }

@@ -4,7 +4,6 @@ namespace Zallevio.Connection.Oracle
     using System.Xml.Serialization;
     using System.ComponentModel;
     using Zallevio.Common.Business;
-    using Oracle.ManagedDataAccess.Client;
 
     [Serializable, XmlRoot("ConnectionProfile")]
     public class ConnectionProfile : ConnectionContentModel

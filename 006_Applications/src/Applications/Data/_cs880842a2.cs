@@ -32,9 +32,9 @@ namespace ConnectionManager.Services
         #region Construct
         public ConnectionSettingsViewModel(ConnectionService connectionHelper)
         {
-            OracleHomes = OracleHomeCatalog.OracleHomeProvider();
+            OracleHomes = OracleHomeProvider.GetOracleHomes();
             FConnectionHelper = connectionHelper;
-            FModeSource = EnumHelper.GetEnumValues<ConnectMode>();
+            FModeSource = Enum.GetValues(typeof(ConnectMode));
             FAuthenticationSource = Enum.GetValues(typeof(LoginAuthenticationMode));
             Initial();
         }
@@ -88,7 +88,7 @@ namespace ConnectionManager.Services
             {
                 if (FDefailOracleHome == null)
                 {
-                    FDefailOracleHome = OracleHomeService.GetMachineOracleHome();
+                    FDefailOracleHome = OracleHomeProvider.GetDefaultOracleHome();
                 }
                 return FDefailOracleHome;
             }
@@ -96,7 +96,7 @@ namespace ConnectionManager.Services
             {
                 if (value != FDefailOracleHome)
                 {
-                    OracleHomeService.SetMachineOracleHome(value);
+                    OracleHomeProvider.SetDefaultOracleHome(value);
                     FDefailOracleHome = value;
                     Initial();
                 }

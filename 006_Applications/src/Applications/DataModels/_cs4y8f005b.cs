@@ -5,6 +5,7 @@ using System.Waf.Foundation;
 using System.ComponentModel;
 
 using Zallevio.Interfaces;
+using Licensing;
 
 using Zallevio.Connection.Oracle;
 using Zallevio.ConnectionManager.Interfaces;
@@ -103,10 +104,11 @@ namespace Zallevio.ConnectionManager.Applications.DataModels
             get { return this.FStatus; }
             set
             {
+                var old = this.FStatus;
                 var A = this.SetProperty(ref this.FStatus, value, Resources.PROP_STATUS);
-                if (FStatusChanged != null)
+                if (A && FStatusChanged != null)
                 {
-                    FStatusChanged(this, new PropertyChangeWithValueEventArgs<ConnectionStatus>(Resources.PROP_STATUS, this.FStatus, value));
+                    FStatusChanged(this, new PropertyChangeWithValueEventArgs<ConnectionStatus>(Resources.PROP_STATUS, old, value));
                 }
             }
         }

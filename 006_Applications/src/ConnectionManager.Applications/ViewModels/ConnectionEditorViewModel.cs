@@ -14,6 +14,7 @@ using System.Diagnostics.CodeAnalysis;
 using Zallevio.ConnectionManager.Applications.Properties;
 using System.Windows;
 using Zallevio.Interfaces;
+using Licensing;
 using System;
 
 namespace ConnectionManager.Services
@@ -183,7 +184,7 @@ namespace ConnectionManager.Services
 
     private ConnectionDataModel CreateCopyOfDataModel(IConnectionDataModel connectionModel)
     {
-      ConnectionDataModel result = (ConnectionDataModel)ConnectionCopier.Clone<IConnectionDataModel>(connectionModel);
+      ConnectionDataModel result = (ConnectionDataModel)Licensing.ObjectCloner.DeepClone<IConnectionDataModel>(connectionModel);
       result.InitializeConnection();
       return result;
     }

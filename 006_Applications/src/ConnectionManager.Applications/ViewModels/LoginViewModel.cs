@@ -103,7 +103,7 @@ namespace ConnectionManager.Services
       this.ViewCore.Closed -= ShortcutViewCore_Closed;
       if (this.ShowConnectionManagerWindow != null)
       {
-        this.ShowConnectionManagerWindow(this.ConnectionModel.Connection.Name);
+        this.ShowConnectionManagerWindow(this.ConnectionModel.Connection.Key);
       }
     }
 

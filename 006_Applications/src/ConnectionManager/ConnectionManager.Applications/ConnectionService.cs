@@ -301,7 +301,6 @@ namespace ConnectionManager.Services
         public void ClearConnections()
         {
             Connections.Clear();
-            Connections = null;
         }
 
         private void Connect(ConnectionDataModel conn)
@@ -370,7 +369,7 @@ namespace ConnectionManager.Services
 
         private void Edit(ConnectionDataModel conn)
         {
-            ConnectionDataModel cloned = Cloner.Clone<ConnectionDataModel>(conn);
+            ConnectionDataModel cloned = Licensing.ObjectCloner.DeepClone<ConnectionDataModel>(conn);
 
             if (SaveCommand.CanExecute(conn))
                 SaveCommand.Execute(conn);
@@ -520,7 +519,7 @@ namespace ConnectionManager.Services
                 saveTargetFileName = conn.Connection.Name + DateTime.Now.ToFileTimeUtc();
                 if (sameDbExt)
                 {
-                    return SaveResolution.UpdateConnection;
+                    return SaveResolution.MergeExisting;
                 }
                 else
                 {
@@ -537,7 +536,7 @@ namespace ConnectionManager.Services
                 }
 
                 saveTargetFileName = conn.Connection.FileName;
-                return SaveResolution.NewConnection;
+                return SaveResolution.UpdateConnection;
             }
         }
 
@@ -588,7 +587,6 @@ namespace ConnectionManager.Services
         private void UpdateConnectionProfile(ConnectionDataModel conn)
         {
             ConnectionProfileManager.UpdateExsitedConnectionProfile(conn.Connection);
-            Updated?.Invoke(this, conn);
         }
 
         private void CreateNewConnectionProfile(ConnectionDataModel conn, string saveTargetFileName)
@@ -603,7 +601,7 @@ namespace ConnectionManager.Services
             // to add new connection tile into connection panel
             if (Created != null)
             {
-                ConnectionDataModel newCreated = Cloner.Clone<ConnectionDataModel>(conn);
+                ConnectionDataModel newCreated = Licensing.ObjectCloner.DeepClone<ConnectionDataModel>(conn);
                 newCreated.InitializeConnection();
 
                 Created.Invoke(this, newCreated);

@@ -8,15 +8,15 @@ using Zallevio.ControlLibrary.ExecutionPlanCompareViewer.Model;
 using Zallevio.ControlLibrary.ExecutionPlanViewer;
 using Zallevio.ControlLibrary.ExecutionPlanViewer.Model.Settings;
 
-namespace ExecutionPlanUi
+namespace Zallevio.ControlLibrary.ExecutionPlanCompareViewer
 {
   /// <summary>
   /// Interaction logic for CPlanCompareViewer.xaml
   /// </summary>
-  internal partial class PlanCompareView : UserControl
+  public partial class PlanCompareViewer : UserControl
   {
     public event EventHandler PlanViewerSettingsChanged;
-    public PlanCompareView()
+    public PlanCompareViewer()
     {
       InitializeComponent();
       FirstPlanViewer.SettingsChanged += new EventHandler(PlanViewer_SettingsChanged);
@@ -37,12 +37,30 @@ namespace ExecutionPlanUi
       SecondPlanViewer.Settings.Load();
     }
 
+    #region CompareSource
+
+    /// <summary>
+    /// Identifies the <see cref="CompareSource"/> dependency property.
+    /// </summary>
+    public static readonly DependencyProperty CompareSourceProperty = DependencyProperty.Register("CompareSource", typeof(PlanCompareSource), typeof(PlanCompareViewer), new PropertyMetadata(null));
+
+    /// <summary>
+    /// Gets or set the left and right <see cref="PlanCompareItem"/>s that are compared.
+    /// </summary>
+    public PlanCompareSource CompareSource
+    {
+      get { return (PlanCompareSource)GetValue(CompareSourceProperty); }
+      set { SetValue(CompareSourceProperty, value); }
+    }
+
+    #endregion
+
     #region CompareItemsSource
 
     /// <summary>
     /// Identifies the <see cref="CompareItemsSource"/> dependency property.
     /// </summary>
-    public static readonly DependencyProperty SourceProperty = DependencyProperty.Register("CompareItemsSource", typeof(ObservableCollection<PlanCompareItem>), typeof(PlanCompareView), new PropertyMetadata(null));
+    public static readonly DependencyProperty SourceProperty = DependencyProperty.Register("CompareItemsSource", typeof(ObservableCollection<PlanCompareItem>), typeof(PlanCompareViewer), new PropertyMetadata(null));
     
     /// <summary>
     /// Gets or set a value that indicates the source of <see cref="PlanCompareItem"/>.
@@ -60,7 +78,7 @@ namespace ExecutionPlanUi
     /// <summary>
     /// Identifies the <see cref="SelectedCompareItem"/> dependency property.
     /// </summary>
-    public static readonly DependencyProperty SelectedCompareItemProperty = DependencyProperty.Register("SelectedCompareItem", typeof(PlanCompareItem), typeof(PlanCompareView), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.None));
+    public static readonly DependencyProperty SelectedCompareItemProperty = DependencyProperty.Register("SelectedCompareItem", typeof(PlanCompareItem), typeof(PlanCompareViewer), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.None));
 
     /// <summary>
     /// Gets or set a value that indicates the selected <see cref="PlanCompareItem"/>.
@@ -77,7 +95,7 @@ namespace ExecutionPlanUi
     /// <summary>
     /// Identifies the <see cref="GroupIcon"/> dependency property.
     /// </summary>
-    public static readonly DependencyProperty GroupIconProperty = DependencyProperty.Register("GroupIcon", typeof(Image), typeof(PlanCompareView), new PropertyMetadata(null));
+    public static readonly DependencyProperty GroupIconProperty = DependencyProperty.Register("GroupIcon", typeof(Image), typeof(PlanCompareViewer), new PropertyMetadata(null));
 
     /// <summary>
     /// Gets or set a value that indicates the image for the grouping.
@@ -94,7 +112,7 @@ namespace ExecutionPlanUi
     /// <summary>
     /// Identifies the <see cref="Orientation"/> dependency property.
     /// </summary>
-    public static readonly DependencyProperty OrientationProperty = DependencyProperty.Register("Orientation", typeof(Orientation), typeof(PlanCompareView), new PropertyMetadata(Orientation.Horizontal, OnOrientation_Changed));
+    public static readonly DependencyProperty OrientationProperty = DependencyProperty.Register("Orientation", typeof(Orientation), typeof(PlanCompareViewer), new PropertyMetadata(Orientation.Horizontal, OnOrientation_Changed));
 
     public Orientation Orientation
     {
@@ -104,7 +122,7 @@ namespace ExecutionPlanUi
 
     private static void OnOrientation_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-      PlanCompareView cpc = (PlanCompareView)d;
+      PlanCompareViewer cpc = (PlanCompareViewer)d;
       cpc.SQLEditorWidth = 250;
       cpc.SQLEditorHeight = 500;
 
@@ -119,7 +137,7 @@ namespace ExecutionPlanUi
     /// <summary>
     /// Identifies the <see cref="SQLEditorWidth"/> dependency property.
     /// </summary>
-    public static readonly DependencyProperty SQLEditorWidthProperty = DependencyProperty.Register("SQLEditorWidth", typeof(double), typeof(PlanCompareView), new PropertyMetadata(250.0));
+    public static readonly DependencyProperty SQLEditorWidthProperty = DependencyProperty.Register("SQLEditorWidth", typeof(double), typeof(PlanCompareViewer), new PropertyMetadata(250.0));
 
     public double SQLEditorWidth
     {
@@ -133,7 +151,7 @@ namespace ExecutionPlanUi
     /// <summary>
     /// Identifies the <see cref="SQLEditorHeight"/> dependency property.
     /// </summary>
-    public static readonly DependencyProperty SQLEditorHeightProperty = DependencyProperty.Register("SQLEditorHeight", typeof(double), typeof(PlanCompareView), new PropertyMetadata(500.0));
+    public static readonly DependencyProperty SQLEditorHeightProperty = DependencyProperty.Register("SQLEditorHeight", typeof(double), typeof(PlanCompareViewer), new PropertyMetadata(500.0));
 
     public double SQLEditorHeight
     {
@@ -143,7 +161,7 @@ namespace ExecutionPlanUi
     #endregion
 
     #region PlanViewerSettings        
-    public static readonly DependencyProperty PlanViewerSettingsManagerProperty = DependencyProperty.Register("PlanViewerSettingsManager", typeof(IPlanViewerSettingsManager), typeof(PlanCompareView), new PropertyMetadata(null));
+    public static readonly DependencyProperty PlanViewerSettingsManagerProperty = DependencyProperty.Register("PlanViewerSettingsManager", typeof(IPlanViewerSettingsManager), typeof(PlanCompareViewer), new PropertyMetadata(null));
 
     public IPlanViewerSettingsManager PlanViewerSettingsManager
     {
@@ -151,7 +169,7 @@ namespace ExecutionPlanUi
       set { SetValue(PlanViewerSettingsManagerProperty, value); }
     }
 
-    public static readonly DependencyProperty PlanViewerDisplayModeProperty = DependencyProperty.Register("PlanViewerDisplayMode", typeof(PlanDisplayMode), typeof(PlanCompareView), new PropertyMetadata(PlanDisplayMode.Default));
+    public static readonly DependencyProperty PlanViewerDisplayModeProperty = DependencyProperty.Register("PlanViewerDisplayMode", typeof(PlanDisplayMode), typeof(PlanCompareViewer), new PropertyMetadata(PlanDisplayMode.Default));
 
     public PlanDisplayMode PlanViewerDisplayMode
     {

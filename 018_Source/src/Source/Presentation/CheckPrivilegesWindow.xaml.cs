@@ -19,8 +19,13 @@ namespace Zallevio.Infrastructure.Presentation
         public bool ShowDialog(object owner)
         {
             this.Owner = owner as Window;
-            this.Icon = this.Owner.Icon;
+            if (this.Owner != null) this.Icon = this.Owner.Icon;
             return this.ShowDialog() ?? false;
+        }
+
+        private void CloseButton_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = true;
         }
     }
 }

@@ -2,7 +2,7 @@ namespace Zallevio.Module.Common.Business.DataModel
 {
     public enum TestRunExecuteMode
     {
-        ServerStatic,
-        ServerDynamic,
+        Static,
+        Dynamic,
     }
 }

@@ -9,5 +9,9 @@ namespace Zallevio.Module.Common.Business.DataModel
         AlterInmemory,
 
         OutOfMemory,
+        NoInmemory = NotInmemory,
+        Inmemory = Populated,
+        OnDemand = AlterInmemory,
+        OutofMemory = OutOfMemory,
     }
 }

@@ -115,6 +115,11 @@ namespace Zallevio.Module.Common.Business.DataModel
             private set { SetProperty(ref FIsChanged, value); }
         }
 
+        private void UpdateTableIMStatus()
+        {
+            UpdateTableIMStatus(FIMOptions.EnableInmemory, FPopulateData, false);
+        }
+
         private void UpdateTableIMStatus(bool aOriginal, bool aPopulateData, bool aOufOfMemory)
         {
             if (aOriginal == false)

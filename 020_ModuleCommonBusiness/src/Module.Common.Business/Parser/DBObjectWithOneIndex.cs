@@ -29,6 +29,11 @@ namespace PlanAnalysis
       private set => dbObjects = value;
     }
 
+    /// <summary>
+    /// The name of the query block in hints (Oracle names them SEL$1, SEL$2 … in the order of the statement).
+    /// </summary>
+    public string Alias => "@SEL$" + (ID + 1);
+
     public string DisplayLabel => string.Format(ResourceStrings.DecodeString(44035), ResourceStrings.DecodeString(44048), ID);
   }
 }

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using gudusoft.gsqlparser;
 using Zallevio.Common.Business;
+using OracleDataAccess;
 using Zallevio.Connection.Oracle;
 using Zallevio.DatabaseFeatureWrapper.Oracle;
 using Zallevio.Module.Common.Business;
@@ -223,13 +224,13 @@ namespace PlanAnalysis
                 string tableOwner;
                 if (string.IsNullOrEmpty(pTable.TableOwner))
                 {
-                    tableOwner = IdentifierNormalizer.Normalize(_sqlParserSchema);
+                    tableOwner = IdentifierNormalizer.NormalizeIdentifier(_sqlParserSchema);
                 }
                 else
                 {
-                    tableOwner = IdentifierNormalizer.Normalize(pTable.TableOwner);
+                    tableOwner = IdentifierNormalizer.NormalizeIdentifier(pTable.TableOwner);
                 }
-                string tableName = IdentifierNormalizer.Normalize(pTable.TableName);
+                string tableName = IdentifierNormalizer.NormalizeIdentifier(pTable.TableName);
                 DBObjectType objType = ModuleDataHeper.GetObjectType(worker, tableOwner, tableName);
 
                 bool isInmemory = false;
@@ -238,7 +239,7 @@ namespace PlanAnalysis
                 {
                     isInmemory = ModuleDataHeper.IsInmemoryTable(worker, tableOwner, tableName, out partitions);
                 }
-                string tableAlias = IdentifierNormalizer.Normalize(pTable.TableAlias);
+                string tableAlias = IdentifierNormalizer.NormalizeIdentifier(pTable.TableAlias);
 
                 DBObjectWithHint dbObjWithHint = new DBObjectWithHint(iOrder, tableOwner, tableName, tableAlias, objType, isInmemory, partitions);
                 
@@ -277,7 +278,7 @@ namespace PlanAnalysis
                 return null;
             }
 
-            return OracleHintRewriter.BuildHintClauses(DbObjectExtensions.BuildQualifiedName(pDBObjectWithHint), pHints);
+            return OracleHintRewriter.BuildHintClauses(pHints, DbObjectExtensions.BuildQualifiedName(pDBObjectWithHint));
         }
 
         /// <summary>
@@ -331,15 +332,15 @@ namespace PlanAnalysis
                 string tableOwner;
                 if(string.IsNullOrEmpty(pTable.TableOwner))
                 {
-                    tableOwner = IdentifierNormalizer.Normalize(_sqlParserSchema);
+                    tableOwner = IdentifierNormalizer.NormalizeIdentifier(_sqlParserSchema);
                 }
                 else
                 {
-                    tableOwner = IdentifierNormalizer.Normalize(pTable.TableOwner);
+                    tableOwner = IdentifierNormalizer.NormalizeIdentifier(pTable.TableOwner);
                 }
-                string tableName = IdentifierNormalizer.Normalize(pTable.TableName);
+                string tableName = IdentifierNormalizer.NormalizeIdentifier(pTable.TableName);
                 DBObjectType objType = ModuleDataHeper.GetObjectType(worker, tableOwner, tableName);
-                string tableAlias = IdentifierNormalizer.Normalize(pTable.TableAlias);
+                string tableAlias = IdentifierNormalizer.NormalizeIdentifier(pTable.TableAlias);
 
                 var dbObjWithIndex = new DBObjectWithIndex(tableOwner, tableName, tableAlias, objType, ModuleDataHeper.GetIndexes(worker, tableOwner, tableName));
 

@@ -7,6 +7,7 @@ namespace Zallevio.Module.Common.Presentation.Converters
     using System.Windows.Data;
     using System.Windows.Markup;
     using BindingConverters;
+    using Licensing;
     using Zallevio.Common.Business;
     using Zallevio.Common.Business.DataModel;
 
@@ -26,7 +27,7 @@ namespace Zallevio.Module.Common.Presentation.Converters
             }
             SizeWithUnit psize = (SizeWithUnit) values[EmbeddedDataReader.ReadInt32(500)];
             SizeUnit unit = (SizeUnit) values[EmbeddedDataReader.ReadInt32(504)];
-            SizeWithUnit withUnit = psize.ToUnit(unit);
+            SizeWithUnit withUnit = psize.ConvertTo(unit);
             if (parameter.ToString() == "Maximum")
             {
                 if ((int) unit == EmbeddedDataReader.ReadInt32(508))
@@ -47,7 +48,7 @@ namespace Zallevio.Module.Common.Presentation.Converters
             {
                 return new decimal?((decimal) withUnit.Value);
             }
-            SizeWithUnit unit3 = new SizeWithUnit((double) this.HeadSpace.Value, (SizeUnit) EmbeddedDataReader.ReadInt32(516)).ToUnit(unit);
+            SizeWithUnit unit3 = new SizeWithUnit((double) this.HeadSpace.Value, (SizeUnit) EmbeddedDataReader.ReadInt32(516)).ConvertTo(unit);
             if (withUnit.Value > unit3.Value)
             {
                 return new decimal?((decimal) (withUnit.Value - unit3.Value));

@@ -222,7 +222,7 @@ namespace SqlTuningOptions
 
         private void SetRunSimulation(string DBEngineName, CancellationTokenSource canceller, TestRunMode testMode, int searchAgainTimes, TerminationCriteriaMode terminationMode = TerminationCriteriaMode.Time, long terminationValue = -1)
         {
-            var sql = this.DataModel.ListSQLSimulation.Single(p => p.DBEngineName == DBEngineName);
+            var sql = this.DataModel.ListSQLSimulation.Single(p => p.Name == DBEngineName);
             sql.RunStatistic = new TestRunStatistic
             {
                 Termination = new TerminationStatistic(testMode, terminationMode, terminationValue),
@@ -233,7 +233,7 @@ namespace SqlTuningOptions
 
         private void UpdateRunStep(string DBEngineName, TestRunStep step)
         {
-            var sql = this.DataModel.ListSQLSimulation.Single(p => p.DBEngineName == DBEngineName);
+            var sql = this.DataModel.ListSQLSimulation.Single(p => p.Name == DBEngineName);
             if (sql.RunStatistic == null)
             {
                 sql.RunStatistic = new TestRunStatistic();
@@ -252,30 +252,30 @@ namespace SqlTuningOptions
 
         private void UpdateRunMessage(string DBEngineName, string Message)
         {
-            var sql = this.DataModel.ListSQLSimulation.Single(p => p.DBEngineName == DBEngineName);
+            var sql = this.DataModel.ListSQLSimulation.Single(p => p.Name == DBEngineName);
             ((TestRunStatistic)sql.RunStatistic).Message = Message;
         }
 
         private void UpdateSimulationProperty(SimulationUpdatedMessage simulationType, string DBEngineName, object value)
         {
-            var sql = this.DataModel.ListSQLSimulation.Single(p => p.DBEngineName == DBEngineName);
+            var sql = this.DataModel.ListSQLSimulation.Single(p => p.Name == DBEngineName);
             switch (simulationType)
             {
-                case SimulationUpdatedMessage.ActualPlan:
+                case SimulationUpdatedMessage.ActualPlanViewData:
                     sql.ActualPlanViewData = (PlanViewerSource)value;
                     break;
-                case SimulationUpdatedMessage.EstimatedPlan:
+                case SimulationUpdatedMessage.EstimatePlanViewData:
                     sql.EstimatePlanViewData = (PlanViewerSource)value;
                     break;
-                case SimulationUpdatedMessage.DBObject:
+                case SimulationUpdatedMessage.DBObjects:
                     {
                         sql.DBObjects = (List<DBObjectWithHint>)value;
                         break;
                     }
-                case SimulationUpdatedMessage.Statistics:
+                case SimulationUpdatedMessage.Statistic:
                     sql.Statistic = (PlanStatistic)value;
                     break;
-                case SimulationUpdatedMessage.AbortType:
+                case SimulationUpdatedMessage.Terminated:
                     ((TestRunStatistic)sql.RunStatistic).IsCompleted = true;
                     ((TestRunStatistic)sql.RunStatistic).AbortType = (TestRunAbortType)value;
                     break;

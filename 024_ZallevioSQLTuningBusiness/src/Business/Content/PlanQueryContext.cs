@@ -2,12 +2,12 @@ namespace App.Content
 {
     public class PlanQueryContext
     {
-        private readonly DbConnectionScope helper;
+        private readonly DatabaseSession helper;
         private readonly string planTableFullName;
         private readonly string sqlText;
         private readonly string parsingSchema;
         private readonly System.Threading.CancellationTokenSource cancellationToken;
-        public PlanQueryContext(DbConnectionScope helper, string planTableFullName, string sqlText, string parsingSchema, System.Threading.CancellationTokenSource cancellationToken)
+        public PlanQueryContext(DatabaseSession helper, string planTableFullName, string sqlText, string parsingSchema, System.Threading.CancellationTokenSource cancellationToken)
         {
             this.helper = helper;
             this.planTableFullName = planTableFullName;
@@ -16,7 +16,7 @@ namespace App.Content
             this.cancellationToken = cancellationToken;
         }
 
-        internal DbConnectionScope Helper
+        internal DatabaseSession Helper
         {
             get { return this.helper; }
         }

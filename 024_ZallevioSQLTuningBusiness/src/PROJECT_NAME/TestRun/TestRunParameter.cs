@@ -61,14 +61,5 @@ namespace Zallevio.SQLTuning.Business.TestRun
         }
 
         #endregion
-
-        #region Destructor
-
-        ~TestRunParameter()
-        {
-            Canceller.Dispose();
-        }
-
-        #endregion
     }
 }

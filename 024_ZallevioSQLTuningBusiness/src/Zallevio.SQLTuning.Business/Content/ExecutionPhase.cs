@@ -9,6 +9,13 @@ namespace App.Content
         Executed = 4,
         Measured = 5,
         Reported = 6,
-        Finished = 7
+        Finished = 7,
+        FullTable = 8,
+        Partition = 9,
+        IndexFastFullScan = 10,
+        Index = 11,
+        IndexKeySkipScan = 12,
+        IndexCombine = 13,
+        IndexJoin = 14
     }
 }

@@ -1,5 +1,5 @@
 namespace App.Content
 {
-    internal delegate void CombinationHandler(Combination aCombination);
+    internal delegate void CombinationHandler(CandidateBatch aCombination);
     public delegate bool SqlHandler(string aSQL);
 }

@@ -15,12 +15,12 @@ namespace Zallevio.SQLTuning.Interfaces
         /// <summary>
         /// Evaluate best sql from first row time
         /// </summary>
-        FristRowTime= 1,
+        FirstRowTime= 1,
 
         /// <summary>
         /// Evaluate best sql from physical read
         /// </summary>
-        PhysicalRead,
+        PhysicalReads,
 
         /// <summary>
         /// Evaluate best sql from cpu used

@@ -3,7 +3,6 @@ using System.Waf.Foundation;
 using Zallevio.Infrastructure.Applications.DataModel;
 using System.Waf.Applications;
 using System.Windows.Input;
-using Zallevio.Interfaces.Enumerate;
 using Zallevio.Infrastructure.Interface;
 
 namespace GARREVIA.Infrastructure.Applications.DataModels
@@ -30,7 +29,7 @@ namespace GARREVIA.Infrastructure.Applications.DataModels
                 aDoDelete((ISubNavigationNodeData)NavigationData);
             }, () =>
                 {
-                    return NavigationData.IsWorking == eSessionState.Waiting;
+                    return NavigationData.IsWorking == false;
                 });
 
             closeConnectionCommand = new DelegateCommand(() =>
@@ -38,7 +37,7 @@ namespace GARREVIA.Infrastructure.Applications.DataModels
                 aCloseSession((ISubNavigationNodeData)NavigationData);
             }, () =>
                 {
-                    return NavigationData.IsWorking == eSessionState.Connected;
+                    return NavigationData.IsWorking == false;
                 });
         }
 

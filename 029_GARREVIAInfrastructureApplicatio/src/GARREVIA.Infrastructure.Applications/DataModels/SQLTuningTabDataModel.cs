@@ -17,6 +17,7 @@ namespace GARREVIA.Infrastructure.Applications.DataModels
             mContentView = aContentView;
             mToolBarSource = aToolBarSource;
             mNavigationNode = aNavigationNode;
+            mCloseCommand = aNavigationNode.CloseCommand;
         }
 
         public NavigationNode NavigationNode

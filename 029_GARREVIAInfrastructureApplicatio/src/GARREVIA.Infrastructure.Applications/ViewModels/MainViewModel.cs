@@ -102,7 +102,7 @@ namespace App
         }
 
         void ConnectionNodeService_ConnectionNodesCollectionChanged( object sender, NotifyCollectionChangedEventArgs e ) {
-            this.RaisePropertyChanged(ChangeNotifier.GetPropertyName(() => this.AllConnections));
+            this.RaisePropertyChanged(Licensing.PropertyExpressions.GetPropertyName(() => this.AllConnections));
             if ( e.Action == NotifyCollectionChangedAction.Add ) {
                 if(CurrentConnection == null) CurrentConnection = e.NewItems[0] as BaseConnectionNode;
             } else if ( e.Action == NotifyCollectionChangedAction.Remove ) {
@@ -185,7 +185,7 @@ namespace App
 
         void OnNavigationNodeDataPropertyChanged( object sender, PropertyChangedEventArgs e ) {
             ISubNavigationNodeData subNavigationNodeData = sender as ISubNavigationNodeData;
-            if ( e.PropertyName == ChangeNotifier.GetPropertyName(() => subNavigationNodeData.CommandType)) {
+            if ( e.PropertyName == Licensing.PropertyExpressions.GetPropertyName(() => subNavigationNodeData.CommandType)) {
                 if ( subNavigationNodeData.CommandType == NavigationNodeCommandType.Create ) {
                     var tab = ContentSource.Single(x => x.NavigationNode.NavigationData.Key == subNavigationNodeData.Key).NavigationNode;
                     var fileNavigation = ConnectionFileNavigations.SingleOrDefault(x => x.ConnectionNode==subNavigationNodeData.Connection);
@@ -250,7 +250,7 @@ namespace App
         void ConnectionNodeService_AllConnections( ) {
             if (!m_ConnectionNodeService.GetConnectionNodes().Any() )
                 m_ConnectionNodeService.ShowConnectionManager("");
-            this.RaisePropertyChanged(ChangeNotifier.GetPropertyName(() => this.AllConnections));
+            this.RaisePropertyChanged(Licensing.PropertyExpressions.GetPropertyName(() => this.AllConnections));
         }
 
         public ObservableCollection<BaseConnectionNode> AllConnections
@@ -300,11 +300,11 @@ namespace App
 
         protected override void OnPropertyChanged( PropertyChangedEventArgs e ) {
             base.OnPropertyChanged( e );
-            if ( e.PropertyName == ChangeNotifier.GetPropertyName( ( ) => this.CurrentConnection ) ) {
+            if ( e.PropertyName == Licensing.PropertyExpressions.GetPropertyName( ( ) => this.CurrentConnection ) ) {
                 var connectionChange = m_ConnectionNodeService.ConnectionNodeChanging(CurrentConnection);
                 if ( SelectedContent?.NavigationNode.NavigationData.Connection == null)
                     SelectedContent?.NavigationNode.NavigationData.ChangeConnection( CurrentConnection);
-            } else if ( e.PropertyName == ChangeNotifier.GetPropertyName( () => this.SelectedContent ) ) {
+            } else if ( e.PropertyName == Licensing.PropertyExpressions.GetPropertyName( () => this.SelectedContent ) ) {
                 this.ContentView = SelectedContent?.ContentView;
                 if ( SelectedContent != null && CurrentConnection != SelectedContent.NavigationNode.NavigationData.Connection ) {
                     this.isModelChanging = true;
@@ -422,7 +422,7 @@ namespace App
         }
         private void NavigationNodeEdit(ISubNavigationNodeData arg )
         {
-            this.NavigationNodeDelete(arg, false);
+            this.NavigationNodeDelete(arg, true);
         }       
         private void NavigationNodeDelete(ISubNavigationNodeData arg, bool confirm = true)
         {
@@ -475,6 +475,7 @@ namespace App
         private void NavigationNodeRename(ISubNavigationNodeData arg, string newText )
         {
             if ( TextDuplicated(newText, arg)) throw new Exception( string.Format( Resources2.Navigation_Duplicated,newText ));
+            ((BaseNavigationNodeData)arg).Caption = newText;
             this.container.Value.GetExportedValue<IMultipleSessionModuleContentProvider>().SessionRenameHandler.Invoke(arg, arg.Connection);
         }
 

@@ -89,6 +89,26 @@ namespace Licensing
 			return customAttribute as TAttribute;
 		}
 
+		public static T GetEnum<T>(string value)
+		{
+			return value.ToEnumValue<T>();
+		}
+
+		/// <summary>
+		/// enum -> string value, else its description
+		/// </summary>
+		public static string GetStringValue<T>(T self)
+		{
+			var stringValueAttribute = self.GetAttribute<T, StringValueAttribute>();
+
+			return stringValueAttribute != null ? stringValueAttribute.StringValue : self.ToDescription();
+		}
+
+		public static string GetDescription<T>(T self)
+		{
+			return self.ToDescription();
+		}
+
 		#endregion
 
 		#region name

@@ -25,6 +25,23 @@ namespace Zallevio.Common.Business
         View,
         [StringValue("Index")]
         [System.ComponentModel.Description("Index")]
-        Index
+        Index,
+        InMemoryTable,
+        InmemoryMaterializeView,
+        [StringValue("MATERIALIZED VIEW")]
+        MaterializeView,
+        [StringValue("SYNONYM")]
+        Synonym,
+        WithItem,
+        SelectItem,
+        // other names in use for the same kinds
+        Undefined = Unknown,
+        MaterializedView = MaterializeView,
+        Partition = TablePartition,
+        Subpartition = TableSubPartition,
+        TABLE_PARTITION = TablePartition,
+        TABLE_SUBPARTITION = TableSubPartition,
+        InmemoryMain = TablePartition,
+        InmemoryOption = TableSubPartition
     }
 }

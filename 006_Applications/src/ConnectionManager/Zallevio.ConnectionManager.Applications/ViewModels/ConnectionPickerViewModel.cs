@@ -11,6 +11,7 @@ using Zallevio.ConnectionManager.Applications.DataModels;
 using Zallevio.ConnectionManager.Applications.Views;
 
 using Zallevio.ConnectionManager.Interfaces;
+using Licensing;
 
 namespace ConnectionManager.Services
 {
@@ -179,7 +180,7 @@ namespace ConnectionManager.Services
                 foreach (var item in connections)
                 {
 
-                    ExistedConnections.Add(Cloner.Clone(item));
+                    ExistedConnections.Add(Licensing.ObjectCloner.DeepClone(item));
                 }
 
                 this.ExsitedConnection = ExistedConnections.First();

@@ -19,7 +19,7 @@ namespace App.Protection
             FDataIsolator = new ConnectionDataIsolator();
         }
 
-        private static readonly string strTNSPath = @"\NETWORK\ADMIN\";
+        private static readonly string strTNSPath = @"NETWORK\ADMIN";
         private static readonly string strTNSFileName = @"tnsnames.ora";
         private static char strSplitCharactor = ',';
 
@@ -33,7 +33,7 @@ namespace App.Protection
         /// </summary>
         public static List<string> ReadDataBaseNames()
         {
-            OracleHome ohObj = OracleHomeLocator.GetDefaultOracleHome();
+            OracleHome ohObj = OracleHomeProvider.GetDefaultOracleHome();
             if (ohObj != null)
             {
                 string OracleHomePath = Path.Combine(ohObj.Path, strTNSPath);
@@ -74,7 +74,7 @@ namespace App.Protection
                         if (ch == '#')
                             break;
 
-                        if (ch != '\t' && ch != '\n' && ch != '\r')
+                        if (ch != '\t' && ch != '\n' && ch != '\r' && ch != ' ')
                         {
                             if (ch == '(')
                             {
@@ -88,7 +88,7 @@ namespace App.Protection
                             {
                                 if (stack.Count == 0)
                                 {
-                                    strDataBaseNames += ch.ToString();
+                                    strDataBaseNames += ch == '=' ? strSplitCharactor.ToString() : ch.ToString();
                                 }
                             }
                         }
@@ -152,7 +152,7 @@ namespace App.Protection
         {
             public ConnectionDataIsolator()
             {
-                ConnectionFolder = Path.Combine(AppDataPaths.DataMainFolder, ConnectionFolderName);
+                ConnectionFolder = Path.Combine(Licensing.AppPaths.AppDataFolder, ConnectionFolderName);
                 if (!Directory.Exists(ConnectionFolder))
                 {
                     Zallevio.Common.Business.DataIsolate.FileIsolator.CreateFolder(ConnectionFolder);

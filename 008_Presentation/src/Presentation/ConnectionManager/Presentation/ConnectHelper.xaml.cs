@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Zallevio.ConnectionManager.Applications.ViewModels;
 using Zallevio.ConnectionManager.Interfaces;
 
 

@@ -19,5 +19,19 @@ namespace Zallevio.ConnectionManager.Presentation
         {
             InitializeComponent();
         }
+
+        // PasswordBox.Password cannot be bound: it is copied to and from the connection profile
+        private void PasswordBox_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            var profile = e.NewValue as Zallevio.Connection.Oracle.ConnectionProfile;
+            ((PasswordBox)sender).Password = profile == null ? string.Empty : profile.Password;
+        }
+
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            var box = (PasswordBox)sender;
+            var profile = box.DataContext as Zallevio.Connection.Oracle.ConnectionProfile;
+            if (profile != null && (profile.Password ?? string.Empty) != box.Password) profile.Password = box.Password;
+        }
     }
 }

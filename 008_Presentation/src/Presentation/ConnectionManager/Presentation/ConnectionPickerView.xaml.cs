@@ -22,5 +22,10 @@ namespace Zallevio.ConnectionManager.Presentation
             this.Owner = aOwner as System.Windows.Window;
             return ShowDialog();
         }
+
+        private void OkButton_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
     }
 }

@@ -40,6 +40,13 @@ namespace Zallevio.ConnectionManager.Presentation
         {
             return;
         }
+
+        // PasswordBox.Password cannot be bound: it is copied to the connection profile
+        private void PasswordInput_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            var profile = PasswordInput.DataContext as Zallevio.Connection.Oracle.ConnectionProfile;
+            if (profile != null) profile.Password = PasswordInput.Password;
+        }
         #endregion
     }
 }

@@ -20,7 +20,7 @@ namespace Zallevio.ControlLibrary.Common.Attributes
 				throw new ArgumentException(String.Format("Binding instance must be '{0}'", FBindingType.ToString()));
 			}
 
-			return (bool)FBindingType.GetProperty(FBindingProperty).GetValue(aBindingInstance);
+			return (bool?)FBindingType.GetProperty(FBindingProperty).GetValue(aBindingInstance) == true;
 		}
 	}
 }

@@ -54,6 +54,7 @@ namespace Zallevio.ControlLibrary.ExecutionPlanViewer
 				this.DialogResult = true;
 				this.Close();
 			}, true);
+			this.DataContext = this;
 		}
 
 		#region Property

@@ -63,7 +63,7 @@ namespace Zallevio.ControlLibrary.ExecutionPlanViewer
                     this.settings.PropertyChanged += Settings_PropertyChanged;
                 }
 
-                this.settings.Update(value);
+                this.NotifyPropertyChanged();
             }
         }
 
@@ -82,6 +82,18 @@ namespace Zallevio.ControlLibrary.ExecutionPlanViewer
         private void Settings_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             this.FitTreeListView();
+        }
+
+        private void ShowOptionWindow()
+        {
+            if (new OptionWindow(this.Settings, this.FindWindow(this)).ShowDialog() == true)
+            {
+                this.SettingsChanged?.Invoke(this, EventArgs.Empty);
+            }
+            else
+            {
+                this.Settings.Load();
+            }
         }
 
         private Window FindWindow(DependencyObject aChild)

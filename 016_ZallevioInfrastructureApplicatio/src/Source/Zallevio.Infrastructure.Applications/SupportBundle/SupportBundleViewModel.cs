@@ -149,7 +149,7 @@ namespace App.Resources
 
             using (Zip zip = new Zip(fileDialogResult.FileName))
             {
-                foreach (string filePath in LogFileList)
+                foreach (string filePath in LogFileList ?? new string[0])
                 {
                     zip.AddFile(filePath, StringTable.ReadString(325) + Path.GetFileName(filePath));
                 }

@@ -21,5 +21,10 @@ namespace Zallevio.Module.Common.Business.DataModel
 
         [Description("Out of memory")]
         OutOfMemory = 5,
+        // the STATUS values of INMEMORY_STATUS
+        POPULATING = Started,
+        POPULATED = Completed,
+        ERROR = Failed,
+        NON_POPULATED = Waiting,
     }
 }

@@ -7,5 +7,6 @@ namespace Zallevio.Module.Common.Business.DataModel.SQLWorkload
         SGA,
 
         AWR,
+        StatspackSGA = SGA,
     }
 }

@@ -7,5 +7,7 @@ namespace Zallevio.Module.Common.Business.DataModel.SQLWorkload
         ByDateRange = 1,
 
         All = 2,
+        WithIn = ByDate,
+        WithInRange = ByDateRange,
     }
 }

@@ -18,5 +18,7 @@ namespace Zallevio.Module.Common.Business.DataModel.SQLWorkload
 
         [Description("MERGE")]
         UPSERT,
+        [Description("PL/SQL EXECUTE")]
+        BEGIN,
     }
 }

@@ -86,9 +86,9 @@ namespace PlanAnalysis
 
                 if (tokenSource.IsCancellationRequested)
                 {
-                    if (context.AbortType != TestRunAbortType.AllWait)
+                    if (context.AbortType != TestRunAbortType.TerminatedByCriteria)
                     {
-                        context.AbortType = TestRunAbortType.UserBreak;
+                        context.AbortType = TestRunAbortType.UserAborted;
                     }
                     return null;
                 }
@@ -109,7 +109,7 @@ namespace PlanAnalysis
         private static void OnTimeout(object state)
         {
             PlanRunRequest context = (PlanRunRequest)state;
-            context.AbortType = TestRunAbortType.AllWait;
+            context.AbortType = TestRunAbortType.TerminatedByCriteria;
             context.Terminated?.Invoke();
         }
 
@@ -261,7 +261,7 @@ namespace PlanAnalysis
 
         private static void ClearPlanTable(DatabaseSession helper)
         {
-            string query = String.Format(ResourceStrings.DecodeString(5460), helper.TestRunName, ParameterName);
+            string query = "DELETE FROM " + String.Format(ResourceStrings.DecodeString(5460), helper.TestRunName, ParameterName);
             TableStatsGatherer.ExecuteNonQueryWithYield(helper, query);
         }
 

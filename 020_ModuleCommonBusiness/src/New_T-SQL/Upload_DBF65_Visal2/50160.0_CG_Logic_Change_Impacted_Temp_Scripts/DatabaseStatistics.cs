@@ -7,6 +7,9 @@ namespace PlanAnalysis
 
     public partial class DatabaseStatistics
     {
+        /// <summary>The value given to a bind variable without one.</summary>
+        private const string c5aebf93fd4b868dcee77a5f5df0645b7 = "NULL";
+
         private class PlanRunRequest
         {
             internal DatabaseSession Helper { get; set; }
@@ -186,7 +189,7 @@ namespace PlanAnalysis
         /// <summary>
         /// Get Temporary Column Properties
         /// </summary>
-        private static String GetTempScopeGlobalTemporaryCreateSQLColumns(List<ColumnDefinition> tempColumnSourceInfo)
+        private static String BuildColumnDefinitions(List<ColumnDefinition> tempColumnSourceInfo)
         {
             var columsString = string.Empty;
             var order = 1;
@@ -219,7 +222,7 @@ namespace PlanAnalysis
         /// <summary>
         /// Get Temp Bind Variables values Column Properties  
         /// </summary>
-        private static String GetTempBindVariablesColumns(List<Zallevio.Module.Common.Interface.BindVariable> BindVariables)
+        private static String BuildBindDeclarations(List<Zallevio.Module.Common.Interface.BindVariable> BindVariables)
         {
             if (BindVariables == null)
             {
@@ -240,7 +243,7 @@ namespace PlanAnalysis
         /// <summary>
         /// Get Temp Bind Variables values Column Properties  
         /// </summary>
-        private static String GetTempBindVariablesValueColumns(List<Zallevio.Module.Common.Interface.BindVariable> BindVariables)
+        private static String BuildBindAssignments(List<Zallevio.Module.Common.Interface.BindVariable> BindVariables)
         {
             if (BindVariables == null)
             {
@@ -346,7 +349,7 @@ namespace PlanAnalysis
         /// <summary>
         /// Get Dynamic wait setup template sql
         /// </summary>
-        private static String GetTempDynamicWaitSetupTemplateSQL(int rowNumber)
+        private static String BuildPositionList(int rowNumber)
         {
             var returnSqlValue = string.Empty;
             for (int i = EmbeddedBinaryReader.ReadInt32(2256); i <= rowNumber; i += EmbeddedBinaryReader.ReadInt32(2260))
@@ -364,7 +367,7 @@ namespace PlanAnalysis
             return returnSqlValue;
         }
 
-        private static Dictionary<string, string> GetSourceDictionary(List<Zallevio.Module.Common.Interface.BindVariable> BindVariables)
+        private static Dictionary<string, string> MapBindNamesToPositions(List<Zallevio.Module.Common.Interface.BindVariable> BindVariables)
         {
             if (BindVariables == null)
             {

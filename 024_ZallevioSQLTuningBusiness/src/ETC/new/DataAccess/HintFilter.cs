@@ -50,7 +50,7 @@ namespace App.Content
             hints.Add(new ContentDescriptor((ExecutionPhase)Limits.GetInt32(712), SqlTemplates.GetString(1275), option.Hints.FORCE_XML_QUERY_REWRITE));
             hints.Add(new ContentDescriptor((ExecutionPhase)Limits.GetInt32(716), SqlTemplates.GetString(1322), option.Hints.INLINE_XMLTYPE_NT));
             hints.Add(new ContentDescriptor((ExecutionPhase)Limits.GetInt32(720), SqlTemplates.GetString(1357), option.Hints.NO_COST_XML_QUERY_REWRITE));
-            hints.Add(new ContentDescriptor((ExecutionPhase)Limits.GetInt32(724), SqlTemplates.GetString(1408), option.Hints.NO_COST_XML_QUERY_REWRITE));
+            hints.Add(new ContentDescriptor((ExecutionPhase)Limits.GetInt32(724), SqlTemplates.GetString(1408), option.Hints.NO_XML_DML_REWRITE));
             hints.Add(new ContentDescriptor((ExecutionPhase)Limits.GetInt32(728), SqlTemplates.GetString(1445), option.Hints.NO_XML_QUERY_REWRITE));
             hints.Add(new ContentDescriptor((ExecutionPhase)Limits.GetInt32(732), SqlTemplates.GetString(1486), option.Hints.NO_XMLINDEX_REWRITE));
             hints.Add(new ContentDescriptor((ExecutionPhase)Limits.GetInt32(736), SqlTemplates.GetString(1525), option.Hints.NO_XMLINDEX_REWRITE_IN_SELECT));

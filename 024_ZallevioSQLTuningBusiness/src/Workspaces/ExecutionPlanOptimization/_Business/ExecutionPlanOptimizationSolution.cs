@@ -9,7 +9,7 @@ namespace App.Content
         private readonly bool isLimited;
         private readonly int limitedCount;
         private readonly string originalSql;
-        private readonly TableInfoList blocks;
+        private readonly PlanAnalysis.IndexedObjectGroupList blocks;
         private readonly Zallevio.SQLTuning.Interfaces.IIntelligenceLevelOption options;
         private readonly System.Threading.SynchronizationContext context;
         private readonly System.Threading.CancellationTokenSource canceller;
@@ -17,7 +17,7 @@ namespace App.Content
         private readonly System.Action<int> updateTotalSqlScenariosFound;
         private readonly System.Func<Zallevio.ControlLibrary.ExecutionPlanViewer.Model.PlanViewerSource, bool> checkPlanUniqueness;
 
-        public TuningSession(Zallevio.Connection.Oracle.ConnectionProfile connection, Zallevio.Infrastructure.Interface.PlanTableType planTableType, string planTable, string parsingSchema, string originalSql, TableInfoList blocks, Zallevio.SQLTuning.Interfaces.IIntelligenceLevelOption options, bool isLimited, int limitedCount, System.Action<string, Zallevio.ControlLibrary.ExecutionPlanViewer.Model.PlanViewerSource> addNewScenario, System.Action<int> updateTotalSqlScenariosFound, System.Func<Zallevio.ControlLibrary.ExecutionPlanViewer.Model.PlanViewerSource, bool> checkPlanUniqueness, System.Threading.CancellationTokenSource canceller, System.Threading.SynchronizationContext context)
+        public TuningSession(Zallevio.Connection.Oracle.ConnectionProfile connection, Zallevio.Infrastructure.Interface.PlanTableType planTableType, string planTable, string parsingSchema, string originalSql, PlanAnalysis.IndexedObjectGroupList blocks, Zallevio.SQLTuning.Interfaces.IIntelligenceLevelOption options, bool isLimited, int limitedCount, System.Action<string, Zallevio.ControlLibrary.ExecutionPlanViewer.Model.PlanViewerSource> addNewScenario, System.Action<int> updateTotalSqlScenariosFound, System.Func<Zallevio.ControlLibrary.ExecutionPlanViewer.Model.PlanViewerSource, bool> checkPlanUniqueness, System.Threading.CancellationTokenSource canceller, System.Threading.SynchronizationContext context)
         {
             this.connection = connection;
             this.planTable = planTable;
@@ -49,7 +49,7 @@ namespace App.Content
 
         public string OriginalSQL { get { return originalSql; } }
 
-        public TableInfoList Blocks { get { return blocks; } }
+        public PlanAnalysis.IndexedObjectGroupList Blocks { get { return blocks; } }
 
         public Zallevio.SQLTuning.Interfaces.IIntelligenceLevelOption Options { get { return options; } }
 
@@ -68,11 +68,6 @@ namespace App.Content
         {
             Canceller.Cancel();
             IsAborted = Limits.GetValue(384) != 0;
-        }
-
-        ~TuningSession()
-        {
-            Canceller.Dispose();
         }
     }
 }

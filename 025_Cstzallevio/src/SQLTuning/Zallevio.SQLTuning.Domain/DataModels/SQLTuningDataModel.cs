@@ -10,6 +10,7 @@ using Zallevio.Module.Common.Interface;
 using Zallevio.SQLTuning.Business.TestRun;
 using Zallevio.SQLTuning.Domain.Utils;
 using Zallevio.SQLTuning.Interfaces;
+using Zallevio.ControlLibrary.Common.Utils;
 
 
 namespace Zallevio.SQLTuning.Domain.DataModels
@@ -81,7 +82,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
             {
                 if (!FListSQLSimulation.IsEmpty())
                 {
-                    FOriginalSimulation = FListSQLSimulation.SingleOrDefault(o => o.Type == PlanGenerationType.FromStorage);
+                    FOriginalSimulation = FListSQLSimulation.SingleOrDefault(o => o.Type == PlanGenerationType.Original);
                 }
                 else
                 {
@@ -161,9 +162,9 @@ namespace Zallevio.SQLTuning.Domain.DataModels
                     {
                         var newSimulation = (SQLSimulation)item;
                         newSimulation.PropertyChanged += SimulationPropertyChanged;
-                        if (newSimulation.Type == PlanGenerationType.FromStorage)
+                        if (newSimulation.Type == PlanGenerationType.Original)
                         {
-                            RaisePropertyChanged(PropertyExtensions.GetPropertyName(() => OriginalSimulation));
+                            RaisePropertyChanged(PropertyExtension.GetPropertyName(() => OriginalSimulation));
                         }
                     }
                 }
@@ -186,7 +187,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
             }
             else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                RaisePropertyChanged(PropertyExtensions.GetPropertyName(() => OriginalSimulation));
+                RaisePropertyChanged(PropertyExtension.GetPropertyName(() => OriginalSimulation));
             }
         }
 
@@ -194,13 +195,13 @@ namespace Zallevio.SQLTuning.Domain.DataModels
         {
             var simulation = (SQLSimulation)sender;
 
-            if (e.PropertyName == PropertyExtensions.GetPropertyName(() => simulation.Statistic))
+            if (e.PropertyName == PropertyExtension.GetPropertyName(() => simulation.Statistic))
             {
                 Compare2MaxValues(simulation);
                 FindBestSimulation(simulation);
-                if (simulation.Type == PlanGenerationType.FromStorage)
+                if (simulation.Type == PlanGenerationType.Original)
                 {
-                    RaisePropertyChanged(PropertyExtensions.GetPropertyName(() => OriginalSimulation));
+                    RaisePropertyChanged(PropertyExtension.GetPropertyName(() => OriginalSimulation));
                 }
             }
         }
@@ -215,7 +216,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
 
                 if (OriginalSimulation == null)
                 {
-                    RaisePropertyChanged(PropertyExtensions.GetPropertyName(() => OriginalSimulation));
+                    RaisePropertyChanged(PropertyExtension.GetPropertyName(() => OriginalSimulation));
                 }
 
                 foreach (var simulation in ListSQLSimulation)
@@ -225,9 +226,9 @@ namespace Zallevio.SQLTuning.Domain.DataModels
                 FindMaxValue();
                 FindBestSimulation();
             }
-            else if (e.PropertyName == PropertyExtensions.GetPropertyName(() => IsLimitedVersion) ||
-                e.PropertyName == PropertyExtensions.GetPropertyName(() => EnableFullPower) ||
-                e.PropertyName == PropertyExtensions.GetPropertyName(() => Criteria))
+            else if (e.PropertyName == PropertyExtension.GetPropertyName(() => IsLimitedVersion) ||
+                e.PropertyName == PropertyExtension.GetPropertyName(() => EnableFullPower) ||
+                e.PropertyName == PropertyExtension.GetPropertyName(() => Criteria))
             {
                 FindMaxValue();
                 FindBestSimulation();

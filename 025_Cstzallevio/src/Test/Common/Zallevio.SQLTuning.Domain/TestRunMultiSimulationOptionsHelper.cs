@@ -22,15 +22,15 @@ namespace Zallevio.SQLTuning.Domain.Utils
         private readonly static string TEST_RUN_CRITERIA_NUMBER_OF_ALTERNATIVES = "TEST_RUN_CRITERIA_NUMBER_OF_ALTERNATIVES";
         private readonly static string TEST_RUN_CRITERIA_PERCENTAGE_OF_ALTERNATIVES = "TEST_RUN_CRITERIA_PERCENTAGE_OF_ALTERNATIVES";
 
-        private readonly static RetrievalMethod TEST_RUN_RETRIEVAL_METHOD_DEFAULT = RetrievalMethod.UsingScript;
+        private readonly static RetrievalMethod TEST_RUN_RETRIEVAL_METHOD_DEFAULT = RetrievalMethod.AllOnce;
 		private readonly static int TEST_RUN_RETRIEVAL_USER_DEFINE_TIMES_DEFAULT = 10;
 		private readonly static int TEST_RUN_RETRIEVAL_USER_DEFINE_ORGINAL_REFERENCE_TIME_DEFAULT = 20;
-		private readonly static TerminationCriteriaMode TEST_RUN_TERMINATION_MODE_DEFAULT = TerminationCriteriaMode.Single;
+		private readonly static TerminationCriteriaMode TEST_RUN_TERMINATION_MODE_DEFAULT = TerminationCriteriaMode.FastestSQL;
 		private readonly static int TEST_RUN_TERMINATION_DELAY_DEFAULT = 5;
 		private readonly static int TEST_RUN_TERMINATION_PERCENTAGE_OF_ORIGINAL_TIME_DEFAULT = 130;
 		private readonly static TimeSpan TEST_RUN_TERMINATION_USER_DEFINED_TIME_DEFAULT = TimeSpan.Parse("00:05:00");
 		private readonly static bool TEST_RUN_TERMINATION_USER_DEFINED_ALLOW_TERMINATION_ORGINAL_DEFAULT = true;
-        private readonly static TestRunCriteriaMode TEST_RUN_CRITERIA_MODE_DEFAULT = TestRunCriteriaMode.NoConditins;
+        private readonly static TestRunCriteriaMode TEST_RUN_CRITERIA_MODE_DEFAULT = TestRunCriteriaMode.AllAlternatives;
         private readonly static int TEST_RUN_CRITERIA_NUMBER_OF_ALTERNATIVES_DEFAULT = 5;
         private readonly static int TEST_RUN_CRITERIA_PERCENTAGE_OF_ALTERNATIVES_DEFAULT = 50;
 
@@ -78,23 +78,23 @@ namespace Zallevio.SQLTuning.Domain.Utils
         private static TestRunOrder GetTestRunOrder(OptionStore aSettings)
         {
             var readSettings = (IOptionStore)aSettings;
-            var runOrder = readSettings.GetReadDataObject(TEST_RUN_ORDER, TestRunOrder.ListBestFirst, true);
+            var runOrder = readSettings.GetReadDataObject(TEST_RUN_ORDER, TestRunOrder.Natural, true);
             if (runOrder != null)
             {
-                return ValueConverter.ToEnum<TestRunOrder>(runOrder.ToString());
+                return Licensing.DefaultValues.ToEnum<TestRunOrder>(runOrder.ToString());
             }
-            return TestRunOrder.ListBestFirst;
+            return TestRunOrder.Natural;
         }
 
         private static TestRunExecuteMode GetMode(OptionStore aSettings)
         {
             var readSettings = (IOptionStore)aSettings;
-            var mode = readSettings.GetReadDataObject(TEST_RUN_EXECUTE_MODE, TestRunExecuteMode.Normal, true);
+            var mode = readSettings.GetReadDataObject(TEST_RUN_EXECUTE_MODE, TestRunExecuteMode.Static, true);
             if (mode != null)
             {
-                return ValueConverter.ToEnum<TestRunExecuteMode>(mode.ToString());
+                return Licensing.DefaultValues.ToEnum<TestRunExecuteMode>(mode.ToString());
             }
-            return TestRunExecuteMode.Normal;
+            return TestRunExecuteMode.Static;
         }
 
         private static RunTimeRetrieval GetRetrieval(OptionStore aSettings, bool aIsOriginalIncluded)
@@ -105,7 +105,7 @@ namespace Zallevio.SQLTuning.Domain.Utils
             var method = readSettings.GetReadDataObject(TEST_RUN_RETRIEVAL_METHOD, TEST_RUN_RETRIEVAL_METHOD_DEFAULT, true);
             if (method != null)
             {
-                result.Method = ValueConverter.ToEnum<RetrievalMethod>(method.ToString());
+                result.Method = Licensing.DefaultValues.ToEnum<RetrievalMethod>(method.ToString());
             }
             else
             {
@@ -114,9 +114,9 @@ namespace Zallevio.SQLTuning.Domain.Utils
 
             if (!aIsOriginalIncluded)
             {
-                if (result.Method == RetrievalMethod.None || result.Method == RetrievalMethod.UsingPlan)
+                if (result.Method == RetrievalMethod.OriginalTwiceOtherOnce || result.Method == RetrievalMethod.UserDefined)
                 {
-                    result.Method = RetrievalMethod.UsingScript;
+                    result.Method = RetrievalMethod.AllOnce;
                 }
             }
 
@@ -151,7 +151,7 @@ namespace Zallevio.SQLTuning.Domain.Utils
             var mode = readSettings.GetReadDataObject(TEST_RUN_TERMINATION_MODE, TEST_RUN_TERMINATION_MODE_DEFAULT, true);
             if (mode != null)
             {
-                result.Mode = ValueConverter.ToEnum<TerminationCriteriaMode>(mode.ToString());
+                result.Mode = Licensing.DefaultValues.ToEnum<TerminationCriteriaMode>(mode.ToString());
             }
             else
             {
@@ -160,7 +160,7 @@ namespace Zallevio.SQLTuning.Domain.Utils
 
             if (!aIsOriginalIncluded && !aIsOriginalAltHasStatistic)
             {
-                if (result.Mode == TerminationCriteriaMode.Percentage)
+                if (result.Mode == TerminationCriteriaMode.PercentageOfOriginal)
                 {
                     result.Mode = TEST_RUN_TERMINATION_MODE_DEFAULT;
                 }
@@ -218,7 +218,7 @@ namespace Zallevio.SQLTuning.Domain.Utils
             var mode = readSettings.GetReadDataObject(TEST_RUN_CRITERIA_MODE, TEST_RUN_CRITERIA_MODE_DEFAULT, true);
             if (mode != null)
             {
-                result.Mode = ValueConverter.ToEnum<TestRunCriteriaMode>(mode.ToString());
+                result.Mode = Licensing.DefaultValues.ToEnum<TestRunCriteriaMode>(mode.ToString());
             }
             else
             {

@@ -27,7 +27,7 @@ namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
 
         private void AOption_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == ChangeNotifier.GetPropertyName(() => mOptions.PredefinedLevel))
+            if (e.PropertyName == Licensing.PropertyExpressions.GetPropertyName(() => mOptions.PredefinedLevel))
             {
                 CurrentSelectedID = GetLevelSelectedID(mOptions.PredefinedLevel);
             }
@@ -35,7 +35,7 @@ namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
 
         private void IntelligenceLevelOptionsTab_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == ChangeNotifier.GetPropertyName(() => CurrentLevelSelected))
+            if (e.PropertyName == Licensing.PropertyExpressions.GetPropertyName(() => CurrentLevelSelected))
             {
                 SetPredefinedLevel(CurrentLevelSelected);
             }
@@ -45,7 +45,7 @@ namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
         {
             if (mSetter == null)
             {
-                mSetter = mOptions.GetType().GetProperty(ChangeNotifier.GetPropertyName(() => mOptions.PredefinedLevel));
+                mSetter = mOptions.GetType().GetProperty(Licensing.PropertyExpressions.GetPropertyName(() => mOptions.PredefinedLevel));
             }
 
             mSetter.SetValue(mOptions, aLevel);
@@ -59,7 +59,7 @@ namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
                 if (_CurrentSelectedID != value)
                 {
                     SetProperty(ref _CurrentSelectedID, value);
-                    RaisePropertyChanged(ChangeNotifier.GetPropertyName(() => CurrentLevelSelected));
+                    RaisePropertyChanged(Licensing.PropertyExpressions.GetPropertyName(() => CurrentLevelSelected));
                 }
             }
         }

@@ -67,7 +67,7 @@ namespace App
             var useInstallationId = FLicenseController.Value.GetUseInstallationId();
             var result = FLicenseController.Value.ShowLicenseWindow(this.FShellService.Value.ShellView, useInstallationId.GetValueOrDefault());
 
-            this.RaisePropertyChanged(ChangeNotifier.GetPropertyName(() => this.IsLimitedVersion));
+            this.RaisePropertyChanged(Licensing.PropertyExpressions.GetPropertyName(() => this.IsLimitedVersion));
         }
 
         public void ShowOptions()

@@ -14,6 +14,6 @@ namespace Licensing
 
         protected override RegistryKey RootKey => RegistryKey
             .FromHandle(Registry.CurrentUser.Handle, registryView)
-            .OpenSubKey(Path.Combine(RootKeyStart, ProductInfo.CompanyName));
+            .OpenSubKey(Path.Combine(ApplicationRoot, ProductInfo.CompanyName));
     }
 }

@@ -7,6 +7,8 @@ namespace Licensing
         Daily = 2,
         Weekly = 3,
         Monthly = 4,
-        Yearly = 5
+        Yearly = 5,
+        // the licence status (LicenseManager)
+        Invalid, InvalidKey, InvalidProduct, InvalidVersion, Limited, Unlimited, Permanent = Unlimited
     }
 }

@@ -6,6 +6,8 @@ namespace Licensing
         Compact = 1,
         Balanced = 2,
         Maximum = 3,
-        Custom = 4
+        Custom = 4,
+        // the licence key types (LicenseNative)
+        Trial10 = Default, Trial30 = Compact, CommercialNormal1 = Balanced, CommercialNormal2 = Maximum, None = Custom
     }
 }

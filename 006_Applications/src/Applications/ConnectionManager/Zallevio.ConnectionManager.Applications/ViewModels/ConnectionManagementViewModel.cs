@@ -127,7 +127,7 @@ namespace ConnectionManager.Services
         private void ShowManagementWindow(string connectionString) {
             var viewModel = this.connectionEditorFactory.CreateExport().Value;
 
-            var connection = this.connectionService.Connections.SingleOrDefault(x => x.Connection.Name == connectionString);
+            var connection = this.connectionService.Connections.SingleOrDefault(x => x.Connection.Key == connectionString);
             viewModel.EditConnection(this.shellService.ShellView, connection);
         }
 

@@ -4,10 +4,6 @@ using System.Data.Common;
 using Zallevio.DatabaseFeatureWrapper.Oracle.Models;
 using Zallevio.Connection.Oracle;
 
-using Zallevio.WpfApplicationFramework.Utilities;
-using Zallevio.DatabaseFeatureWrapper.Oracle.Properties;
-using Zallevio.WpfApplicationFramework.Logging;
-using Zallevio.WpfApplicationFramework.UIControllers.DialogController;
 using System.Collections.Generic;
 
 namespace Zallevio.DatabaseFeatureWrapper.Oracle.Interfaces

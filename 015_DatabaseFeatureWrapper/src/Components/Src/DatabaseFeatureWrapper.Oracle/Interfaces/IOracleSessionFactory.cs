@@ -1,9 +1,9 @@
 using System.Data.Common;
 
 using Zallevio.Connection.Oracle;
+using OracleDataAccess;
 using Zallevio.DatabaseFeatureWrapper.Oracle.Models;
 
-using Zallevio.WpfApplicationFramework.Logging;
 
 namespace Zallevio.DatabaseFeatureWrapper.Oracle.Interfaces
 {

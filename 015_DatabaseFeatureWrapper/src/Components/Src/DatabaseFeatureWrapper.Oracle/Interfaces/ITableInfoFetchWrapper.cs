@@ -3,10 +3,6 @@ using System.Data.Common;
 using Zallevio.Connection.Oracle;
 using Zallevio.DatabaseFeatureWrapper.Oracle.Models;
 
-using Zallevio.WpfApplicationFramework.Utilities;
-using Zallevio.DatabaseFeatureWrapper.Oracle.Properties;
-using Zallevio.WpfApplicationFramework.Logging;
-using Zallevio.WpfApplicationFramework.UIControllers.DialogController;
 using System.Collections.Generic;
 
 namespace Zallevio.DatabaseFeatureWrapper.Oracle.Interfaces

@@ -142,7 +142,7 @@ namespace Zallevio.Infrastructure.Business
                 allow_ADVANCED = ",+ADVANCED";
             }
 
-            string planCondition = String.Format(" WHERE SQL_ID = :1 AND TYPE = 'ALL' AND FORMAT LIKE 'ALL%{0}'", allow_ADVANCED);
+            string planCondition = "SELECT * FROM V$SQL_PLAN WHERE SQL_ID = :1 AND CHILD_NUMBER = 0";
 
             steps = GetPlanStepListFromDB(helper, planCondition, aSQLID);
         }
@@ -169,7 +169,7 @@ namespace Zallevio.Infrastructure.Business
 
         private static string GetTextPlanFromDB(DatabaseSession aHelper, string aStatementId, string aPlanTable)
         {
-            string aLocalSQlText = String.Format(@"SELECT * FROM table(dbms_xplan.display('{0}'))", aPlanTable);
+            string aLocalSQlText = String.Format(@"SELECT * FROM table(dbms_xplan.display('{0}', :1))", aPlanTable);
 
             return GetTextPlanFromDBInternal(aHelper, aLocalSQlText, aStatementId);
         }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
+using Licensing;
 using Zallevio.Infrastructure.Interface;
 
 namespace Zallevio.Infrastructure.Presentation.Converters
@@ -24,17 +25,17 @@ namespace Zallevio.Infrastructure.Presentation.Converters
 
             string resultText = string.Empty;
             List<string> needGrantUsers = (List<string>)values[0];
-            if (needGrantUsers != null && !needGrantUsers.IsEmpty())
+            if (needGrantUsers != null && !needGrantUsers.IsNullOrEmpty())
             {
                 String userlist = String.Join(" ", needGrantUsers);
                 resultText += String.Format("Below users need to be granted {0}:" + Environment.NewLine, userlist);
             }
 
             var missingPrivileges = (List<ObjectPrivilege>)values[1];
-            if (missingPrivileges != null && !missingPrivileges.IsEmpty())
+            if (missingPrivileges != null && !missingPrivileges.IsNullOrEmpty())
             {
                 var select = missingPrivileges.Where(l => l.Privilege == "Select").ToList();
-                if (!select.IsEmpty())
+                if (!select.IsNullOrEmpty())
                 {
                     resultText += String.Format("Below views need to be granted {0}:" + Environment.NewLine, "select");
                     foreach (var item in select)
@@ -44,7 +45,7 @@ namespace Zallevio.Infrastructure.Presentation.Converters
                 }
 
                 var execution = missingPrivileges.Where(l => l.Privilege == "Execute").ToList();
-                if (!execution.IsEmpty())
+                if (!execution.IsNullOrEmpty())
                 {
                     resultText += String.Format("Below functions/pakcages need to be granted {0}:" + Environment.NewLine, "execution");
                     foreach (var item in execution)

@@ -53,7 +53,7 @@ namespace App.StrongName
             {
                 this._Options_SGA = (SQLWorkloadSGAOptions)value;
                 this._Options_SGA.NotifyAllChanged();
-                this.RaisePropertyChanged("Options_SGA");
+                this.RaisePropertyChanged("Options");
             }
         }
 

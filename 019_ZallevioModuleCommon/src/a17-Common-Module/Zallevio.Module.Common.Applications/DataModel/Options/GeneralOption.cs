@@ -12,7 +12,7 @@ namespace App.StrongName
         private string planTableName;
         private bool checkPrivilegesWhenConnect;
 
-        [RegistryAttribute("Plan Table Type", PlanTableType.HistoricSQL)]
+        [RegistryAttribute("Plan Table Type", PlanTableType.UseOraclePlanTable)]
         public PlanTableType PlanTableSource
         {
             get { return planTableSource; }
@@ -65,8 +65,8 @@ namespace App.StrongName
         {
             get
             {
-                if (PlanTableSource == PlanTableType.None
-                    || PlanTableSource == PlanTableType.BuiltInSQL)
+                if (PlanTableSource == PlanTableType.UseOraclePlanTable
+                    || PlanTableSource == PlanTableType.UseZallevioPlanTable)
                 {
                     return true;
                 }

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using gudusoft.gsqlparser;
 using Zallevio.Common.Business;
+using OracleDataAccess;
 
 namespace PlanAnalysis
 {
@@ -77,7 +78,7 @@ namespace PlanAnalysis
             {
                 if (tokenList[tokenCount - 3].DBObjType == EDBObjectType.Column)
                 {
-                    if (tokenList[tokenCount - 2].TokenType == ETokenType.Asterisk)
+                    if (tokenList[tokenCount - 2].TokenType == ETokenType.Dot)
                     {
                         return tokenList[tokenCount - 1].DBObjType == EDBObjectType.TableVariable;
                     }
@@ -184,9 +185,9 @@ namespace PlanAnalysis
 
 
                 BindVariableInfo assignEditorJoin = list.First(p => p.BindVarName.ToUpper() == variableName.ToUpper());
-                assignEditorJoin.ColumnName = IdentifierNormalizer.DeleteDoubleQuot(col_name);
-                assignEditorJoin.TableName = IdentifierNormalizer.DeleteDoubleQuot(tbl_name);
-                assignEditorJoin.OwnerName = IdentifierNormalizer.DeleteDoubleQuot(owner);
+                assignEditorJoin.ColumnName = IdentifierNormalizer.NormalizeIdentifier(col_name);
+                assignEditorJoin.TableName = IdentifierNormalizer.NormalizeIdentifier(tbl_name);
+                assignEditorJoin.OwnerName = IdentifierNormalizer.NormalizeIdentifier(owner);
             }
 
             return list;
@@ -307,7 +308,7 @@ namespace PlanAnalysis
                 {
                     if (!string.IsNullOrEmpty(TableName))
                     {
-                        return string.IsNullOrEmpty(ColumnName);
+                        return !string.IsNullOrEmpty(ColumnName);
                     }
                     return false;
                 }

@@ -298,7 +298,7 @@ namespace PlanAnalysis
                         PlanViewerSource planSource;
                         IEnumerable<PlanStep> planSteps = null;
 
-                        OraclePlanHelper.GetEstimatePlan(session, parameter.PlanTableFullName, sqlItem.Statistics.SQLText, sqlItem.Statistics.ParsingSchema, ref planText, ref planSteps, null);
+                        OraclePlanHelper.GetEstimatePlan(session, parameter.PlanTableFullName, sqlItem.Statistics.SQLText, sqlItem.Statistics.ParsingSchema, out planText, out planSteps, null);
                         if (planSteps == null)
                         {
                             parameter.UpdateInvalidSqlMessage(sqlItem, InvalidReasons.InValidSQLPlan, null);
@@ -338,7 +338,7 @@ namespace PlanAnalysis
 
                         sqlObjectItems.Add(sqlObjectItem);
 
-                        validSqlCount += 20;
+                        validSqlCount += 1;
                         parameter.UpdateValidSQLCountCallBack(validSqlCount);
                         parameter.UpdateTotalDBObjectsCallBack(segments.Count);
                         if (progress % 10 == 0)

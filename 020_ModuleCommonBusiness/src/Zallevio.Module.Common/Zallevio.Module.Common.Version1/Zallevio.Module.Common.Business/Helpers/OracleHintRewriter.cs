@@ -7,11 +7,11 @@ namespace PlanAnalysis
 {
     public class OracleHintRewriter
     {
-        private static readonly string _hintFormatOracle_AnalyzeStatistics = "LABEL_035";
-        private static readonly string _hintFormatOracle_ExecutionPlan = "LABEL_036";
-        private static readonly string _hintFormatOracle_Trace = "LABEL_037";
-        private static readonly string _hintFormatOracle_ElapsedTimeTrace = "LABEL_038";
-        private static readonly string _hintFormatMysql_ExecutionPlan = "LABEL_039";
+        private static readonly string _hintFormatOracle_AnalyzeStatistics = "INMEMORY({0})";
+        private static readonly string _hintFormatOracle_ExecutionPlan = "NO_INMEMORY({0})";
+        private static readonly string _hintFormatOracle_Trace = "FULL({0})";
+        private static readonly string _hintFormatOracle_ElapsedTimeTrace = "INMEMORY_PRUNING({0})";
+        private static readonly string _hintFormatMysql_ExecutionPlan = "NO_INMEMORY_PRUNING({0})";
         private static string _newLine = "\r\n";
 
         public static string RemoveAllMarkers(string someString)

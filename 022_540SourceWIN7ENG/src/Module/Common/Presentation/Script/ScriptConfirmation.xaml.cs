@@ -4,7 +4,6 @@ using Zallevio.ControlLibrary.SQLEditor;
 using Zallevio.Module.Common.Applications.ViewModels;
 using System.Waf.Applications;
 using Zallevio.Module.Common.Applications.Controllers;
-using Zallevio.Module.Common.Presentation.Resources;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -25,7 +24,7 @@ namespace Zallevio.Module.Common.Presentation.Script
         public bool? ShowDialog(object owner)
         {
             this.Owner = owner as Window;
-            this.Icon = this.Owner.Icon;
+            if (this.Owner != null) this.Icon = this.Owner.Icon;
             return base.ShowDialog();
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PlanAnalysis;
 using System.Threading;
 using Zallevio.Connection.Oracle;
 using Zallevio.ControlLibrary.ExecutionPlanViewer.Model;
@@ -30,16 +31,16 @@ namespace App.Content
 
         private static void ExecuteSimulation(TestRunMultiAlternativesParameter parameter, IEnumerable<ISQLSimulation> targetSimulationList)
         {
-            using (var dba = new DbConnectionScope(parameter.Connection))
+            using (var dba = new DatabaseSession(parameter.Connection))
             {
                 var options = (ITestRunMultiOptions)parameter.Options;
-                var isSBTablesExisted = SimulationDbHelper.CheckExistingSBTables(dba);
+                var isSBTablesExisted = DatabaseStatistics.CheckRecordExists(dba);
                 try
                 {
                     if (!isSBTablesExisted)
                     {
-                        SimulationDbHelper.SwitchSBTables(dba, true);
-                        SimulationDbHelper.GatherObjectFunctionStatistics(dba, Zallevio.Module.Common.Business.DataModel.StatisticsLevel.ALL);
+                        DatabaseStatistics.IsFlagEnabled(dba, true);
+                        DatabaseStatistics.IsStatisticsEnabled(dba, Zallevio.Module.Common.Business.DataModel.StatisticsLevel.All);
                     }
 
                     var fastestElapsedTime = parameter.FastestElapsedTime;
@@ -50,7 +51,7 @@ namespace App.Content
                     {
 
                         var bestSimulation = targetSimulationList.SingleOrDefault(
-                            c => c.Type == PlanGenerationType.Default);
+                            c => c.Type == PlanGenerationType.Original);
 
                         if (bestSimulation != null)
                         {
@@ -58,7 +59,7 @@ namespace App.Content
                         }
 
                         var simulationList = targetSimulationList.Where(
-                            c => c.Type != PlanGenerationType.Default).ToList();
+                            c => c.Type != PlanGenerationType.Original).ToList();
                         if (!simulationList.Any())
                         {
                             return;
@@ -117,7 +118,7 @@ namespace App.Content
                 {
                     if (!isSBTablesExisted)
                     {
-                        SimulationDbHelper.SwitchSBTables(dba, false);
+                        DatabaseStatistics.IsFlagEnabled(dba, false);
                     }
                 }
             }
@@ -127,7 +128,7 @@ namespace App.Content
         /// </summary>
         private static IEnumerable<ISQLSimulation> OrderSimulationListByTestRunOrder(TestRunOrder testRunOrder, IEnumerable<ISQLSimulation> targetSimulationList)
         {
-            if (testRunOrder == TestRunOrder.ASC)
+            if (testRunOrder == TestRunOrder.LowerCostFirst)
             {
                 return targetSimulationList.OrderBy(c => c.Cost).ToList();
             }
@@ -139,12 +140,12 @@ namespace App.Content
 
         public static IList<ISQLSimulation> SelectAlternatives(ITestRunCriteria testRunCriteria, IList<ISQLSimulation> sqlSimulationList)
         {
-            if (testRunCriteria.Mode == TestRunCriteriaMode.AllGenerated)
+            if (testRunCriteria.Mode == TestRunCriteriaMode.AllAlternatives)
             {
                 return sqlSimulationList;
             }
             List<ISQLSimulation> targetSimulationList = new List<ISQLSimulation>();
-            var originalSimulation = sqlSimulationList.SingleOrDefault(c => c.Type == PlanGenerationType.Default);
+            var originalSimulation = sqlSimulationList.SingleOrDefault(c => c.Type == PlanGenerationType.Original);
             targetSimulationList.Add(originalSimulation);
 
             var remainSimulationList = sqlSimulationList.Where(c => !c.Equals(originalSimulation));
@@ -152,8 +153,8 @@ namespace App.Content
             var takeCount = 0;
             switch (testRunCriteria.Mode)
             {
-                case TestRunCriteriaMode.NumberOfAlternativesOfPercentage:
-                    takeCount = (int)Math.Ceiling(testRunCriteria.PercentageOfAlternatives.PercentageValue.Value * remainSimulationList.Count() / 100);
+                case TestRunCriteriaMode.PercentageOfAlternatives:
+                    takeCount = (int)Math.Ceiling(testRunCriteria.PercentageOfAlternatives.PercentageValue.Value * remainSimulationList.Count() / 100.0);
                     break;
                 case TestRunCriteriaMode.NumberOfAlternatives:
                     takeCount = testRunCriteria.NumberOfAlternatives.Value;
@@ -162,7 +163,7 @@ namespace App.Content
 
             remainSimulationList = remainSimulationList.OrderBy(c => c.Cost).Take(takeCount).ToList();
 
-            if (!SequenceHelper.IsNullOrEmpty(remainSimulationList))
+            if (!Licensing.CollectionHelpers.IsNullOrEmpty(remainSimulationList))
             {
                 targetSimulationList.AddRange(remainSimulationList);
             }
@@ -178,7 +179,7 @@ namespace App.Content
         /// <param name="options"></param>
         /// <param name="fastestElapsedTime"></param>
         /// <param name="originalElapsedTime"></param>
-        private static void GetOriginalCumulativeElapsedTime(ISQLSimulation bestSimulation, TestRunParameter parameter, DbConnectionScope dba, ITestRunMultiOptions options, ref long fastestElapsedTime, out long originalElapsedTime)
+        private static void GetOriginalCumulativeElapsedTime(ISQLSimulation bestSimulation, TestRunParameter parameter, DatabaseSession dba, ITestRunMultiOptions options, ref long fastestElapsedTime, out long originalElapsedTime)
         {
             originalElapsedTime = 0;
             var internalSource = new CancellationTokenSource();
@@ -236,7 +237,7 @@ namespace App.Content
         /// <param name="countDownSource"></param>
         /// <param name="options"></param>
         private static void ExecuteSimulationWithTerminationCheckUp(ISQLSimulation currentSimulation, ref long elapsedTimeThreshold,
-            long originalTime, TestRunParameter parameter, DbConnectionScope dba, CancellationTokenSource countDownSource, ITestRunMultiOptions options)
+            long originalTime, TestRunParameter parameter, DatabaseSession dba, CancellationTokenSource countDownSource, ITestRunMultiOptions options)
         {
             if (currentSimulation.IsSQLChanged)
             {
@@ -247,7 +248,7 @@ namespace App.Content
             var retrievalMultiTimes = GetRetrievalOption(options.Retrieval, currentSimulation.Type, originalTime);
 
             parameter.CallBackAction.Invoke(typeof(SetCurrentRunSimulation), currentSimulation.Name, countDownSource,
-                   TestRunMode.EveryRun, retrievalMultiTimes, options.Termination.Mode, originalLimit);
+                   TestRunMode.RunAll, retrievalMultiTimes, options.Termination.Mode, originalLimit);
             ExecuteTestRunOneSimulation(dba, currentSimulation, currentSimulation.RunStatistic.Termination.TimeSpan,
                 options.Mode, retrievalMultiTimes, countDownSource, parameter);
 
@@ -271,11 +272,11 @@ namespace App.Content
         {
             switch (retrieval.Method)
             {
-                case RetrievalMethod.Once:
+                case RetrievalMethod.AllOnce:
                     return 1;
-                case RetrievalMethod.QuantityFromAllGenerated:
-                    return planGeneration == PlanGenerationType.Default ? 2 : 1;
-                case RetrievalMethod.UserDefine:
+                case RetrievalMethod.OriginalTwiceOtherOnce:
+                    return planGeneration == PlanGenerationType.Original ? 2 : 1;
+                case RetrievalMethod.UserDefined:
                     {
                         if (cumulativeElapsedTime <= retrieval.UserDefine.OriginalReferenceTime.Value * 1000)
                         {
@@ -300,13 +301,13 @@ namespace App.Content
             long orignalLimit = 0;
             switch (criteria.Mode)
             {
-                case TerminationCriteriaMode.Disable:
+                case TerminationCriteriaMode.FastestSQL:
                     orignalLimit = adjustedThreshold;
                     break;
-                case TerminationCriteriaMode.Percentage:
+                case TerminationCriteriaMode.PercentageOfOriginal:
                     orignalLimit = (originalTime * criteria.PercentageOfOriginalTime.Value) / 100;
                     break;
-                case TerminationCriteriaMode.Time:
+                case TerminationCriteriaMode.UserDefinedTime:
                     orignalLimit = (long)criteria.UserDefined.Time.TotalMilliseconds;
                     break;
                 default:
@@ -317,13 +318,13 @@ namespace App.Content
             {
                 return 2147483647;
             }
-            if (criteria.Mode == TerminationCriteriaMode.Disable)
+            if (criteria.Mode == TerminationCriteriaMode.FastestSQL)
             {
                 return orignalLimit;
             }
-            if (generationType == PlanGenerationType.Default)
+            if (generationType == PlanGenerationType.Original)
             {
-                if (criteria.Mode == TerminationCriteriaMode.Percentage)
+                if (criteria.Mode == TerminationCriteriaMode.PercentageOfOriginal)
                 {
                     if (criteria.UserDefined.AllowTerminationOriginal)
                     {
@@ -345,32 +346,32 @@ namespace App.Content
         /// <param name="retrievalMultiTimes"></param>
         /// <param name="countDownSource"></param>
         /// <param name="parameter"></param>
-        private static void ExecuteTestRunOneSimulation(DbConnectionScope dba, ISQLSimulation simulation, long cancellationDelay,
+        private static void ExecuteTestRunOneSimulation(DatabaseSession dba, ISQLSimulation simulation, long cancellationDelay,
             TestRunExecuteMode currentMode, int retrievalMultiTimes, CancellationTokenSource countDownSource, TestRunParameter parameter)
         {
             try
             {
                 if (countDownSource.Token.IsCancellationRequested)
                 {
-                    throw new OperationCanceledException(TestRunAbortType.TimeOut.ToString());
+                    throw new OperationCanceledException(TestRunAbortType.TerminatedByCriteria.ToString());
                 }
-                parameter.CallBackAction.Invoke(typeof(UpdateSimulationRunStep), simulation.Name, TestRunStep.SetEnvironment);
-                string sql = SimulationDbHelper.ExplainRealScript(dba, simulation.SQLScript, parameter.AllBindVariableNames, parameter.BindVariables, currentMode);
+                parameter.CallBackAction.Invoke(typeof(UpdateSimulationRunStep), simulation.Name, TestRunStep.TestRunSQL);
+                string sql = DatabaseStatistics.BuildStatement(dba, simulation.SQLScript, parameter.AllBindVariableNames, parameter.BindVariables, currentMode);
 
                 PlanViewerSource planSource;
                 PlanStatistic runStatistic;
-                SimulationDbHelper.RunAndGetStatistics(dba, sql, cancellationDelay, retrievalMultiTimes, countDownSource, (abortInfo) =>
+                DatabaseStatistics.RunExecutionPlan(dba, sql, cancellationDelay, retrievalMultiTimes, countDownSource, (abortInfo) =>
                 {
-                    parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.AbortTypeUpdated, simulation.Name, abortInfo);
+                    parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.Terminated, simulation.Name, abortInfo);
 
                 }, (executedTimes) =>
                 {
-                    parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.ExecutedTimesUpdated, simulation.Name, executedTimes);
+                    parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.RunTimes, simulation.Name, executedTimes);
                 }, out planSource, out runStatistic);
 
-                parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.RunStatisticUpdated, simulation.Name, runStatistic);
-                parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.PlanSourceUpdated, simulation.Name, planSource);
-                parameter.CallBackAction.Invoke(typeof(UpdateSimulationRunStep), simulation.Name, TestRunStep.CompleteMessage);
+                parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.Statistic, simulation.Name, runStatistic);
+                parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.ActualPlanViewData, simulation.Name, planSource);
+                parameter.CallBackAction.Invoke(typeof(UpdateSimulationRunStep), simulation.Name, TestRunStep.Completed);
             }
             catch (OperationCanceledException ex)
             {
@@ -380,12 +381,12 @@ namespace App.Content
             {
                 if (ex is IMOracleException)
                 {
-                    parameter.ForceStopAction(simulation.Name, TestRunAbortType.ExceptionOccured);
+                    parameter.ForceStopAction(simulation.Name, TestRunAbortType.Other);
                     parameter.CallBackAction.Invoke(typeof(UpdateSimulationRunMessage), simulation.Name, ex.Message);
                     throw ex;
                 }
 
-                parameter.ForceStopAction(simulation.Name, TestRunAbortType.ExceptionOccured);
+                parameter.ForceStopAction(simulation.Name, TestRunAbortType.Other);
                 var message = ex.Message;
                 if (ex.InnerException != null)
                 {
@@ -403,15 +404,15 @@ namespace App.Content
         /// <param name="parameter"></param>
         /// <param name="currentSimulation"></param>
         /// <param name="parserSchema"></param>
-        private static void GetRunnableSQL(DbConnectionScope dba, TestRunParameter parameter, ISQLSimulation currentSimulation, string parserSchema)
+        private static void GetRunnableSQL(DatabaseSession dba, TestRunParameter parameter, ISQLSimulation currentSimulation, string parserSchema)
         {
             var targetPlanSource = LoadExecutionPlan(new PlanQueryContext(dba, parameter.PlanTableFullName, currentSimulation.SQLScript, parameter.ParsingSchema, parameter.Canceller));
 
-            parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.PlanSourceUpdated, currentSimulation.Name, targetPlanSource);
+            parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.EstimatePlanViewData, currentSimulation.Name, targetPlanSource);
 
-            var hintObjectWithHints = DbObjectParser.GetDbObjectsWithHints(parameter.Connection, currentSimulation.SQLScript, parserSchema, null, false);
+            var hintObjectWithHints = DbObjectFlattener.GetLeafDbObjects(parameter.Connection, currentSimulation.SQLScript, parserSchema, null, false);
 
-            parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.HintObjectWithHintsUpdated, currentSimulation.Name, hintObjectWithHints);
+            parameter.CallBackAction.Invoke(typeof(UpdateSimulationProperty), SimulationUpdatedMessage.DBObjects, currentSimulation.Name, hintObjectWithHints);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using PlanAnalysis;
 using System.Threading;
 using Zallevio.ControlLibrary.ExecutionPlanViewer.Model;
 using Zallevio.Infrastructure.Business;
@@ -19,7 +20,7 @@ namespace App.Content
             var session = (TuningSession)parameterObject;
             try
             {
-                using (var dba = new DbConnectionScope(session.Connection))
+                using (var dba = new DatabaseSession(session.Connection))
                 {
                     var planCount = 0;
                     var scenarioCount = 0;
@@ -123,10 +124,10 @@ namespace App.Content
             try
             {
                 var simulation = parameter.ListSQLSimulation.First();
-                var retrievalMultiTimes = options.Retrieval.Method == SingleRetrievalMethod.Once ? 1 : options.Retrieval.MultiTimes.Value;
-                using (var dba = new DbConnectionScope(parameter.Connection))
+                var retrievalMultiTimes = options.Retrieval.Method == SingleRetrievalMethod.RunOnce ? 1 : options.Retrieval.MultiTimes.Value;
+                using (var dba = new DatabaseSession(parameter.Connection))
                 {
-                    var isSBTablesExisted = SimulationDbHelper.CheckExistingSBTables(dba);
+                    var isSBTablesExisted = DatabaseStatistics.CheckRecordExists(dba);
                     try
                     {
                         parameter.Canceller.Token.ThrowIfCancellationRequested();
@@ -137,12 +138,12 @@ namespace App.Content
                         }
 
                         parameter.CallBackAction.Invoke(typeof(SetCurrentRunSimulation), simulation.Name, parameter.Canceller,
-                            TestRunMode.SingleRun, retrievalMultiTimes, TerminationCriteriaMode.Disable, 0);
+                            TestRunMode.RunSingle, retrievalMultiTimes, TerminationCriteriaMode.WithoutTermination, 0);
 
                         if (!isSBTablesExisted)
                         {
-                            SimulationDbHelper.SwitchSBTables(dba, true);
-                            SimulationDbHelper.GatherObjectFunctionStatistics(dba, Zallevio.Module.Common.Business.DataModel.StatisticsLevel.ALL);
+                            DatabaseStatistics.IsFlagEnabled(dba, true);
+                            DatabaseStatistics.IsStatisticsEnabled(dba, Zallevio.Module.Common.Business.DataModel.StatisticsLevel.All);
                         }
 
                         parameter.Canceller.Token.ThrowIfCancellationRequested();
@@ -160,13 +161,13 @@ namespace App.Content
                     }
                     catch (OperationCanceledException)
                     {
-                        parameter.ForceStopAction(simulation.Name, TestRunAbortType.TimeOut);
+                        parameter.ForceStopAction(simulation.Name, TestRunAbortType.TerminatedByCriteria);
                     }
                     finally
                     {
                         if (!isSBTablesExisted)
                         {
-                            SimulationDbHelper.SwitchSBTables(dba, false);
+                            DatabaseStatistics.IsFlagEnabled(dba, false);
                         }
                     }
                 }

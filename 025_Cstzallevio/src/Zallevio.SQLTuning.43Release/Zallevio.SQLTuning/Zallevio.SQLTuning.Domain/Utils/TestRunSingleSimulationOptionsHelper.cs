@@ -34,7 +34,7 @@ namespace Zallevio.SQLTuning.Domain.Utils
             var val = ((IOptionStore)store).GetValue(ModeKey, ModeDefault, ResourceBuffer.ReadInt32(176) != 0);
             if (val != null)
             {
-                return ValueConverter.ConvertTo<TestRunExecuteMode>(val.ToString());
+                return Licensing.DefaultValues.ToEnum<TestRunExecuteMode>(val.ToString());
             }
             return ModeDefault;
         }
@@ -45,7 +45,7 @@ namespace Zallevio.SQLTuning.Domain.Utils
             var val1 = ((IOptionStore)store).GetValue(MethodKey, MethodDefault, ResourceBuffer.ReadInt32(180) != 0);
             if (val1 != null)
             {
-                method.Method = ValueConverter.ConvertTo<SingleRetrievalMethod>(val1.ToString());
+                method.Method = Licensing.DefaultValues.ToEnum<SingleRetrievalMethod>(val1.ToString());
             }
             else
             {

@@ -7,6 +7,7 @@ using System.Waf.Foundation;
 using Annotations;
 using Zallevio.Module.Common.Business.DataModel;
 using Zallevio.Module.Common.Interface;
+using Zallevio.ControlLibrary.Common.Utils;
 
 namespace Zallevio.SQLTuning.Domain.DataModels
 {
@@ -113,7 +114,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
             TestRunStatistic statistic = (TestRunStatistic)sender;
 
             // 若运行时间大于0， 开始Run的计时器，
-            if (e.PropertyName == StaticReflection.GetMemberName(() => statistic.RunTimes) &&
+            if (e.PropertyName == PropertyExtension.GetPropertyName(() => statistic.RunTimes) &&
                 statistic.RunTimes > 0)
             {
                 // 当runtimeold 大于0后，启动计时器
@@ -121,17 +122,17 @@ namespace Zallevio.SQLTuning.Domain.DataModels
                 // 可以考察statistic里的属性RunTimes，
                 // 当大于0时，经过多少个0.5 秒，即为统计的执行时间
                 RunTimeSpan =  new TimeSpan(0, 0, 0);
-                _runtimeUpdater = new Timer(timerDelegate, null, 10, 500);
+                _runtimeUpdater = new Timer(timerDelegate, null, 10, 1000);
             }
-            else if (e.PropertyName == StaticReflection.GetMemberName(() => statistic.AbortType) &&
-                (statistic.AbortType == TestRunAbortType.Abort_Failed ||
-                statistic.AbortType == TestRunAbortType.Abort_Timeout))
+            else if (e.PropertyName == PropertyExtension.GetPropertyName(() => statistic.AbortType) &&
+                (statistic.AbortType == TestRunAbortType.Other ||
+                statistic.AbortType == TestRunAbortType.TerminatedByCriteria))
             {
                 // 此处很重要，它负责更新 主界面上的"终止运行"按钮的可用状态
                 AbortRunningSimulationCommand.RaiseCanExecuteChanged();
                 DisposeTimer();
             }
-            else if (e.PropertyName == StaticReflection.GetMemberName(() => statistic.IsCompleted))
+            else if (e.PropertyName == PropertyExtension.GetPropertyName(() => statistic.IsCompleted))
             {
                 // 在此处更改了后面几个变量的状态：
                 // 测试运行面板的显示，通过变量 ShowTestRunPanel 数据绑定到主界面，控制其显示与否
@@ -229,7 +230,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
         protected override void OnPropertyChanged(PropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
-            if (e.PropertyName == StaticReflection.GetMemberName(() => CurrentSimulation))
+            if (e.PropertyName == PropertyExtension.GetPropertyName(() => CurrentSimulation))
             {
                 AbortRunningSimulationCommand.RaiseCanExecuteChanged();
             }

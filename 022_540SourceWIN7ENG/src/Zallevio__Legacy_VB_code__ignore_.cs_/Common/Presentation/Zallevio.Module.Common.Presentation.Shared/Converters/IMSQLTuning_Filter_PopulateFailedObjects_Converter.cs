@@ -4,14 +4,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using BindingConverters;
-using Zallevio.Module.Common.Applications.Grid;
-using Zallevio.Module.Common.Business.Interface.SQLTuning;
+using Zallevio.Module.Common.Business.DataModel;
 using Zallevio.Module.Common.Business.Interfaces;
-using Zallevio.Module.Common.Business.Interfaces.SQLTuning;
-using Zallevio.Module.Common.Domain.Interface;
-using Zallevio.Module.Common.Domain.Interfaces;
-using Zallevio.Module.Common.Domain.Interfaces.SQLTuning;
-using Zallevio.Module.Common.Domain.Model;
 
 namespace Zallevio.Module.Common.Presentation.Converters
 {
@@ -36,7 +30,7 @@ namespace Zallevio.Module.Common.Presentation.Converters
             }
 
             return
-                stats.Where(s => s.Status == PopulateObjectsStatusDefine.Failed)
+                stats.Where(s => s.Status == PopulateStatus.Failed)
                     .ToList();
         }
 

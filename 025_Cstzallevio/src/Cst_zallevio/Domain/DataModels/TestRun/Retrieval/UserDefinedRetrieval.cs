@@ -9,7 +9,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
     {
         public UserDefinedRetrieval()
         {
-            RunTimes = new BaseIntOptionItem() {MinValue = 300};
+            RunTimes = new BaseIntOptionItem() {MaxValue = 300};
             OriginalReferenceTime = new BaseIntOptionItem();
         }
 

@@ -58,14 +58,14 @@ namespace App
 
             foreach (var navigationNode in this.navigationNodes.Where(
                 nav => nav.Connection.Model.Connection.Key == aConnNodeDeleted.Model.Connection.Key
-                    && nav.CommandType != NavigationCommandType.SESSION).ToList())
+                    && nav.CommandType != NavigationNodeCommandType.SelfCommand).ToList())
             {
                 this.navigationNodes.Remove(navigationNode);
             }
 
             foreach (var navigationNode in this.navigationNodes.Where(
                 nav => nav.Connection.Model.Connection.Key == aConnNodeDeleted.Model.Connection.Key
-                    && nav.CommandType == NavigationCommandType.SESSION).ToList())
+                    && nav.CommandType == NavigationNodeCommandType.SelfCommand).ToList())
             {
                 navigationNode.ChangeConnection(null);
             }
@@ -112,7 +112,7 @@ namespace App
                     {
                         var subNodes = provider.BuildNavigationNodeList(connectionNode);
 
-                        if (CollectionHelper.IsNullOrEmpty(subNodes) == false)
+                        if (Licensing.CollectionHelpers.IsNullOrEmpty(subNodes) == false)
                         {
                             foreach (var subNode in subNodes)
                             {

@@ -47,6 +47,11 @@ namespace Zallevio.Module.Common.Presentation
             Close();
         }
 
+        private void OkButton_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+
         #endregion
     }
 }

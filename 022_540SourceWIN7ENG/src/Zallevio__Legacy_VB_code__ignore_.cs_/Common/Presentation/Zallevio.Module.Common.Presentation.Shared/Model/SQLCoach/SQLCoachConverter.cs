@@ -2,23 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
-using Zallevio.Common.Business.Models;
-using Zallevio.Common.Business.Models.DBMS.Elements;
-using Zallevio.Module.Common.Applications.ExtendedAttribute;
-using Zallevio.Module.Common.Applications.Grid;
-using Zallevio.Module.Common.Applications.Ribbon;
-using Zallevio.Module.Common.Applications.Util;
-using Zallevio.Module.Common.Business.Chart.Model;
-using Zallevio.Module.Common.Business.Grid;
-using Zallevio.Module.Common.Business.Interface;
 using Zallevio.Module.Common.Business.Interfaces;
-using Zallevio.Module.Common.Business.Interfaces.SQLCoach;
-using Zallevio.Module.Common.Business.Interfaces.SQLTuning;
-using Zallevio.Module.Common.Business.Util;
-using Zallevio.Module.Common.Business.Util.Log;
-using Zallevio.Module.Common.Domain.Constant;
-using Zallevio.Module.Common.Domain.Interfaces;
-using Zallevio.Module.Common.Domain.Interfaces.SQLTuning;
 
 namespace Zallevio.Module.Common.Presentation.Converters
 {

@@ -14,12 +14,12 @@ namespace App
 
         public string CHMFile
         {
-            get { return Path.Combine(AppPaths.ApplicationDirectory, "GARREVIA.Infrastructure.Applications.chm"); }
+            get { return Path.Combine(Licensing.AppPaths.BaseDirectory, "GARREVIA.Infrastructure.Applications.chm"); }
         }
 
         string ICHMHelpResolver.ResolveTopicName(string aTopicName)
         {
-            return string.Format("ms-its:{0}::/{1}.htm", aTopicName);
+            return string.Format("ms-its:{0}::/{1}.htm", CHMFile, aTopicName);
         }
     }
 }

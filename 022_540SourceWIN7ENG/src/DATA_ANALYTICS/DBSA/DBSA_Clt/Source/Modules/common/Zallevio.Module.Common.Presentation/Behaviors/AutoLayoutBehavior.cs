@@ -166,11 +166,11 @@ namespace Zallevio.Module.Common.Presentation.Behaviors
 
         private void RestoreDefaultLayout()
         {
-            string directoryPath = System.IO.Path.Combine(CommonLogFile.APPLICATIONPATH, Presentation.Constants.LAYOUTDIRECTORY, GetDefaultLayout(this) + Constants.FILEEXT);
+            string directoryPath = System.IO.Path.Combine(CommonLogFile.APPLICATIONPATH, Constants.ModuleConstants.LAYOUTDIRECTORY, GetDefaultLayout(this) + Constants.ModuleConstants.FILEEXT);
 
             if (!File.Exists(directoryPath))
             {
-                EMMessageBox.Instance.ShowInformation(string.Format("EMAutoLayoutControlNotFindError", directoryPath), EMMessageCode.EMAutoLayoutControlNotFindError, string.Empty);
+                EMMessageBox.Instance.ShowInformation(string.Format(Properties.Resources.EMAutoLayoutControlNotFindError, directoryPath), EMMessageCode.EMAutoLayoutControlNotFindError, string.Empty);
             }
             else
             {
@@ -189,7 +189,7 @@ namespace Zallevio.Module.Common.Presentation.Behaviors
             {
                 throw new ArgumentException("SerializationID가 셋팅되지 않았습니다");
             }
-            return System.IO.Path.Combine(CommonLogFile.MYDOCUMENTFILEPATH, serializationId.ToString() + Constants.FILEEXT);
+            return System.IO.Path.Combine(CommonLogFile.MYDOCUMENTFILEPATH, serializationId.ToString() + Constants.ModuleConstants.FILEEXT);
         }
 
         #endregion

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
+using Licensing;
 using Zallevio.Module.Common.Interface;
 
 namespace BindingConverters
@@ -16,7 +17,7 @@ namespace BindingConverters
                 return "";
             }
 
-            return ((VariableType)value).GetDescription();
+            return ((VariableType)value).ToDescription();
         }
 
         /// <summary>

@@ -1,0 +1,6 @@
+namespace Zallevio.Infrastructure.Interface
+{
+    public interface ILogOptionService : IBaseOptionService<ILogOption>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zallevio.Interfaces
+{
+    public interface IShellService
+    {
+        object ShellView { get; }
+
+        object ContentView { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zallevio.Interfaces
+{
+    public interface ISupportBundleService
+    {
+        void ShowSupportBundle(object aOwner);
+    }
+}

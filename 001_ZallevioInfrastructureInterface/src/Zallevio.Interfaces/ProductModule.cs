@@ -1,0 +1,11 @@
+namespace Zallevio.Interfaces
+{
+    /// <summary>
+    /// The modules of the product.
+    /// </summary>
+    public enum ProductModule
+    {
+        SQLTuning,
+        SQLTUNING = SQLTuning
+    }
+}

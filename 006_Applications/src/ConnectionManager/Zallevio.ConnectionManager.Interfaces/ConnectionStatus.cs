@@ -1,0 +1,10 @@
+namespace Zallevio.ConnectionManager.Interfaces
+{
+    public enum ConnectionStatus
+    {
+        Disconnected,
+        Connected,
+        Error,
+        CONNECT = Connected
+    }
+}

@@ -1,0 +1,77 @@
+using System.Linq;
+using SqlTuningOptions;
+using Zallevio.ConnectionManager.Interfaces;
+using Xunit;
+
+namespace Zallevio.Tests.ConnectionManager
+{
+    [Collection("ConnectionManager")]
+    public class ConnectionServiceTests
+    {
+        private class MinimumVersion : IDatabaseVersionSupportLimitation
+        {
+            public DatabaseVersion SupportedMinimumDatabaseVersion => new DatabaseVersion("99");
+        }
+
+        [Fact]
+        public void ConnectDisconnectAndReconnectCheckTheServerVersionAgainstTheModuleMinimum()
+        {
+            using (var bed = new ConnectionTestBed(new SqlTuningDatabaseVersionSupportLimitation()))
+            {
+                var conn = bed.Saved("Dev ", savePassword: false);
+                var changes = new System.Collections.Generic.List<PropertyChangeWithValueEventArgs<ConnectionStatus>>();
+                conn.StatusChanged += (s, e) => changes.Add(e);
+                conn.Connection.Password = ConnectionTestBed.Password;
+
+                bed.Service.Connect(conn);
+                Assert.Equal(ConnectionStatus.Connected, conn.Status);
+                Assert.True(conn.Connection.IsSupportedVersion);
+                Assert.True(new DatabaseVersion(conn.Connection.DBVersion).CompareTo(new DatabaseVersion("10")) >= 0);
+                Assert.Equal(ConnectionStatus.Disconnected, changes.Single().OldValue);
+
+                bed.Service.Disconnect(conn);
+                Assert.Equal(ConnectionStatus.Disconnected, conn.Status);
+                Assert.Equal(string.Empty, conn.Connection.Password); // not saved: forgotten on disconnect
+
+                conn.Connection.Password = ConnectionTestBed.Password;
+                bed.Service.ReconnectCommand.Execute(conn);
+                Assert.Equal(ConnectionStatus.Connected, conn.Status);
+                Assert.Empty(bed.Messages.Errors);
+            }
+        }
+
+        [Fact]
+        public void ServerOlderThanTheModuleMinimumIsRefused()
+        {
+            using (var bed = new ConnectionTestBed(new MinimumVersion()))
+            {
+                var conn = bed.Saved("Old ", savePassword: true);
+
+                bed.Service.Connect(conn);
+
+                Assert.Equal(ConnectionStatus.Disconnected, conn.Status);
+                Assert.False(conn.Connection.IsSupportedVersion);
+                Assert.Contains("99", bed.Messages.Warnings.Single());
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordIsReportedAndLeavesTheConnectionDown()
+        {
+            using (var bed = new ConnectionTestBed(null))
+            {
+                var conn = bed.Saved("Bad ", savePassword: false);
+                conn.Connection.Password = "wrong";
+
+                bed.Service.Connect(conn);
+                Assert.Equal(ConnectionStatus.Disconnected, conn.Status);
+                Assert.Contains("ORA-01017", bed.Messages.Errors.Single());
+                Assert.Equal(string.Empty, conn.Connection.Password);
+
+                conn.Connection.Password = "wrong";
+                bed.Service.ReconnectCommand.Execute(conn);
+                Assert.Equal(ConnectionStatus.Error, conn.Status);
+            }
+        }
+    }
+}
