@@ -42,6 +42,8 @@ namespace DevExpress.Xpf.Grid
         public bool Handled { get; set; }
     }
 
+    public enum MultiSelectMode { None, Row }
+
     public delegate void CustomColumnSortEventHandler(object sender, CustomColumnSortEventArgs e);
 
     /// <summary>The row of a cell: the item, and its depth in a tree list.</summary>
@@ -238,11 +240,31 @@ namespace DevExpress.Xpf.Grid
             HeadersVisibility = DataGridHeadersVisibility.Column,
         };
 
+        public static readonly DependencyProperty SelectedItemsProperty = DependencyProperty.Register(
+            nameof(SelectedItems), typeof(IList), typeof(DataControlBase), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        public static readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register(
+            nameof(SelectionMode), typeof(MultiSelectMode), typeof(DataControlBase), new PropertyMetadata(MultiSelectMode.None,
+                (d, e) => ((DataControlBase)d).Shown.SelectionMode = (MultiSelectMode)e.NewValue == MultiSelectMode.None ? DataGridSelectionMode.Single : DataGridSelectionMode.Extended));
+
         protected DataControlBase()
         {
             Content = Shown;
             Shown.SelectionChanged += (s, e) => SetCurrentValue(SelectedItemProperty, Shown.SelectedItem);
+            Shown.SelectionChanged += (s, e) => CopySelectedItems();
             Columns.CollectionChanged += OnColumnsChanged;
+        }
+
+        /// <summary>The selected rows, as a new list of the rows' type after each change of the selection.</summary>
+        public IList SelectedItems { get { return (IList)GetValue(SelectedItemsProperty); } set { SetValue(SelectedItemsProperty, value); } }
+        public MultiSelectMode SelectionMode { get { return (MultiSelectMode)GetValue(SelectionModeProperty); } set { SetValue(SelectionModeProperty, value); } }
+
+        void CopySelectedItems()
+        {
+            var rows = ItemsSource?.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>));
+            var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(rows?.GetGenericArguments()[0] ?? typeof(object)));
+            foreach (var row in Shown.SelectedItems)
+                list.Add(row);
+            SetCurrentValue(SelectedItemsProperty, list);
         }
 
         public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
@@ -388,7 +410,8 @@ namespace DevExpress.Xpf.Grid
                     foreach (var child in children[key])
                         Add(child, level + 1);
             }
-            foreach (var root in items.Where(i => !keys.Contains(Field(i, View.ParentFieldName) ?? DBNull.Value)))
+            // a root has no parent among the rows, or is its own parent
+            foreach (var root in items.Where(i => !keys.Contains(Field(i, View.ParentFieldName) ?? DBNull.Value) || Equals(Field(i, View.ParentFieldName), Field(i, View.KeyFieldName))))
                 Add(root, 0);
             Shown.ItemsSource = rows;
         }

@@ -18,7 +18,7 @@ namespace Zallevio.Common.Business
         ForCapacityHigh,
         [Description("No MemCompress")]
         NoMemCompress,
-        [Description("For Query")]
+        [Description("For Query Low")] // MEMCOMPRESS FOR QUERY is FOR QUERY LOW
         Query,
         Default = Null,
         DEFAULT = Null,

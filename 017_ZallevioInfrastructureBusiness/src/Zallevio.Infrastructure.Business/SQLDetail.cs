@@ -10,10 +10,7 @@ namespace Zallevio.Infrastructure.Business
 
     public static class CollectionChecker
     {
-        public static bool IsNullOrEmpty(IEnumerable collection)
-        {
-            return collection == null || !collection.GetEnumerator().MoveNext();
-        }
+        public static bool IsNullOrEmpty(IEnumerable collection) => Licensing.CollectionHelpers.IsNullOrEmpty(collection);
 
         /// <summary>True when a lookup gave nothing to work with.</summary>
         public static bool IsFailed(IEnumerable collection) => IsNullOrEmpty(collection);

@@ -11,7 +11,7 @@ namespace EmbeddedResources
             { 0x4, ".sqlplan" },                     // plan files
             { 0x15, "ComparePlanViewerSettings" },   // settings file of the plan compare viewer
             { 0x48, "PlanViewerSettings" },          // settings folder, and the in-memory expert's settings file
-            { 0x6D, ".xml" },
+            { 0x6D, ".dat" },  // binary serialized text
             { 0x76, "SegmentSize" },
             { 0x8D, "PopulatedSize" },
             { 0xA8, "Status" },

@@ -16,9 +16,7 @@ using Zallevio.ConnectionManager.Interfaces;
 using Zallevio.Infrastructure.Applications.DataModel;
 using Zallevio.Infrastructure.Business;
 using Zallevio.Infrastructure.Interface;
-using Zallevio.Interfaces.SQLParser;
 using Zallevio.Module.Common.Applications;
-using Zallevio.Module.Common.Applications.Helpers;
 using Zallevio.Module.Common.Applications.Utils;
 using Zallevio.Module.Common.Applications.ViewModels;
 using Zallevio.SQLTuning.Applications.Views;
@@ -79,7 +77,7 @@ namespace SqlTuningOptions
 
         private void OnConnectionChanged(IConnectionNode oldNode, IConnectionNode newNode)
         {
-            if (newNode != null && newNode.Model.Status != NavigationNodeStatus.Connected)
+            if (newNode != null && newNode.Model.Status != ConnectionStatus.Connected)
                 this.SchemaList = null;
 
             ReloadConnection(true);
@@ -129,13 +127,13 @@ namespace SqlTuningOptions
 
         private void OnIntelligenceLevelOptionChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == PropertyHelper.Name<ISQLTuningViewModel>(p => p.SelectedIntelligenceLevel))
+            if (e.PropertyName == PropertyHelper.Name<IIntelligenceLevelOption>(p => p.PredefinedLevel))
             {
-                this.toolBarCommand.UpdateCaption(this.GetToolBarCaption());
+                this.toolBarCommand?.UpdateCaption(this.GetToolBarCaption());
             }
-            else if (e.PropertyName == PropertyHelper.Name<ISQLTuningViewModel>(p => p.SelectedIntelligenceLevelDescription))
+            else if (e.PropertyName == PropertyHelper.Name<IIntelligenceLevelOption>(p => p.IsUserDefine))
             {
-                this.toolBarCommand.UpdateCaption(this.GetToolBarCaption());
+                this.toolBarCommand?.UpdateCaption(this.GetToolBarCaption());
             }
         }
 
@@ -220,7 +218,7 @@ namespace SqlTuningOptions
             }
             catch (IMOracleException e)
             {
-                ExceptionLogger.ErrorLogger.Log(e, ErrorContext.Error, this.ConnectionNode.Model.Connection.Name);
+                Diagnostics2.ErrorLogger.Log(e, ErrorCategory.Error, this.ConnectionNode.Model.Connection.Name);
                 this.MessageService.ShowError(this.ShellService.ShellView, e.Message);
             }
         }
@@ -246,7 +244,7 @@ namespace SqlTuningOptions
         {
             base.OnDataModel_PropertyChanged(aPropertyName);
 
-            if (aPropertyName == PropertyHelper.Name<SQLTuningViewModel>(p => p.EnableFullPower))
+            if (aPropertyName == PropertyHelper.Name<SQLTuningDataModel>(p => p.EnableFullPower))
             {
                 this.optionService.SetEnableFullPower(DataModel.EnableFullPower);
             }

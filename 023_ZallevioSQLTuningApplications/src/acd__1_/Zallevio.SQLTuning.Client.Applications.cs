@@ -103,9 +103,9 @@ namespace SqlTuningOptions
                 var context = System.Threading.SynchronizationContext.Current;
                 if (!this.DataModel.ListSQLSimulation.Any() || (this.SelectedSimulation != null && this.SelectedSimulation.Type == Zallevio.Module.Common.Interface.PlanGenerationType.Original && this.SelectedSimulation.IsSQLChanged))
                 {
-                    var sqlText = SqlTextHelper.Normalize(this.GetSqlText());
+                    var sqlText = SqlTextHelper.Normalize(this.CurrentSQLString());
                     Zallevio.SQLTuning.Business.TestRun.TestRunMultiAlternativesParameter parameter = null;
-                    this.GenerateAlternatives(sqlText, () =>
+                    this.TuneImplementation(sqlText, () =>
                     {
                         parameter = this.BuildMultiAlternativesParameter(simulations, scope, context);
                         return parameter != null;
@@ -168,7 +168,7 @@ namespace SqlTuningOptions
                 if (testedOthers.Any())
                 {
                     minElapsedTime = testedOthers.Min(item => item.Statistic.ElapsedTime);
-                    var original = testedOthers.SingleOrDefault(item => item.Statistic.Logical == 0);
+                    var original = testedOthers.SingleOrDefault(item => item.Type == Zallevio.Module.Common.Interface.PlanGenerationType.Original);
                     if (original != null)
                         originalElapsedTime = original.Statistic.ElapsedTime;
                 }

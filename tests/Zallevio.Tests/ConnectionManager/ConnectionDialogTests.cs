@@ -117,6 +117,8 @@ namespace Zallevio.Tests.ConnectionManager
                 var conn = bed.Saved("Login ", savePassword: false);
                 var view = new LoginView();
                 var login = new LoginViewModel(view, bed.Service);
+                int updated = 0;
+                bed.Service.Updated += (s, e) => updated++;
                 view.User = vm =>
                 {
                     conn.Connection.Password = ConnectionTestBed.Password;
@@ -128,6 +130,7 @@ namespace Zallevio.Tests.ConnectionManager
                 Assert.Equal(ConnectionStatus.Connected, conn.Status);
                 Assert.True(view.Closed);
                 Assert.Single(bed.Service.Connections, c => c.Connection.Name == conn.Connection.Name);
+                Assert.Equal(1, updated);
             }
         }
 

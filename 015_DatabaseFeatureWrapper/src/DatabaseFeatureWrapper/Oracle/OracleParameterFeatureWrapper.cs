@@ -28,7 +28,7 @@ namespace OracleDataAccess
             var _returnValue = new List<OracleParameterModel>();
             StringBuilder _query = new StringBuilder(ParameterQueries.PARAMETER_GET);
 
-            if (!Licensing.CollectionHelpers.IsNullOrEmpty(aParamNames))
+            if (!CollectionHelper.IsNullOrEmpty(aParamNames))
             {
                 _query.AppendFormat(ParameterQueries.PARAMETER_GET_BY_NAMES, string.Join(",", aParamNames));
             }

@@ -13,12 +13,12 @@ namespace Zallevio.Infrastructure.Business.Options
     {
         #region =========================================  Konstruktor  =========================================
 
-        public RegistryAttribute(string aRegisterKey, object aDefaultValue, bool aDynamicDefaultValue = false)
+        public RegistryAttribute(string aRegisterKey, object defaultValue, bool refresh = false)
         {
             RegisterKey = aRegisterKey;
-            DefaultValue = aDefaultValue;
-            UseDynamicDefaultValue = aDynamicDefaultValue;
-            if (aDynamicDefaultValue)
+            DefaultValue = defaultValue;
+            UseDynamicDefaultValue = refresh;
+            if (refresh)
                 DefaultValue = null;
 
             // Fehlerhafte Instanzierung

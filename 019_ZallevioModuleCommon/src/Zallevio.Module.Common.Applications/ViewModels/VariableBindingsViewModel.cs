@@ -44,7 +44,7 @@ namespace App.StrongName
         {
             get
             {
-                return EnumHelper.GetValues<VariableType>();
+                return Enum.GetValues(typeof(VariableType));
             }
         }
     }

@@ -21,9 +21,17 @@ namespace PlanAnalysis
     {
         public static string GetDescription(Enum value)
         {
-            FieldInfo field = value.GetType().GetField(value.ToString());
-            var attribute = field?.GetCustomAttribute<DescriptionAttribute>();
+            var attribute = Attribute<DescriptionAttribute>(value);
             return attribute != null ? attribute.Description : value.ToString();
+        }
+
+        /// <summary>The attribute on the value's member; of several names for one value, the one that carries it.</summary>
+        private static TAttribute Attribute<TAttribute>(Enum value) where TAttribute : Attribute
+        {
+            return value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(field => field.GetValue(null).Equals(value))
+                .Select(field => field.GetCustomAttribute<TAttribute>())
+                .FirstOrDefault(attribute => attribute != null);
         }
 
         public static string GetDescription<T>(T value) where T : struct => GetDescription((Enum)(object)value);
@@ -35,8 +43,7 @@ namespace PlanAnalysis
         /// <summary>The text an Oracle dictionary uses for the value ([StringValue], else the name).</summary>
         public static string ToEnumString<T>(T value) where T : struct
         {
-            FieldInfo field = typeof(T).GetField(value.ToString());
-            var attribute = field?.GetCustomAttribute<StringValueAttribute>();
+            var attribute = Attribute<StringValueAttribute>((Enum)(object)value);
             return attribute != null ? attribute.StringValue : value.ToString();
         }
 
@@ -63,23 +70,18 @@ namespace PlanAnalysis
     /// <summary>The name of the member a lambda reads, for change notifications and parameter names.</summary>
     public static class ExpressionUtility
     {
-        public static string Eval<T>(Expression<Func<T>> expression) => ((MemberExpression)expression.Body).Member.Name;
+        public static string Eval<T>(Expression<Func<T>> expression) => Zallevio.Infrastructure.Interface.ExpressionHelper.GetPropertyName(expression);
     }
 
     internal static class ExpressionHelper
     {
-        public static string GetPropertyName<T>(Expression<Func<T>> expression) => ExpressionUtility.Eval(expression);
+        public static string GetPropertyName<T>(Expression<Func<T>> expression) => Zallevio.Infrastructure.Interface.ExpressionHelper.GetPropertyName(expression);
     }
 
     public static class CollectionChecks
     {
         public static bool IsNullOrEmpty(IEnumerable collection) => CollectionHelpers.IsNullOrEmpty(collection);
 
-        public static bool IsEmpty(IEnumerable collection) => CollectionHelpers.IsNullOrEmpty(collection);
-    }
-
-    public static class CollectionHelper
-    {
         public static bool IsEmpty(IEnumerable collection) => CollectionHelpers.IsNullOrEmpty(collection);
     }
 
@@ -176,7 +178,7 @@ namespace Zallevio.Common.Business.Helpers
     }
 }
 
-namespace Zallevio.Infrastructure.Model
+namespace PlanAnalysis
 {
     /// <summary>Dictionary queries of the SQL rules.</summary>
     public static class RuleConstants
@@ -195,7 +197,7 @@ namespace Zallevio.Infrastructure.Model
     }
 }
 
-namespace Zallevio.Connection.Foundation
+namespace PlanAnalysis
 {
     public static class ModuleConstants
     {

@@ -383,13 +383,13 @@ namespace PlanAnalysis
             {
                 return InmemoryDuplicate.NoDuplicate;
             }
-            else if (text.IndexOf(BuildINmemoryDuplicate(InmemoryDuplicate.Duplicate)) > -1)
-            {
-                return InmemoryDuplicate.Duplicate;
-            }
             else if (text.IndexOf(BuildINmemoryDuplicate(InmemoryDuplicate.DuplicateAll)) > -1)
             {
                 return InmemoryDuplicate.DuplicateAll;
+            }
+            else if (text.IndexOf(BuildINmemoryDuplicate(InmemoryDuplicate.Duplicate)) > -1)
+            {
+                return InmemoryDuplicate.Duplicate;
             }
             else
             {

@@ -435,15 +435,15 @@ namespace SqlTuningOptions
             {
                 switch (aLevels)
                 {
-                    case PredefinedLevels.Moderate:
+                    case PredefinedLevels.LevelOne:
                         return GetHintFlags();
-                    case PredefinedLevels.ReasonablyNormal:
+                    case PredefinedLevels.LevelTwo:
                         return GetHintConditions();
-                    case PredefinedLevels.Conservative:
+                    case PredefinedLevels.LevelThree:
                         return GetHintConditions2();
-                    case PredefinedLevels.NotConservative:
+                    case PredefinedLevels.LevelFour:
                         return BuildHintConditions();
-                    case PredefinedLevels.AgressiveNotConservative:
+                    case PredefinedLevels.LevelFive:
                         return BuildHintConditions2();
                     default:
                         throw new ArgumentOutOfRangeException(ResourceStringReader.ReadString(6555));

@@ -10,8 +10,8 @@ namespace SqlTuningOptions
 {
     internal class SimulationCompareSource : BaseSQLCompareSourceModel<SQLSimulation>
     {
-        public SimulationCompareSource(IEnumerable<SQLSimulation> aItems, SQLSimulation aDefaultRightCompareItem, SQLSimulation aDefaultLeftCompareItem)
-            : base(aItems, aDefaultRightCompareItem, aDefaultLeftCompareItem) { }
+        public SimulationCompareSource(IEnumerable<SQLSimulation> aItems, SQLSimulation aDefaultLeftCompareItem, SQLSimulation aDefaultRightCompareItem)
+            : base(aItems, aDefaultLeftCompareItem, aDefaultRightCompareItem) { }
 
         protected override PlanCompareItem BuildCompareItem(SQLSimulation aSQLItem, out PlanCompareItem aRightCompareItem)
         {

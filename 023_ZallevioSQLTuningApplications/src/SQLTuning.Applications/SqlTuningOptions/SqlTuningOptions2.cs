@@ -1,9 +1,6 @@
 using System.Xml.Serialization;
 
-using Zallevio.Infrastructure.Business.Common;
-using Zallevio.Infrastructure.Business.Extensions;
 using Zallevio.Infrastructure.Business.Options;
-using Zallevio.Infrastructure.Business.XmlOptions;
 using Zallevio.Infrastructure.Interface;
 using Zallevio.Module.Common.Applications.DataModel.Options;
 using Zallevio.SQLTuning.Interfaces;
@@ -36,7 +33,7 @@ namespace SqlTuningOptions
         /// <summary>
         /// Property Value about what is Best SQL. Best cost or time or estimated time.
         /// </summary>
-        [RegistryAttribute("Best SQL Criteria", BestSQLCriteria.Cost, false)]
+        [RegistryAttribute("Best SQL Criteria", BestSQLCriteria.ElapsedTime, false)]
         public BestSQLCriteria Criteria
         {
             get { return mCriteria; }

@@ -193,6 +193,12 @@ namespace SqlTuningOptions
             }
         }
 
+        internal static string SQLTuning_FinishedWithError {
+            get {
+                return ResourceManager.GetString("SQLTuning_FinishedWithError", resourceCulture);
+            }
+        }
+
         internal static string SQLTuning_GetPlan_SQLErrorMessage {
             get {
                 return ResourceManager.GetString("SQLTuning_GetPlan_SQLErrorMessage", resourceCulture);

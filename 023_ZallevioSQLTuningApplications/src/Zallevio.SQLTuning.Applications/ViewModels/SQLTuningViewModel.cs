@@ -13,16 +13,12 @@ namespace SqlTuningOptions
     using Zallevio.Module.Common.Applications.ViewModels;
     using Zallevio.Module.Common.Business.DataModel;
     using Zallevio.Module.Common.Business.Parser;
-    using Zallevio.Module.Common.Business.Utils;
-    using Zallevio.SQLTuning.Applications.Utils;
     using Zallevio.SQLTuning.Applications.Views;
     using Zallevio.SQLTuning.Business;
     using Zallevio.SQLTuning.Business.TestRun;
-    using Zallevio.SQLTuning.Business.Utils;
     using Zallevio.SQLTuning.Domain.DataModels;
     using Zallevio.SQLTuning.Domain.Utils;
     using Zallevio.SQLTuning.Interfaces;
-    using Zallevio.SQLTuning.Interfaces.Utils;
 
     internal partial class SQLTuningViewModel :
         BaseZallevioViewModelWithDataModel<ISQLTuningView, SQLTuningDataModel>,
@@ -220,7 +216,7 @@ namespace SqlTuningOptions
             }
         }
 
-        private void SetRunSimulation(string DBEngineName, CancellationTokenSource canceller, TestRunMode testMode, int searchAgainTimes, TerminationCriteriaMode terminationMode = TerminationCriteriaMode.Time, long terminationValue = -1)
+        private void SetRunSimulation(string DBEngineName, CancellationTokenSource canceller, TestRunMode testMode, int searchAgainTimes, TerminationCriteriaMode terminationMode = TerminationCriteriaMode.UserDefinedTime, long terminationValue = -1)
         {
             var sql = this.DataModel.ListSQLSimulation.Single(p => p.Name == DBEngineName);
             sql.RunStatistic = new TestRunStatistic
@@ -238,7 +234,7 @@ namespace SqlTuningOptions
             {
                 sql.RunStatistic = new TestRunStatistic();
             }
-            else if (step == TestRunStep.AbortPrepareData)
+            else if (step == TestRunStep.Completed)
             {
                 ((TestRunStatistic)sql.RunStatistic).IsCompleted = true;
                 ((TestRunStatistic)sql.RunStatistic).Message = null;

@@ -1,7 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Input;
-using Zallevio.SQLTuning.Applications.Presenters;
 using Zallevio.SQLTuning.Applications.Views;
 using System.Waf.Applications;
 

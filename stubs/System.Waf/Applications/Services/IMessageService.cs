@@ -15,8 +15,13 @@ namespace System.Waf.Applications.Services
 
         bool ShowYesNoQuestion(object owner, string message);
     }
+}
 
-    /// <summary>The owner-less forms of the IMessageService calls.</summary>
+namespace System.Waf.Applications
+{
+    using System.Waf.Applications.Services;
+
+    /// <summary>The owner-less forms of the IMessageService calls (visible wherever System.Waf.Applications is imported).</summary>
     public static class MessageServiceExtensions
     {
         public static void ShowMessage(this IMessageService service, string message) => service.ShowMessage(null, message);

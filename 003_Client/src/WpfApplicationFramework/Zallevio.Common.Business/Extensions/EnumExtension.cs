@@ -84,7 +84,9 @@ namespace Licensing
 			if(!t.IsEnum)
 				throw new InvalidOperationException();
 
-			var customAttribute = self.GetType().GetField(self.ToString()).GetCustomAttributes(typeof(TAttribute), false).SingleOrDefault();
+			// the value's field with the attribute: an enum may also name the value under other (alias) names
+			var customAttribute = self.GetType().GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => Equals(f.GetValue(null), self))
+				.SelectMany(f => f.GetCustomAttributes(typeof(TAttribute), false)).FirstOrDefault();
 
 			return customAttribute as TAttribute;
 		}

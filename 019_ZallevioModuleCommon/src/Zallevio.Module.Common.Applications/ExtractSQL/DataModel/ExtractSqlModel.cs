@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Waf.Foundation;
 using Zallevio.ConnectionManager.Interfaces;
 using Zallevio.Module.Common.Business.DataModel.SQLWorkload;
+using Zallevio.Infrastructure.Interface;
 using Zallevio.Module.Common.Interface;
 
 namespace App.StrongName

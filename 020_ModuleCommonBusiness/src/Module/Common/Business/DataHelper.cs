@@ -11,8 +11,6 @@ using Zallevio.Connection.Oracle;
 using Zallevio.Infrastructure.Interface;
 using Zallevio.Common.Business;
 using Zallevio.Module.Common.Business.Parser;
-using Zallevio.Infrastructure.Model;
-using Zallevio.Connection.Foundation;
 using Zallevio.DatabaseFeatureWrapper.Oracle;
 
 
@@ -134,7 +132,7 @@ namespace Zallevio.Module.Common.Business
             string partitionName = string.Empty;
             string partitionType = string.Empty;
             aPartitions = new List<Partition>();
-            using (OracleDataReader reader = aHelper.ExecuteReader(@"SELECT CASE WHEN INMEMORY='ENABLED' THEN 'true' ELSE 'false' END INMEMORY,INMEMORY_PRIORITY,INMEMORY_DISTRIBUTE,INMEMORY_COMPRESSION,INMEMORY_DUPLICATE,PARTITION_NAME,PARTITION_TYPE FROM ALL_PART_TABLES WHERE OWNER = :aOwner AND TABLE_NAME= :aTable AND INMEMORY='ENABLED' ORDER BY PARTITION_NAME " , parameters))
+            using (OracleDataReader reader = aHelper.ExecuteReader(@"SELECT CASE WHEN INMEMORY='ENABLED' THEN 'true' ELSE 'false' END INMEMORY,INMEMORY_PRIORITY,INMEMORY_DISTRIBUTE,INMEMORY_COMPRESSION,INMEMORY_DUPLICATE,PARTITION_NAME,'USER' AS PARTITION_TYPE FROM ALL_TAB_PARTITIONS WHERE TABLE_OWNER = :aOwner AND TABLE_NAME= :aTable AND INMEMORY='ENABLED' ORDER BY PARTITION_NAME " , parameters))
             {
                 if (reader != null && reader.HasRows)
                 {

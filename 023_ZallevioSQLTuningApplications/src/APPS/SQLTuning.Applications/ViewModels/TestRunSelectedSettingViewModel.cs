@@ -51,7 +51,7 @@ namespace SqlTuningOptions
             IsOriginalIncluded = isOriginalIncluded;
             IsOriginalAltHasStatistic = isOriginalAltHasStatistic;
 
-            _options = TestRunMultiSimulationOptionsHelper.GetTestRunSelectedOptions(IsOriginalIncluded, IsOriginalAltHasStatistic);
+            Options = TestRunMultiSimulationOptionsHelper.GetTestRunSelectedOptions(IsOriginalIncluded, IsOriginalAltHasStatistic);
 
             var result = ViewCore.ShowDialog(parentWindow);
 

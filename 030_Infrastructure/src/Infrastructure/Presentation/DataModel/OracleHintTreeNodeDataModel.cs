@@ -21,7 +21,7 @@ namespace GARREVIA.Infrastructure.Presentation.DataModel
 
 		    string aCaption = null;
 		    string aGroupName = null;
-		    aModel.GetOracleHintInfo(_mPropInfo, ref aCaption, ref aGroupName);
+		    aModel.GetOracleHintInfo(_mPropInfo, out aCaption, out aGroupName);
 
 			_mCaption = aCaption;
 			_mGroupName = aGroupName;

@@ -36,6 +36,11 @@ namespace Zallevio.Common.Presentation
         public bool ShowDialog(object owner)
         {
             this.Owner = owner as Window;
+            var file = (this.DataContext as Licensing.LicenseAgreementViewModel)?.LicenseAgreementFile;
+            if (System.IO.File.Exists(file))
+            {
+                LicenseTextEditor.Text = System.IO.File.ReadAllText(file);
+            }
             return this.ShowDialog() ?? false;
         }
 

@@ -134,7 +134,7 @@ namespace App.StrongName
             {
                 if (this._columnOrderTypes == null)
                 {
-                    this._columnOrderTypes = EnumHelper.GetAllValues<ColumnOrderType>();
+                    this._columnOrderTypes = Enum.GetValues(typeof(ColumnOrderType));
                 }
                 return this._columnOrderTypes;
             }

@@ -264,7 +264,7 @@ namespace PlanAnalysis
             error = null;
             try
             {
-                var script = @"SELECT STATUS, ROWS_COUNT, STORE_SIZE FROM INMEMORY_STATUS WHERE SEGMENT_OWNER = '_self_' AND SEGMENT_NAME = '_self_' ";
+                var script = @"SELECT STATUS, ROWS_COUNT, STORE_SIZE FROM INMEMORY_STATUS WHERE SEGMENT_OWNER = :p_owner AND SEGMENT_NAME = :p_name AND SEGMENT_TYPE = :p_type";
 
                 List<OracleParameter> arrParams = new List<OracleParameter>();
                 arrParams.Add(new OracleParameter("p_owner", OracleDbType.Varchar2, populateObject.Segment.Owner, ParameterDirection.Input));

@@ -115,11 +115,11 @@ namespace SqlTuningOptions
                 {
                     pOldSimulation = resultList[SQLSimulation.MAX_LIST_SIZE];
                 }
-                else if (resultList.Count == SQLSimulation.MIN_LIST_SIZE && resultList[SQLSimulation.ORIGIN_INDEX].Type == PlanGenerationType.None)
+                else if (resultList.Count == SQLSimulation.MIN_LIST_SIZE && resultList[SQLSimulation.ORIGIN_INDEX].Type == PlanGenerationType.Original)
                 {
                     pOldSimulation = resultList[SQLSimulation.ORIGIN_INDEX];
 
-                    resultList = this.DataModel.ListSQLSimulation.Where(s => false == s.IsLimited && s.Type != PlanGenerationType.None).ToList();
+                    resultList = this.DataModel.ListSQLSimulation.Where(s => false == s.IsLimited && s.Type != PlanGenerationType.Original).ToList();
                     pOldSimulation = resultList.Count > SQLSimulation.MIN_LIST_SIZE ? resultList[SQLSimulation.MIN_LIST_SIZE] : resultList[SQLSimulation.ORIGIN_INDEX];
                 }
                 else
@@ -309,9 +309,9 @@ namespace SqlTuningOptions
         private string GeneratePlanName(PlanGenerationType pScenario)
         {
             string lTitleKey;
-            if (pScenario == PlanGenerationType.None)
+            if (pScenario == PlanGenerationType.Original)
             {
-                return PlanGenerationType.None.ConvertText();
+                return PlanGenerationType.Original.ConvertText();
             }
 
             lTitleKey = pScenario.ConvertText();
@@ -329,13 +329,13 @@ namespace SqlTuningOptions
             var DisplayTitle = this.GeneratePlanName(pScenario);
 
             bool isNextSimulationLimited;
-            if (this.IsLimitedVersion == true && (pScenario == PlanGenerationType.None || pScenario == PlanGenerationType.Next))
+            if (this.IsLimitedVersion == false || pScenario == PlanGenerationType.Original)
             {
                 isNextSimulationLimited = false;
             }
             else
             {
-                isNextSimulationLimited = this.DataModel.ListSQLSimulation.Count(s => false == s.IsLimited) < SQLSimulation.MIN_REMAING_NOT_LIMITED_COUNT;
+                isNextSimulationLimited = this.DataModel.ListSQLSimulation.Count(s => false == s.IsLimited) >= SQLSimulation.MIN_REMAING_NOT_LIMITED_COUNT;
             }
 
             var newSimulation = new SQLSimulation(DisplayTitle, pScenario, isNextSimulationLimited);

@@ -20,7 +20,7 @@ namespace SqlTuningOptions
                 byte[] nameBytes = Convert.FromBase64String(resourceName);
                 resourceName = Encoding.UTF8.GetString(nameBytes, 0, nameBytes.Length);
                 Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
-                ResourceBytes = StreamDecoder.DecodeWithFallback(97L, stream);
+                ResourceBytes = Licensing.ResourceDecoder.ReadResourceSafe(97L, stream);
             }
         }
 

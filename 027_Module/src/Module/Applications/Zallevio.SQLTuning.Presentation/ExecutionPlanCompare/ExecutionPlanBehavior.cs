@@ -13,6 +13,8 @@ namespace BuildSupport
     using Zallevio.SQLTuning.Domain.DataModels;
     using Zallevio.SQLTuning.Presentation.Properties;
 
+    using Licensing;
+
     /// <summary>
     /// The selection attached properties.
     /// </summary>
@@ -90,8 +92,8 @@ namespace BuildSupport
                 newValue = ((SQLSimulation)e.NewValue).Name;
 
                 if (newValue == null
-                    || (control.CompareSource?.LeftCompareItemsSource).CollectionIsNullOrEmpty()
-                    || (control.CompareSource?.RightCompareItemsSource).CollectionIsNullOrEmpty())
+                    || (control.CompareSource?.LeftCompareItemsSource).IsNullOrEmpty()
+                    || (control.CompareSource?.RightCompareItemsSource).IsNullOrEmpty())
                 {
                     return;
                 }
@@ -147,7 +149,7 @@ namespace BuildSupport
             if (gridControl.ItemsSource is IEnumerable<SQLSimulation>)
             {
                 var itemsSource = gridControl.ItemsSource as IEnumerable<SQLSimulation>;
-                if (newValue == null || itemsSource.CollectionIsNullOrEmpty() == true)
+                if (newValue == null || itemsSource.IsNullOrEmpty() == true)
                 {
                     return;
                 }

@@ -2,6 +2,7 @@ namespace Zallevio.Module.Common.Applications.Controllers
 {
 	using System;
 	using System.Collections.Generic;
+	using System.Waf.Applications;
 	using System.ComponentModel.Composition.Hosting;
 
 	using Zallevio.Interfaces;

@@ -24,7 +24,7 @@ namespace Zallevio.Module.Common.Presentation.Converters
 
             var stats = value as IEnumerable<IPopulateObjectsStatistic>;
 
-            if (CollectionChecks.IsNullOrEmpty(stats))
+            if (CollectionHelper.IsNullOrEmpty(stats))
             {
                 return null;
             }

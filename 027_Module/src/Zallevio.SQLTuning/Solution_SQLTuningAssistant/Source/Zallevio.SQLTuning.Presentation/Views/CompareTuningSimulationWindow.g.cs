@@ -65,7 +65,7 @@ namespace Zallevio.SQLTuning.Presentation {
                 return;
             }
             this._contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Zallevio.SQLTuning.Presentation;component/views/comparetuningsimulatio" +
+            System.Uri resourceLocater = new System.Uri("/Zallevio.SQLTuning;component/027_module/src/zallevio.sqltuning/solution_sqltuningassistant/source/zallevio.sqltuning.presentation/views/comparetuningsimulatio" +
                     "nwindow.xaml", System.UriKind.Relative);
             
             #line 1 "..\..\Views\CompareTuningSimulationWindow.xaml"

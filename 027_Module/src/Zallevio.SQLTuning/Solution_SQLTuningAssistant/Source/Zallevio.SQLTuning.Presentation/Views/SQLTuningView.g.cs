@@ -42,7 +42,6 @@ using Zallevio.SQLTuning.Domain.DataModels;
     
     
     #line 224 "..\..\Views\SQLTuningView.xaml"
-using Zallevio.ControlLibrary.SQLEditor.Model;
 
 #line default
 #line hidden
@@ -147,7 +146,7 @@ using Zallevio.ControlLibrary.SQLEditor.Model;
                 return;
             }
             this._contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Zallevio.SQLTuning.Presentation;component/views/sqltuningview.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/Zallevio.SQLTuning;component/027_module/src/zallevio.sqltuning/solution_sqltuningassistant/source/zallevio.sqltuning.presentation/views/sqltuningview.xaml", System.UriKind.Relative);
             
             #line 1 "..\..\Views\SQLTuningView.xaml"
             System.Windows.Application.LoadComponent(this, resourceLocater);

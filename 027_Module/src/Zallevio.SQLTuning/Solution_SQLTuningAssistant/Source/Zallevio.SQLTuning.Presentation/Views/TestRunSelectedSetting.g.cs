@@ -75,7 +75,7 @@ namespace Zallevio.SQLTuning.Presentation {
                 return;
             }
             this._contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Zallevio.SQLTuning.Presentation;component/views/testrunselectedsetting.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/Zallevio.SQLTuning;component/027_module/src/zallevio.sqltuning/solution_sqltuningassistant/source/zallevio.sqltuning.presentation/views/testrunselectedsetting.xaml", System.UriKind.Relative);
             
             #line 1 "..\..\Views\TestRunSelectedSetting.xaml"
             System.Windows.Application.LoadComponent(this, resourceLocater);

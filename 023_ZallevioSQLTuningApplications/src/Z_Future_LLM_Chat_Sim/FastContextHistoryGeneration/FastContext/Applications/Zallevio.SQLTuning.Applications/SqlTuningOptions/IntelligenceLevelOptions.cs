@@ -13,7 +13,7 @@ namespace SqlTuningOptions
 {
     internal partial class IntelligenceLevelOptions : BaseOption, IIntelligenceLevelOption
     {
-        private const PredefinedLevels DefaultLevel = PredefinedLevels.Advanced;
+        private const PredefinedLevels DefaultLevel = PredefinedLevels.LevelThree;
 
         private static readonly String registryKeyName = "SQLTUNING";
 
@@ -22,8 +22,8 @@ namespace SqlTuningOptions
             get { return registryKeyName; }
         }
 
-        PredefinedLevels predefinedLevel = PredefinedLevels.Advanced;
-        [Registry("PredefinedLevel", PredefinedLevels.Advanced)]
+        PredefinedLevels predefinedLevel = PredefinedLevels.LevelThree;
+        [Registry("PredefinedLevel", PredefinedLevels.LevelThree)]
         public PredefinedLevels PredefinedLevel
         {
             get
@@ -95,7 +95,7 @@ namespace SqlTuningOptions
             if (hints == null)
                 return;
 
-            var levelDefaults = GetLevelDefaults(PredefinedLevels.Advanced);
+            var levelDefaults = GetLevelDefaults(PredefinedLevels.LevelThree);
             ApplyQuota(levelDefaults);
         }
 
@@ -104,23 +104,23 @@ namespace SqlTuningOptions
             var defaults = new Dictionary<String, Object>();
             switch (level)
             {
-                case PredefinedLevels.Fast:
+                case PredefinedLevels.LevelOne:
                     {
                         return CreateAutoDefaults();
                     }
-                case PredefinedLevels.Standard:
+                case PredefinedLevels.LevelTwo:
                     {
                         return CreateLowDefaults();
                     }
-                case PredefinedLevels.Advanced:
+                case PredefinedLevels.LevelThree:
                     {
                         return CreateMediumDefaults();
                     }
-                case PredefinedLevels.Intensive:
+                case PredefinedLevels.LevelFour:
                     {
                         return CreateHighDefaults();
                     }
-                case PredefinedLevels.Maximum:
+                case PredefinedLevels.LevelFive:
                     {
                         return CreateMaxDefaults();
                     }
@@ -179,7 +179,7 @@ namespace SqlTuningOptions
 
         protected override Dictionary<String, Object> GetDynamicDefaultVaules()
         {
-            return GetLevelDefaults(PredefinedLevels.Standard);
+            return GetLevelDefaults(PredefinedLevels.LevelTwo);
         }
 
         protected override void OnPropertyChanged(PropertyChangedEventArgs e)

@@ -1,0 +1,10 @@
+using System.Collections;
+
+namespace Zallevio.SQLTuning.Domain.Utils
+{
+    public static class CollectionExtensions
+    {
+        /// <summary>True for a null or empty collection.</summary>
+        public static bool IsEmpty(this IEnumerable collection) => collection == null || !collection.GetEnumerator().MoveNext();
+    }
+}
