@@ -150,14 +150,20 @@ namespace Oracle.ManagedDataAccess.StandIn
                 var done = new HashSet<TableRef>();
                 foreach (Match hint in texts.Where((t, i) => kinds[i] == TokenKind.Hint).SelectMany(t => HintCall.Matches(t).Cast<Match>()))
                 {
-                    string target = hint.Groups[2].Value.Split('@')[0];
+                    // arguments: [@query_block] table [index]; a leading query block name is passed over
+                    List<string> arguments = new[] { hint.Groups[2].Value }.Concat(hint.Groups[3].Value.Split(new[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)).ToList();
+                    if (arguments.Count > 1 && arguments[0].StartsWith("@"))
+                    {
+                        arguments.RemoveAt(0);
+                    }
+                    string target = arguments[0].Split('@')[0];
                     target = Unquote(target.Substring(target.LastIndexOf('.') + 1));
                     TableRef table = tables.FirstOrDefault(t => string.Equals(t.Alias ?? t.Name, target, StringComparison.OrdinalIgnoreCase));
                     if (table == null || !done.Add(table))
                     {
                         continue;
                     }
-                    string index = hint.Groups[3].Value.Split(new[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault();
+                    string index = arguments.Skip(1).FirstOrDefault();
                     string path;
                     if (hint.Groups[1].Value.Equals("INDEX", StringComparison.OrdinalIgnoreCase))
                     {
