@@ -42,18 +42,17 @@ public class ErrorLogger
 
     public static ErrorLogger Instance => instance;
 
+    /// <summary>Writes the error to the log file; without a configured log (or when the file cannot be written) it is dropped.</summary>
     public void Log(Exception exception, Enum category, string source)
     {
-        FileLogger logger;
         try
         {
-            logger = FileLogger.Instance;
+            FileLogger.Instance.LogException(exception, RiskLevel.High, string.IsNullOrEmpty(source) ? category.ToString() : category + ": " + source);
         }
         catch (Exception)
         {
-            return; // logging not configured yet
+            // the error being logged is the caller's business; a log that cannot be written must not replace it
         }
-        logger.LogException(exception, RiskLevel.High, string.IsNullOrEmpty(source) ? category.ToString() : category + ": " + source);
     }
 
     public void LogError(Exception exception, Enum category, string source) => Log(exception, category, source);

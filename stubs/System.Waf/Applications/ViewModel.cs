@@ -11,7 +11,17 @@ namespace System.Waf.Applications
         protected ViewModel(IView view)
         {
             this.view = view ?? throw new ArgumentNullException(nameof(view));
-            view.DataContext = this;
+            // On a WPF dispatcher thread the DataContext is set once the derived constructor has run,
+            // so the view binds to a fully initialised view model; elsewhere (tests) it is set at once.
+            var context = Threading.SynchronizationContext.Current as Windows.Threading.DispatcherSynchronizationContext;
+            if (context != null)
+            {
+                context.Post(state => view.DataContext = this, null);
+            }
+            else
+            {
+                view.DataContext = this;
+            }
         }
 
         public object View => view;

@@ -56,6 +56,38 @@ namespace Zallevio.Tests.CommonBusiness
         }
 
         [Fact]
+        public void TablesOfAStatementAreFoundInTheDictionary()
+        {
+            using (var bed = new CommonBusinessTestBed())
+            {
+                bed.Session.ExecuteNonQuery("CREATE VIEW EMP_V AS SELECT EMPNO, DEPTNO FROM EMP");
+
+                var objects = PlanAnalysis.DbObjectFlattener.GetLeafDbObjects(bed.Profile,
+                    "SELECT v.EMPNO, d.DNAME FROM EMP_V v, DEPT d WHERE d.DEPTNO = v.DEPTNO", CommonBusinessTestBed.User, null, true);
+
+                Assert.Equal(new[] { "DEPT", "EMP" }, objects.Select(o => o.Name).OrderBy(n => n));
+                Assert.All(objects, o => Assert.Equal(Zallevio.Common.Business.DBObjectType.Table, o.Type));
+                Assert.All(objects, o => Assert.Equal(CommonBusinessTestBed.User, o.Owner));
+            }
+        }
+
+        [Fact]
+        public void BindVariablesAreFoundWithTheTypesOfTheirColumns()
+        {
+            using (var bed = new CommonBusinessTestBed())
+            {
+                var parser = new Zallevio.Module.Common.Business.DataModel.TestRunBindVariableParser(new OracleDataAccess.TableInfoFetcher(), bed.Profile);
+
+                parser.Parse(CommonBusinessTestBed.User, "SELECT e.ENAME FROM EMP e WHERE e.EMPNO = :id AND e.ENAME <> :name OR e.EMPNO = :id");
+
+                Assert.Equal(3, parser.AllBindVariableNames.Count);
+                var types = parser.UniqueBindVariables.ToDictionary(b => b.Name.TrimStart(':').ToUpper(), b => b.Type);
+                Assert.Equal(Zallevio.Module.Common.Interface.VariableType.NUMBER, types["ID"]);
+                Assert.Equal(Zallevio.Module.Common.Interface.VariableType.VARCHAR2, types["NAME"]);
+            }
+        }
+
+        [Fact]
         public void UsersAndPrivilegesOfTheLogin()
         {
             using (var bed = new CommonBusinessTestBed())
@@ -63,6 +95,8 @@ namespace Zallevio.Tests.CommonBusiness
                 var users = ConnectionHelper.GetDatabaseUsers(bed.Profile).ToList();
                 Assert.Contains(users, u => u.UserName == "SYSTEM" && u.IsOracleMaintained);
                 Assert.Contains("SYSTEM", ConnectionHelper.GetSystemUserNames(bed.Profile));
+                var now = ConnectionHelper.GetSysDate(new Zallevio.ConnectionManager.Applications.DataModels.ConnectionDataModel(bed.Profile));
+                Assert.True(Math.Abs((now - DateTime.Now).TotalMinutes) < 1);
 
                 var privileges = new Zallevio.Infrastructure.Business.Privileges.UserOwnedPrivileges(bed.Profile);
                 Assert.NotNull(privileges.SystemPrivileges);

@@ -13,17 +13,31 @@ namespace Zallevio.Tests.Options
     {
     }
 
-    /// <summary>Empties the product's registry key (under Mono: the emulated HKEY_CURRENT_USER) before and after a test.</summary>
+    /// <summary>
+    /// Removes the values of the product's registry key (under Mono: the emulated HKEY_CURRENT_USER), where the
+    /// general, log and AWR licence options live, before and after a test. Tests that use the registry share this collection.
+    /// </summary>
     public abstract class RegistryTest : IDisposable
     {
         protected RegistryTest()
         {
-            Registry.CurrentUser.DeleteSubKeyTree(RegistryStore.ProductKeyPath, false);
+            ClearOptions();
         }
 
         public virtual void Dispose()
         {
-            Registry.CurrentUser.DeleteSubKeyTree(RegistryStore.ProductKeyPath, false);
+            ClearOptions();
+        }
+
+        private static void ClearOptions()
+        {
+            using (var key = Registry.CurrentUser.CreateSubKey(RegistryStore.ProductKeyPath))
+            {
+                foreach (string name in key.GetValueNames())
+                {
+                    key.DeleteValue(name);
+                }
+            }
         }
 
         protected static object StoredValue(string name)

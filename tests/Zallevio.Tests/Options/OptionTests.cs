@@ -45,16 +45,21 @@ namespace Zallevio.Tests.Options
 
             string folder = NewTempFolder();
             var edited = (LogOption)service.GetOptionsClone();
-            edited.Level = LogLevel.None;
+            edited.Level = LogLevel.Info;
             edited.LogDirectory = folder;
             edited.MaxTotalLogSize = 7;
             service.Update(edited);
             service.Save();
+            Assert.NotEmpty(Directory.GetFiles(folder, "ZALLEVIOLogFiles*.log")); // saving applies the settings to the log files
 
             var reloaded = new LogOptionService().Options;
-            Assert.Equal(LogLevel.None, reloaded.Level);
+            Assert.Equal(LogLevel.Info, reloaded.Level);
             Assert.Equal(folder, reloaded.LogDirectory);
             Assert.Equal(7, reloaded.MaxTotalLogSize);
+
+            edited.Level = LogLevel.None; // logging off again before the folder goes
+            service.Update(edited);
+            service.Save();
             Directory.Delete(folder, true);
         }
 
@@ -91,14 +96,22 @@ namespace Zallevio.Tests.Options
         private class AwrLicenseView : IAWRLicenseView
         {
             public object DataContext { get; set; }
+            public AwrLicenseViewModel ViewModel;
             public bool Answer;
             public event EventHandler Closed;
 
             public bool ShowDialog(object owner)
             {
-                ((AwrLicenseViewModel)DataContext).ShowAWRLicenseWarning = false; // the user ticks off "show next time"
+                ViewModel.ShowAWRLicenseWarning = false; // the user ticks off "show next time"
                 return Answer;
             }
+        }
+
+        private static bool ShowLicenseDialog(bool answer, OracleLicenseOptionService optionService)
+        {
+            var view = new AwrLicenseView { Answer = answer };
+            view.ViewModel = new AwrLicenseViewModel(view, optionService);
+            return view.ViewModel.ShowLicenseDialog(null);
         }
 
         [Fact]
@@ -107,10 +120,10 @@ namespace Zallevio.Tests.Options
             var optionService = new OracleLicenseOptionService();
             Assert.True(optionService.Options.ShowAWRLicenseWarning);
 
-            Assert.False(new AwrLicenseViewModel(new AwrLicenseView { Answer = false }, optionService).ShowLicenseDialog(null));
+            Assert.False(ShowLicenseDialog(false, optionService));
             Assert.True(new OracleLicenseOptionService().Options.ShowAWRLicenseWarning);
 
-            Assert.True(new AwrLicenseViewModel(new AwrLicenseView { Answer = true }, optionService).ShowLicenseDialog(null));
+            Assert.True(ShowLicenseDialog(true, optionService));
             Assert.False(new OracleLicenseOptionService().Options.ShowAWRLicenseWarning);
         }
     }

@@ -8,6 +8,7 @@ using Zallevio.Connection.Oracle;
 using Zallevio.Infrastructure.Applications.Views;
 using Zallevio.Infrastructure.Interface;
 using Zallevio.Interfaces;
+using Zallevio.Tests.ConnectionManager;
 using Xunit;
 
 namespace Zallevio.Tests.Options
@@ -24,13 +25,14 @@ namespace Zallevio.Tests.Options
         private class ReportView : IPrivilegesReportView
         {
             public object DataContext { get; set; }
+            public PrivilegesReportViewModel Created;
             public PrivilegesReportViewModel Shown;
             public object Owner;
 
             public bool ShowDialog(object owner)
             {
                 Owner = owner;
-                Shown = (PrivilegesReportViewModel)DataContext;
+                Shown = Created;
                 Shown.CheckPrivilegesWhenConnect = false; // the user unticks "show missing privileges next time"
                 return true;
             }
@@ -47,7 +49,7 @@ namespace Zallevio.Tests.Options
 
         private ProductPrivilegeChecker NewChecker(CompositionContainer container)
         {
-            var factory = new ExportFactory<PrivilegesReportViewModel>(() => Tuple.Create(new PrivilegesReportViewModel(view), (Action)(() => { })));
+            var factory = new ExportFactory<PrivilegesReportViewModel>(() => Tuple.Create(view.Created = new PrivilegesReportViewModel(view), (Action)(() => { })));
             return new ProductPrivilegeChecker(shell, new Lazy<IGeneralOptionService>(() => generalOptions), factory, new Lazy<CompositionContainer>(() => container));
         }
 
@@ -78,6 +80,34 @@ namespace Zallevio.Tests.Options
 
             Assert.Null(view.Shown);
             Assert.True(new GeneralOptionService().Options.CheckPrivilegesWhenConnect);
+        }
+
+        [Fact]
+        public void OnConnect_TheFunctionsAUserLacksAreReported_UntilTheUserTurnsTheCheckOff()
+        {
+            using (var bed = new ConnectionTestBed(null))
+            {
+                var container = new CompositionContainer();
+                container.ComposeExportedValue<IGeneralOptionService>(generalOptions);
+                container.ComposeExportedValue<IModulePrivilegesService>(new SqlTuningOptions.SqlTuningModulePrivileges());
+                container.ComposeExportedValue<IPrivilegesController>(NewChecker(container));
+                var nodeService = new App.NavigationConnectionNodeService(bed.Service, null, container);
+                var connection = bed.Saved("privileges", true);
+
+                bed.Service.Connect(connection);
+
+                Assert.NotEmpty(view.Shown.MissingPrivileges);
+                Assert.All(view.Shown.MissingPrivileges, f => Assert.Equal(ProductModule.SQLTuning, f.Module));
+                Assert.Contains(view.Shown.MissingPrivileges, f => f.ObjectPrivileges.Count > 0);
+                Assert.NotEmpty(view.Shown.GrantScript);
+                Assert.True(view.Shown.IsShowNextTimeOptionVisible);
+                Assert.False(generalOptions.Options.CheckPrivilegesWhenConnect); // the user unticked "next time"
+
+                view.Shown = null;
+                bed.Service.Disconnect(connection);
+                bed.Service.Connect(connection);
+                Assert.Null(view.Shown);
+            }
         }
     }
 }

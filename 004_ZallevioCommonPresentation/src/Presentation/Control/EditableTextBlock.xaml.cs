@@ -71,7 +71,7 @@ namespace Zallevio.Common.Presentation.Control
             }
             catch (Exception ex)
             {
-                Telemetry.Instance.LogException(ex, ReportKind.Error, string.Empty);
+                ErrorLogger.Instance.LogError(ex, ErrorCategory.Error, string.Empty);
                 MessageBoxResult result = MessageBox.Show(ex.Message);
                 Text = _oldCaptionText;
             }
@@ -101,7 +101,7 @@ namespace Zallevio.Common.Presentation.Control
             set { SetValue(TextProperty, value); }
         }
 
-        internal string EditText
+        public string EditText
         {
             get { return (string)GetValue(EditTextProperty); }
             set { SetValue(EditTextProperty, value); }

@@ -77,7 +77,7 @@ namespace Zallevio.Infrastructure.Business.Privileges
                     {
                         while (reader.Read())
                         {
-                            ObjectPrivilege newRight = new ObjectPrivilege(reader.GetString((int)ObjectPrivileges.TableName), reader.GetString((int)ObjectPrivileges.Grantor), reader.GetString((int)ObjectPrivileges.Privilege));
+                            ObjectPrivilege newRight = new ObjectPrivilege(reader.GetString((int)ObjectPrivileges.Grantor), reader.GetString((int)ObjectPrivileges.TableName), reader.GetString((int)ObjectPrivileges.Privilege));
                             mSelectObjectPrivileges.Add(newRight);
                         }
                     }

@@ -16,6 +16,7 @@ namespace Zallevio.Module.Common.Domain.DataModel.ExtractSQL
         private ObservableCollection<StatisticName_AWR> FStatisticNames = new ObservableCollection<StatisticName_AWR>();
         private ObservableCollection<SQLSnapshot_AWR> FSnapshotList = new ObservableCollection<SQLSnapshot_AWR>();
         [NonSerialized]private IConnectionDataModel FConnection;
+        private SnapshotListViewItem FSelectedItem;
 
         public SnapshotRangeSelectionModel(IConnectionDataModel aConnection, IEnumerable<StatisticName_AWR> aAllStatisticNames, StatisticName_AWR aDefaultStatisticName)
         {
@@ -78,6 +79,23 @@ namespace Zallevio.Module.Common.Domain.DataModel.ExtractSQL
 
                     this.RaisePropertyChanged();
                 }
+            }
+        }
+
+        /// <summary>The period chosen in the snapshot control.</summary>
+        public SnapshotListViewItem ISelectedItem
+        {
+            get { return FSelectedItem; }
+            set { SetProperty(ref FSelectedItem, value); }
+        }
+
+        /// <summary>The shortest range the snapshot chart lets the user select: one snapshot interval (an hour without snapshots).</summary>
+        public object FormatMinRange
+        {
+            get
+            {
+                var intervals = SnapshotList.Select(c => c.END_INTERVAL_TIME - c.BEGIN_INTERVAL_TIME).Where(c => c > TimeSpan.Zero).ToList();
+                return intervals.Count > 0 ? intervals.Min() : TimeSpan.FromHours(1);
             }
         }
 

@@ -113,7 +113,7 @@ namespace Zallevio.Module.Common.Applications.Controllers
 			DateTime now = DateTime.Now;
 			return new BaseNavigationNodeData(now, now.ToString(LocalizedStrings.TimeStampLogFormatString), aCaption, null, aConnectionNode)
 			{
-				CommandType = NavigationNodeCommandType.SelfCommand
+				CommandType = NavigationNodeCommandType.Analysis
 			};
 
 		}

@@ -33,6 +33,13 @@ namespace App
         {
             this.FApplicationService = aApplicationService;
             this.SQLModuleContainer = aSQLTuningModuleContainer;
+
+            // the privilege check on connect (General option "check privileges when connect")
+            this.Connected += (sender, node) =>
+            {
+                if (this.SQLModuleContainer.GetExportedValue<IGeneralOptionService>().Options.CheckPrivilegesWhenConnect)
+                    this.SQLModuleContainer.GetExportedValue<IPrivilegesController>().ShowProductMissingPrivileges(node.Model.Connection, true);
+            };
         }
         #endregion
 
