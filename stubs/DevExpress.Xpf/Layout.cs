@@ -119,19 +119,8 @@ namespace DevExpress.Xpf.Docking
 
     public class LayoutControlItem : BaseLayoutItem { }
 
-    /// <summary>Its items side by side along Orientation.</summary>
-    public class LayoutGroup : ItemsControl
-    {
-        public static readonly DependencyProperty OrientationProperty = StackPanel.OrientationProperty.AddOwner(
-            typeof(LayoutGroup), new FrameworkPropertyMetadata(Orientation.Horizontal));
-
-        public LayoutGroup()
-        {
-            ItemsPanel = Core.SplitPanel.Template();
-        }
-
-        public Orientation Orientation { get { return (Orientation)GetValue(OrientationProperty); } set { SetValue(OrientationProperty, value); } }
-    }
+    /// <summary>Its items side by side along Orientation, as the layout control's group.</summary>
+    public class LayoutGroup : DevExpress.Xpf.LayoutControl.LayoutGroup { }
 
     public class SelectedItemChangedEventArgs : EventArgs
     {

@@ -1,6 +1,6 @@
 // Part of the Oracle server stand-in: one logged-on session on a SQLite database. It runs the program's plain SQL with
 // :name binds, owner prefixes, the Oracle functions its queries use (NVL, DECODE, SYSDATE, USER), TRUNCATE TABLE,
-// ALTER SESSION SET CURRENT_SCHEMA, COMMIT / ROLLBACK, EXPLAIN PLAN (also inside BEGIN EXECUTE IMMEDIATE '…'; END;) and
+// ALTER SESSION SET CURRENT_SCHEMA and the parameters in V$PARAMETER, COMMIT / ROLLBACK, EXPLAIN PLAN (also inside BEGIN EXECUTE IMMEDIATE '…'; END;) and
 // table(dbms_xplan.display(…)); PL/SQL, stored procedures and other server features get ORA-03001.
 using System;
 using System.Collections.Generic;
@@ -17,6 +17,7 @@ namespace Oracle.ManagedDataAccess.StandIn
     {
         private static readonly Regex ExecuteImmediate = new Regex(@"^\s*BEGIN\s+EXECUTE\s+IMMEDIATE\s+(.*?)\s*;\s*END\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex Truncate = new Regex(@"^\s*TRUNCATE\s+TABLE\s+(.+?)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex SessionParameter = new Regex(@"^\s*ALTER\s+SESSION\s+SET\s+(\w+)\s*=\s*'?([\w$#]+)'?\s*;?\s*$", RegexOptions.IgnoreCase);
         private static readonly Regex CurrentSchema = new Regex(@"^\s*ALTER\s+SESSION\s+SET\s+CURRENT_SCHEMA\s*=\s*(""[^""]+""|[\w$#]+)\s*;?\s*$", RegexOptions.IgnoreCase);
         private static readonly Regex Ddl = new Regex(@"^\s*(CREATE|DROP)\s+(?:UNIQUE\s+)?(TABLE|VIEW|INDEX)\s+(?:IF\s+(?:NOT\s+)?EXISTS\s+)?(?:(""[^""]+""|[\w$#]+)\s*\.\s*)?(""[^""]+""|[\w$#]+)", RegexOptions.IgnoreCase);
         private static readonly Regex Display = new Regex(@"table\s*\(\s*dbms_xplan\s*\.\s*display\s*\(((?:[^()']|'(?:[^']|'')*')*)\)\s*\)", RegexOptions.IgnoreCase);
@@ -118,7 +119,19 @@ namespace Oracle.ManagedDataAccess.StandIn
                     match = CurrentSchema.Match(text);
                     if (!match.Success)
                     {
-                        throw OracleException.Unsupported("ALTER statements other than ALTER SESSION SET CURRENT_SCHEMA");
+                        // other session parameters are kept in V$PARAMETER, for those the seed lists
+                        match = SessionParameter.Match(text);
+                        if (!match.Success)
+                        {
+                            throw OracleException.Unsupported("ALTER statements other than ALTER SESSION SET");
+                        }
+                        Run("UPDATE V$PARAMETER SET VALUE = '" + match.Groups[2].Value.ToUpperInvariant() + "' WHERE NAME = '" + match.Groups[1].Value.ToLowerInvariant() + "'", null, out affected);
+                        if (affected == 0)
+                        {
+                            throw new OracleException(2248, "invalid option for ALTER SESSION");
+                        }
+                        affected = 0;
+                        return null;
                     }
                     string schema = match.Groups[1].Value.StartsWith("\"") ? SqlText.Unquote(match.Groups[1].Value) : match.Groups[1].Value.ToUpperInvariant();
                     if (!Owners().Contains(schema))

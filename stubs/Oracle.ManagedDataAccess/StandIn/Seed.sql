@@ -4,6 +4,8 @@ PRAGMA journal_mode = WAL;
 CREATE TABLE DUAL (DUMMY VARCHAR2(1));
 INSERT INTO DUAL VALUES ('X');
 
+CREATE TABLE V$PARAMETER (NAME VARCHAR2(80), VALUE VARCHAR2(4000));
+INSERT INTO V$PARAMETER VALUES ('timed_statistics', 'TRUE'), ('statistics_level', 'TYPICAL');
 CREATE TABLE V$VERSION (BANNER VARCHAR2(80), BANNER_FULL VARCHAR2(160), CON_ID NUMBER);
 INSERT INTO V$VERSION VALUES ('Oracle Database 19c Enterprise Edition Release 19.0.0.0.0 - Production',
   'Oracle Database 19c Enterprise Edition Release 19.0.0.0.0 - Production Version 19.3.0.0.0', 0);

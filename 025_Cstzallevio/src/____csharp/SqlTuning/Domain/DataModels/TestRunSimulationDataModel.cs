@@ -122,6 +122,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
                 // 可以考察statistic里的属性RunTimes，
                 // 当大于0时，经过多少个0.5 秒，即为统计的执行时间
                 RunTimeSpan =  new TimeSpan(0, 0, 0);
+                DisposeTimer();
                 _runtimeUpdater = new Timer(timerDelegate, null, 10, 1000);
             }
             else if (e.PropertyName == PropertyExtension.GetPropertyName(() => statistic.AbortType) &&
