@@ -90,31 +90,13 @@ namespace DevExpress.Xpf.RichEdit
     }
 
     /// <summary>A command of the editor's menu; its parameter is the editor for the shared ones.</summary>
-    public class RichEditUICommand : ICommand
+    public class RichEditUICommand : DevExpress.Mvvm.DelegateCommand<object>
     {
         public static readonly RichEditUICommand EditSelectAll = new RichEditUICommand(p => (p as RichEditControl)?.SelectAll(), p => p is RichEditControl);
 
-        readonly Action<object> execute;
-        readonly Func<object, bool> canExecute;
-
         public RichEditUICommand(Action<object> execute, Func<object, bool> canExecute)
+            : base(execute, canExecute)
         {
-            this.execute = execute;
-            this.canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
-        }
-
-        public bool CanExecute(object parameter) { return canExecute(parameter); }
-
-        public void Execute(object parameter)
-        {
-            if (CanExecute(parameter))
-                execute(parameter);
         }
     }
 

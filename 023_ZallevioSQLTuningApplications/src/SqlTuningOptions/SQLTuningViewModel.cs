@@ -191,7 +191,7 @@ namespace SqlTuningOptions
         {
             if (this.FNavigationNodeData.CommandType != NavigationNodeCommandType.Analysis)
             {
-                this.FNavigationNodeData.CommandType = NavigationNodeCommandType.CommandAnalyzed;
+                this.FNavigationNodeData.CommandType = NavigationNodeCommandType.Updated;
             }
         }
 

@@ -85,7 +85,7 @@ namespace SqlTuningOptions
         private bool CanExecuteSelectedTestRun()
         {
             if (abortCommand.CanExecute(null))
-                return this.DataModel.ListSQLSimulation.Any() ? this.SelectedSimulationList?.Count == 0 : true;
+                return this.DataModel.ListSQLSimulation.Any() ? this.SelectedSimulationList?.Count > 0 : true;
             return false;
         }
         public System.Waf.Applications.DelegateCommand TestRunSelectedAlternativesCommand { get { return this.selectedAlternativesCommand; } }

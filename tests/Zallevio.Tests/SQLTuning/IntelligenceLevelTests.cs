@@ -8,8 +8,31 @@ using Zallevio.Tests.Options;
 
 namespace Zallevio.Tests.SQLTuning
 {
+    /// <summary>Starts and ends with no stored SQL tuning option (their keys lie below the product key).</summary>
+    public abstract class SqlTuningOptionsTest : RegistryTest
+    {
+        protected SqlTuningOptionsTest()
+        {
+            ClearSqlTuningOptions();
+        }
+
+        public override void Dispose()
+        {
+            ClearSqlTuningOptions();
+            base.Dispose();
+        }
+
+        private static void ClearSqlTuningOptions()
+        {
+            foreach (var subKey in new[] { "SQLTUNING", "Optimization", "_SQLTuningExtended.xml" })
+            {
+                Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(RegistryStore.ProductKeyPath + "\\" + subKey, false);
+            }
+        }
+    }
+
     [Collection("Registry")]
-    public class IntelligenceLevelTests : RegistryTest
+    public class IntelligenceLevelTests : SqlTuningOptionsTest
     {
         private static HashSet<string> OnHints(IntelligenceLevelOptions.OracleHintOptions hints, PredefinedLevels level)
         {

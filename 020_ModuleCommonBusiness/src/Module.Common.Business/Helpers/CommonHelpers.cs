@@ -19,33 +19,14 @@ namespace PlanAnalysis
     /// <summary>Enum names, descriptions and parsing by name, [Description] or [StringValue].</summary>
     public static class EnumParser
     {
-        public static string GetDescription(Enum value)
-        {
-            var attribute = Attribute<DescriptionAttribute>(value);
-            return attribute != null ? attribute.Description : value.ToString();
-        }
+        public static string GetDescription<T>(T value) where T : struct => Licensing.DefaultValues.ToDescription(value);
 
-        /// <summary>The attribute on the value's member; of several names for one value, the one that carries it.</summary>
-        private static TAttribute Attribute<TAttribute>(Enum value) where TAttribute : Attribute
-        {
-            return value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static)
-                .Where(field => field.GetValue(null).Equals(value))
-                .Select(field => field.GetCustomAttribute<TAttribute>())
-                .FirstOrDefault(attribute => attribute != null);
-        }
+        public static IList<string> GetNames<T>() where T : struct => Licensing.DefaultValues.GetNames<T>();
 
-        public static string GetDescription<T>(T value) where T : struct => GetDescription((Enum)(object)value);
-
-        public static IList<string> GetNames<T>() where T : struct => Enum.GetNames(typeof(T));
-
-        public static string GetName<T>(T value) where T : struct => Enum.GetName(typeof(T), value);
+        public static string GetName<T>(T value) where T : struct => Licensing.DefaultValues.GetName(value);
 
         /// <summary>The text an Oracle dictionary uses for the value ([StringValue], else the name).</summary>
-        public static string ToEnumString<T>(T value) where T : struct
-        {
-            var attribute = Attribute<StringValueAttribute>((Enum)(object)value);
-            return attribute != null ? attribute.StringValue : value.ToString();
-        }
+        public static string ToEnumString<T>(T value) where T : struct => Licensing.DefaultValues.ToStringValue(value);
 
         public static T Parse<T>(string text) where T : struct => (T)Enum.Parse(typeof(T), text.Trim(), true);
 

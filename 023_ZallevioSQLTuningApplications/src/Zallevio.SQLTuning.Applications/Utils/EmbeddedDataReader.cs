@@ -10,7 +10,7 @@ namespace SqlTuningOptions
     /// The numbers this part reads by offset, as a plain table (the embedded data they came from is absent).
     /// 912/916: the module of the privileges; 1880.., 2624.., 3368..: the hint switches of the levels
     /// LevelTwo, LevelThree and LevelFour, one Int32 every 8 bytes in the order of their callers (HintOrder);
-    /// 4852: the level whose hints are the defaults.
+    /// 1068/1072: the results of TestRunState.StartRun; 4852: the level whose hints are the defaults.
     /// </summary>
     internal static class EmbeddedDataReader
     {
@@ -65,6 +65,10 @@ namespace SqlTuningOptions
                 case 912:
                 case 916:
                     return (int)ProductModule.SQLTuning;
+                case 1068:
+                    return 0; // TestRunState.StartRun: no parameter (cancelled) → false
+                case 1072:
+                    return 1; // TestRunState.StartRun: parameter built → true
                 case 4852:
                     return (int)PredefinedLevels.LevelThree;
             }

@@ -32,7 +32,7 @@ namespace SqlTuningOptions
     /// </summary>
     internal partial class SQLTuningViewModel
     {
-        private const string IconFolder = "pack://application:,,,/Zallevio;component/Images/SQLTuning/";
+        private const string IconFolder = "pack://application:,,,/Images/SQLTuning/";
 
         private readonly SqlTuningOptionService optionService;
         private readonly IApplicationService applicationService;
@@ -448,6 +448,7 @@ namespace SqlTuningOptions
         {
             sql = SqlTextHelper.Normalize(sql);
             var context = SynchronizationContext.Current;
+            isAborted = false;
             ExplainOriginal(sql);
 
             PlanAnalysis.IndexedObjectGroupList blocks;
@@ -487,7 +488,7 @@ namespace SqlTuningOptions
             canceller.Dispose();
             HideProgress();
             RaiseHasScenarioChanged();
-            if (task.Exception != null)
+            if (task.Exception != null && !(task.Exception.InnerException is OperationCanceledException))
             {
                 ShowExceptionMessage(task.Exception.InnerException);
                 Diagnostics2.ErrorLogger.Log(task.Exception.InnerException, ErrorCategory.AutoTune, ConnectionNode.Model.Connection.Name);
@@ -524,6 +525,7 @@ namespace SqlTuningOptions
         /// <summary>Runs the alternatives of the parameter one after another, with progress and abort (on a worker thread).</summary>
         private void StartRunningTestRunAll(TestRunMultiAlternativesParameter parameter)
         {
+            isAborted = false;
             parameter.Context.Send(o => RegisterAbortAction(parameter.Abort), null);
             parameter.Context.Send(o => BeginProgress(parameter.ListSQLSimulation.Count), null);
             try

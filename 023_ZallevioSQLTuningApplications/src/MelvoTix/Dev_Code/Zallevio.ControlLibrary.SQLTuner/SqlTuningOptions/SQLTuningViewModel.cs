@@ -38,7 +38,7 @@ namespace SqlTuningOptions
         /// </summary>
         void SaveNavigationNode()
         {
-            if (this.FNavigationNodeData.CommandType == NavigationNodeCommandType.NewOpenExplicitly)
+            if (this.FNavigationNodeData.Value == null)
             {
                 this.FNavigationNodeData.Value = this.FNavigationNodeData.Key;
             }

@@ -138,7 +138,7 @@ namespace App.Content
                         }
 
                         parameter.CallBackAction.Invoke(typeof(SetCurrentRunSimulation), simulation.Name, parameter.Canceller,
-                            TestRunMode.RunSingle, retrievalMultiTimes, TerminationCriteriaMode.WithoutTermination, 0);
+                            TestRunMode.RunSingle, retrievalMultiTimes, TerminationCriteriaMode.WithoutTermination, 2147483647);
 
                         if (!isSBTablesExisted)
                         {

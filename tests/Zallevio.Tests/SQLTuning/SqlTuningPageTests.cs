@@ -1,0 +1,162 @@
+using System;
+using System.ComponentModel.Composition.Hosting;
+using System.Linq;
+using Zallevio.Infrastructure.Applications.DataModel;
+using SqlTuningOptions;
+using System.ComponentModel.Composition;
+using Xunit;
+using Zallevio.Infrastructure.Interface;
+using Zallevio.Module.Common.Business.DataModel;
+using Zallevio.Module.Common.Interface;
+using Zallevio.SQLTuning.Applications.Views;
+using Zallevio.SQLTuning.Domain.DataModels;
+using Zallevio.SQLTuning.Interfaces;
+using Zallevio.Tests.Options;
+
+namespace Zallevio.Tests.SQLTuning
+{
+    [Collection("Registry")]
+    public class SqlTuningPageTests : SqlTuningOptionsTest
+    {
+        private const string Join = "SELECT E.ENAME, D.DNAME FROM EMP E, DEPT D WHERE E.DEPTNO = D.DEPTNO AND E.DEPTNO = 10";
+
+        private sealed class CompareView : ICompareTuningSimulationView
+        {
+            public object DataContext { get; set; }
+            public void ShowDialog(object owner) { }
+        }
+
+        [Fact]
+        public void AutoTuneKeepsAlternativesWithNewPlansThenTheirTestRunEndsInTheErrorPath()
+        {
+            using (var bed = new SqlTuningTestBed())
+            {
+                var level = (IntelligenceLevelOptions)bed.Options.Options.IntelligenceLevelOption;
+                level.PredefinedLevel = PredefinedLevels.LevelTwo;
+                level.Quota = 100;
+                var page = bed.Open(bed.NewSession());
+                Assert.False(page.AutoTuneCommand.CanExecute(null));
+                page.SQLEditorDisplayText = Join;
+                Assert.True(page.AutoTuneCommand.CanExecute(null));
+
+                page.AutoTuneCommand.Execute(null);
+                SqlTuningTestBed.WaitUntilIdle(page);
+
+                var simulations = page.DataModel.ListSQLSimulation;
+                var original = page.DataModel.OriginalSimulation;
+                Assert.Equal(Join, original.SQLScript);
+                Assert.NotNull(original.EstimatePlanViewData);
+                var alternatives = simulations.Where(s => s.Type == PlanGenerationType.Next).ToList();
+                Assert.True(alternatives.Count >= 3, "a join of two indexed tables has several plans");
+                Assert.All(alternatives, a => Assert.Contains("/*+", a.SQLScript));
+                for (int i = 0; i < simulations.Count; i++)
+                {
+                    for (int j = i + 1; j < simulations.Count; j++)
+                    {
+                        Assert.False(simulations[i].EstimatePlanViewData.Equals(simulations[j].EstimatePlanViewData.Steps), "two kept alternatives share a plan");
+                    }
+                }
+                Assert.True(page.HasScenario);
+
+                // unlicensed: the original and the first two alternatives are shown, the others are hidden
+                Assert.Equal(new[] { false, false, false }, simulations.Take(3).Select(s => s.IsLimited));
+                Assert.All(simulations.Skip(3), s => Assert.True(s.IsLimited));
+                page.SelectedSimulation = alternatives[0];
+                Assert.Equal(alternatives[0].SQLScript, page.SQLEditorDisplayText);
+                page.SelectedSimulation = alternatives.Last();
+                Assert.Equal(string.Empty, page.SQLEditorDisplayText);
+
+                // the plans compared are the shown ones: the original on the left, the first alternative on the right
+                var compare = new CompareTuningSimulationViewModel(new CompareView());
+                bed.Container.ComposeExportedValue(compare);
+                page.SelectedSimulation = null;
+                Assert.True(page.ComparePlanCommand.CanExecute(null));
+                page.ComparePlanCommand.Execute(null);
+                Assert.Equal(3, compare.DataModel.CompareSource.LeftCompareItemsSource.Count);
+                Assert.Equal(original.Name, compare.DataModel.CompareSource.LeftCompareItem.Key);
+                Assert.Equal(alternatives[0].Name, compare.DataModel.CompareSource.RightCompareItem.Key);
+
+                // the stand-in refuses the PL/SQL of the run statistics: the run ends in the page's error path
+                Assert.NotEmpty(bed.Messages.Errors);
+                Assert.False(page.IsProgressVisible);
+                Assert.False(page.AbortCommand.CanExecute(null));
+            }
+        }
+
+        [Fact]
+        public void TestRunOfTheCurrentSqlEndsWithoutStatisticsAndLeavesThePageReady()
+        {
+            using (var bed = new SqlTuningTestBed())
+            {
+                var page = bed.Open(bed.NewSession());
+                page.SQLEditorDisplayText = Join;
+                page.GetPlanCommand.Execute(null);
+                Assert.Equal(PlanGenerationType.Original, page.SelectedSimulation.Type);
+
+                page.TestRunCurrentCommand.Execute(null);
+                SqlTuningTestBed.WaitUntilIdle(page);
+
+                // the stand-in cannot give run statistics: the run is stopped and says why
+                var run = (TestRunStatistic)page.SelectedSimulation.RunStatistic;
+                Assert.Null(page.SelectedSimulation.Statistic);
+                Assert.False(run.IsCompleted);
+                Assert.NotEqual(TestRunAbortType.NULL, run.AbortType);
+                Assert.False(page.IsProgressVisible);
+                Assert.False(page.AbortCommand.CanExecute(null));
+                Assert.True(page.TestRunCurrentCommand.CanExecute(null));
+            }
+        }
+
+        [Fact]
+        public void ASavedSessionIsLoadedBackWithItsSimulations()
+        {
+            using (var bed = new SqlTuningTestBed())
+            {
+                var session = bed.NewSession();
+                var page = bed.Open(session);
+                page.SQLEditorDisplayText = Join;
+                page.GetPlanCommand.Execute(null);
+                Assert.True(session.HasChanged);
+                Assert.True(page.SaveCommand.CanExecute(null));
+                page.SaveCommand.Execute(null);
+                Assert.Equal(NavigationNodeCommandType.NewOpenImplicitly, session.CommandType);
+
+                // the navigation lists the stored session and opens it from there
+                var provider = new SqlTuningModuleContentProvider(new Lazy<CompositionContainer>(() => bed.Container));
+                var listed = (BaseNavigationNodeData)provider.BuildNavigationNodeList(bed.Node).Single(n => n.Key == session.Key);
+                Assert.Equal(session.Caption, listed.Caption);
+                var reopened = bed.Open(listed);
+                var original = reopened.DataModel.OriginalSimulation;
+                Assert.Same(original, reopened.SelectedSimulation);
+                Assert.Equal(Join, original.SQLScript);
+                Assert.Equal(page.DataModel.OriginalSimulation.Cost, original.Cost);
+                Assert.Equal(Join, reopened.SQLEditorDisplayText);
+                Assert.Equal(page.DataModel.ListSQLSimulation.Select(s => s.Name), reopened.DataModel.ListSQLSimulation.Select(s => s.Name));
+
+                listed.Caption = "Renamed";
+                provider.SessionRenameHandler(listed, bed.Node);
+                Assert.Equal("Renamed", provider.BuildNavigationNodeList(bed.Node).Single(n => n.Key == session.Key).Caption);
+                Assert.True(provider.SessionDeleteHandler(listed, bed.Node));
+                Assert.DoesNotContain(provider.BuildNavigationNodeList(bed.Node), n => n.Key == session.Key);
+            }
+        }
+
+        [Fact]
+        public void TheOptionsAndTheLicenceOpenFromThePage()
+        {
+            using (var bed = new SqlTuningTestBed())
+            {
+                var page = bed.Open(bed.NewSession());
+                int optionWindows = 0;
+                page.OpenOptionWindowCommand.Execute(null); // no window wired yet: nothing happens
+                bed.Options.OpenOptionsWindow = () => optionWindows++;
+                page.OpenOptionWindowCommand.Execute(null);
+                Assert.Equal(1, optionWindows);
+
+                Assert.True(page.IsLimitedVersion);
+                page.OpenLicenseWindowCommand.Execute(null);
+                Assert.Equal(1, bed.LicenceWindowsShown);
+            }
+        }
+    }
+}
