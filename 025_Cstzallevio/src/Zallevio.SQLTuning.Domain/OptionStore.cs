@@ -1,6 +1,6 @@
 namespace Zallevio.SQLTuning.Domain.Utils
 {
-    using Microsoft.Win32;
+    using Zallevio.Infrastructure.Interface;
 
     /// <summary>
     /// Where the test-run options are kept.
@@ -10,61 +10,34 @@ namespace Zallevio.SQLTuning.Domain.Utils
         Registry = 0,
     }
 
-    public interface IOptionStore
+    /// <summary>
+    /// The product's registry store, under the names the test-run helpers also call it by.
+    /// </summary>
+    public interface IOptionStore : IRegistryStore
     {
-        object GetValue(string aKey, object aDefault, bool aCreateIfMissing);
-
         object GetReadDataObject(string aKey, object aDefault, bool aCreateIfMissing);
-
-        void SetValue(string aKey, object aValue);
 
         void WriteData(string aKey, object aValue);
     }
 
     /// <summary>
-    /// Keeps the test-run options of the SQL-tuning module in the current user's registry.
+    /// Keeps the test-run options of the SQL-tuning module in the current user's registry, under the product's key.
     /// </summary>
-    public class OptionStore : IOptionStore
+    public class OptionStore : RegistryStore, IOptionStore
     {
-        internal const string KeyPath = @"Software\Zallevio\SQLTuning\TestRun";
-
-        private readonly StorageProvider FProvider;
-
         public OptionStore(StorageProvider aProvider)
+            : base(false, "TestRun")
         {
-            FProvider = aProvider;
-        }
-
-        object IOptionStore.GetValue(string aKey, object aDefault, bool aCreateIfMissing)
-        {
-            using (var key = Registry.CurrentUser.CreateSubKey(KeyPath))
-            {
-                var value = key.GetValue(aKey);
-                if (value == null && aCreateIfMissing && aDefault != null)
-                {
-                    key.SetValue(aKey, aDefault.ToString());
-                    value = aDefault.ToString();
-                }
-                return value;
-            }
         }
 
         object IOptionStore.GetReadDataObject(string aKey, object aDefault, bool aCreateIfMissing)
         {
-            return ((IOptionStore)this).GetValue(aKey, aDefault, aCreateIfMissing);
-        }
-
-        void IOptionStore.SetValue(string aKey, object aValue)
-        {
-            using (var key = Registry.CurrentUser.CreateSubKey(KeyPath))
-            {
-                key.SetValue(aKey, aValue.ToString());
-            }
+            return GetValue(aKey, aDefault, aCreateIfMissing);
         }
 
         void IOptionStore.WriteData(string aKey, object aValue)
         {
-            ((IOptionStore)this).SetValue(aKey, aValue);
+            SetValue(aKey, aValue);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace SqlTuningOptions
     /// <summary>The name of a property from a lambda, under the names the files of this part call it by.</summary>
     internal static class ExpressionHelper
     {
-        public static string GetPropertyName<T>(Expression<Func<T>> expression) => ((MemberExpression)expression.Body).Member.Name;
+        public static string GetPropertyName<T>(Expression<Func<T>> expression) => Zallevio.Infrastructure.Interface.ExpressionHelper.GetPropertyName(expression);
         public static string ExtractPropertyName<T>(Expression<Func<T>> expression) => GetPropertyName(expression);
         public static string PropertyName<T>(Expression<Func<T>> expression) => GetPropertyName(expression);
         public static string Name<T>(Expression<Func<T>> expression) => GetPropertyName(expression);
