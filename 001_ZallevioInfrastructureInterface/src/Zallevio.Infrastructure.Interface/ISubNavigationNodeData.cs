@@ -33,8 +33,10 @@ namespace Zallevio.Infrastructure.Interface
         Delete,
         Updated,
         Saved,
-        // the names the other parts use: the same commands, and the states of a session's node
+        // the names the other parts use: the same commands, and the states of a session's node (a session saved
+        // for the first time is created in the navigation tree)
         None = Null, Create = New, Removal = Delete, UPDATE = Updated,
-        SelfCommand, Analysis, CommandAnalyzed, NewOpenExplicitly, NewOpenImplicitly, ChangeConnection, ConnectionChanged = ChangeConnection, RED, UNCHANGE
+        SelfCommand, Analysis, CommandAnalyzed, NewOpenExplicitly, ChangeConnection, ConnectionChanged = ChangeConnection, RED, UNCHANGE,
+        NewOpenImplicitly = Create
     }
 }

@@ -6,8 +6,9 @@ using Zallevio.Infrastructure.Interface;
 namespace Zallevio.Module.Common.Applications.ViewModels
 {
   /// <summary>
-  /// A module page that edits a data model: a change of the data model marks the page's navigation node as changed
-  /// (unless the node ignores changes), so that the page can be saved.
+  /// A module page that edits a data model: a change of the data model while the page works for the user marks the
+  /// page's navigation node as changed (unless the node ignores changes), so that the page can be saved; the page's own
+  /// settings (options, licence, schema of the connection) leave an unedited session as it is.
   /// </summary>
   /// <typeparam name="TView">View</typeparam>
   /// <typeparam name="TDataModel">The page's data</typeparam>
@@ -42,7 +43,7 @@ namespace Zallevio.Module.Common.Applications.ViewModels
     /// </summary>
     protected virtual void OnDataModel_PropertyChanged(string aPropertyName)
     {
-      if (FNavigationNodeData != null && !FNavigationNodeData.IgnoreChanged)
+      if (FNavigationNodeData != null && !FNavigationNodeData.IgnoreChanged && IsWorking)
       {
         FNavigationNodeData.CommandType = NavigationNodeCommandType.Updated;
       }

@@ -5,8 +5,9 @@ using System.Waf.Applications;
 namespace App
 {
     /// <summary>
-    /// The shell's module controller: initialises the application service and the navigation (connections and their
-    /// sessions), then runs the shell, whose Initialize shows the main window.
+    /// The shell's module controller: initialises the application service; once every module controller has initialised
+    /// (the connection manager has loaded the profiles), builds the navigation (connections and their sessions) and runs
+    /// the shell, whose Initialize shows the main window.
     /// </summary>
     [Export(typeof(IModuleController))]
     internal class ShellController : IModuleController
@@ -27,11 +28,11 @@ namespace App
         public void Initialize()
         {
             applicationService.Value.Initialize();
-            navigationService.Value.Initialize();
         }
 
         public void Run()
         {
+            navigationService.Value.Initialize();
             ShellViewModel shell = shellViewModel.Value;
             shell.ShowOptionsCommand = new DelegateCommand(applicationService.Value.ShowOptions);
             shell.ShowLicenseCommand = new DelegateCommand(applicationService.Value.ShowLicense);

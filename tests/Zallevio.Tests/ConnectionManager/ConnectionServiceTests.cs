@@ -1,5 +1,6 @@
 using System.Linq;
 using SqlTuningOptions;
+using Zallevio.Connection.Oracle;
 using Zallevio.ConnectionManager.Interfaces;
 using Xunit;
 
@@ -8,11 +9,6 @@ namespace Zallevio.Tests.ConnectionManager
     [Collection("ConnectionManager")]
     public class ConnectionServiceTests
     {
-        private class MinimumVersion : IDatabaseVersionSupportLimitation
-        {
-            public DatabaseVersion SupportedMinimumDatabaseVersion => new DatabaseVersion("99");
-        }
-
         [Fact]
         public void ConnectDisconnectAndReconnectCheckTheServerVersionAgainstTheModuleMinimum()
         {
@@ -43,15 +39,19 @@ namespace Zallevio.Tests.ConnectionManager
         [Fact]
         public void ServerOlderThanTheModuleMinimumIsRefused()
         {
-            using (var bed = new ConnectionTestBed(new MinimumVersion()))
+            using (var bed = new ConnectionTestBed(new SqlTuningDatabaseVersionSupportLimitation()))
             {
                 var conn = bed.Saved("Old ", savePassword: true);
+                using (var session = new DatabaseSession(conn.Connection))
+                {
+                    session.ExecuteNonQuery("UPDATE V$VERSION SET BANNER = 'Oracle9i Enterprise Edition Release 9.2.0.1.0 - Production'");
+                }
 
                 bed.Service.Connect(conn);
 
                 Assert.Equal(ConnectionStatus.Disconnected, conn.Status);
                 Assert.False(conn.Connection.IsSupportedVersion);
-                Assert.Contains("99", bed.Messages.Warnings.Single());
+                Assert.Contains("10", bed.Messages.Messages.Single());
             }
         }
 

@@ -9,6 +9,7 @@ using Zallevio.Connection.Oracle;
 using Zallevio.ConnectionManager.Applications.DataModels;
 using Zallevio.ConnectionManager.Business;
 using Zallevio.ConnectionManager.Interfaces;
+using Zallevio.Tests.Options;
 using Xunit;
 
 namespace Zallevio.Tests.ConnectionManager
@@ -16,19 +17,6 @@ namespace Zallevio.Tests.ConnectionManager
     [CollectionDefinition("ConnectionManager", DisableParallelization = true)]
     public class ConnectionManagerCollection
     {
-    }
-
-    /// <summary>Answers questions with yes and records what the program shows.</summary>
-    internal class RecordingMessageService : IMessageService
-    {
-        public readonly List<string> Warnings = new List<string>();
-        public readonly List<string> Errors = new List<string>();
-
-        public void ShowMessage(object owner, string message) { }
-        public void ShowWarning(object owner, string message) => Warnings.Add(message);
-        public void ShowError(object owner, string message) => Errors.Add(message);
-        public bool? ShowQuestion(object owner, string message) => true;
-        public bool ShowYesNoQuestion(object owner, string message) => true;
     }
 
     /// <summary>
@@ -40,7 +28,7 @@ namespace Zallevio.Tests.ConnectionManager
         public const string User = "SYSTEM";
         public const string Password = "manager";
 
-        public readonly RecordingMessageService Messages = new RecordingMessageService();
+        public readonly RecordingMessages Messages = new RecordingMessages();
         public readonly string Database = "ZT" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
         public readonly ConnectionService Service;
 

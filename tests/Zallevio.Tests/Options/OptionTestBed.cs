@@ -56,15 +56,22 @@ namespace Zallevio.Tests.Options
         }
     }
 
+    /// <summary>The message box: records what the program shows and answers questions with <see cref="Answer"/>.</summary>
     internal class RecordingMessages : IMessageService
     {
         public readonly List<string> Messages = new List<string>();
         public readonly List<string> Errors = new List<string>();
+        public readonly List<string> Questions = new List<string>();
+        public bool Answer = true;
 
         public void ShowMessage(object owner, string message) => Messages.Add(message);
         public void ShowWarning(object owner, string message) => Messages.Add(message);
         public void ShowError(object owner, string message) => Errors.Add(message);
-        public bool? ShowQuestion(object owner, string message) => true;
-        public bool ShowYesNoQuestion(object owner, string message) => true;
+        public bool? ShowQuestion(object owner, string message) => ShowYesNoQuestion(owner, message);
+        public bool ShowYesNoQuestion(object owner, string message)
+        {
+            Questions.Add(message);
+            return Answer;
+        }
     }
 }

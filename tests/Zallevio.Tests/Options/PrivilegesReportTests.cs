@@ -1,13 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel.Composition;
-using System.ComponentModel.Composition.Hosting;
+using System.Linq;
 using App.Resources;
 using App.StrongName;
+using ConnectionManager.Services;
 using Zallevio.Connection.Oracle;
+using Zallevio.ConnectionManager.Applications.DataModels;
 using Zallevio.Infrastructure.Applications.Views;
 using Zallevio.Infrastructure.Interface;
-using Zallevio.Interfaces;
 using Zallevio.Tests.ConnectionManager;
 using Xunit;
 
@@ -16,97 +14,57 @@ namespace Zallevio.Tests.Options
     [Collection("Registry")]
     public class PrivilegesReportTests : RegistryTest
     {
-        private class Shell : IShellService
+        private readonly ConnectionTestBed connections = new ConnectionTestBed(null);
+
+        public override void Dispose()
         {
-            public object ShellView { get; } = new object();
-            public object ContentView => null;
+            connections.Dispose();
+            base.Dispose();
         }
 
-        private class ReportView : IPrivilegesReportView
+        /// <summary>Saves and connects a profile from the navigation; the report shown on connect, if any, with the
+        /// user's choice of "show next time".</summary>
+        private static PrivilegesReportViewModel ReportOnConnect(ProgramParts program, ConnectionDataModel profile, bool showNextTime = true)
         {
-            public object DataContext { get; set; }
-            public PrivilegesReportViewModel Created;
-            public PrivilegesReportViewModel Shown;
-            public object Owner;
-
-            public bool ShowDialog(object owner)
+            PrivilegesReportViewModel report = null;
+            program.Dialogs[typeof(IPrivilegesReportView)] = view =>
             {
-                Owner = owner;
-                Shown = Created;
-                Shown.CheckPrivilegesWhenConnect = false; // the user unticks "show missing privileges next time"
+                report = (PrivilegesReportViewModel)view.DataContext;
+                report.CheckPrivilegesWhenConnect = showNextTime;
                 return true;
-            }
-        }
-
-        private readonly Shell shell = new Shell();
-        private readonly ReportView view = new ReportView();
-        private readonly GeneralOptionService generalOptions;
-
-        public PrivilegesReportTests()
-        {
-            generalOptions = new GeneralOptionService();
-        }
-
-        private ProductPrivilegeChecker NewChecker(CompositionContainer container)
-        {
-            var factory = new ExportFactory<PrivilegesReportViewModel>(() => Tuple.Create(view.Created = new PrivilegesReportViewModel(view), (Action)(() => { })));
-            return new ProductPrivilegeChecker(shell, new Lazy<IGeneralOptionService>(() => generalOptions), factory, new Lazy<CompositionContainer>(() => container));
-        }
-
-        [Fact]
-        public void MissingPrivileges_AreReported_AndTheNextTimeChoiceIsSaved()
-        {
-            var missing = new List<FunctionPrivileges>
-            {
-                new FunctionPrivileges(ProductModule.SQLTuning, "Tuning", new List<string> { "SELECT ANY DICTIONARY" },
-                    new List<ObjectPrivilege> { new ObjectPrivilege("SYS", "V_$SQL", "Select") })
             };
-            var scripts = new List<string> { "GRANT SELECT ON SYS.V_$SQL TO SCOTT" };
-
-            NewChecker(new CompositionContainer()).ShowMissingPrivileges(new ConnectionProfile(), missing, scripts, true);
-
-            Assert.Same(shell.ShellView, view.Owner);
-            Assert.Same(missing, view.Shown.MissingPrivileges);
-            Assert.Same(scripts, view.Shown.GrantScript);
-            Assert.True(view.Shown.IsShowNextTimeOptionVisible);
-            Assert.NotNull(view.Shown.CheckPrivilegeCommand);
-            Assert.False(new GeneralOptionService().Options.CheckPrivilegesWhenConnect);
+            program.Get<ConnectionService>().SaveCommand.Execute(profile);
+            program.Get<App.ShellViewModel>().AllConnections.Single(c => c.Model.Connection.Name == profile.Connection.Name).Connect();
+            return report;
         }
 
         [Fact]
-        public void NoMissingPrivilege_ShowsNoReport()
+        public void OnConnect_ThePrivilegesAUserLacksAreReported_UntilTheUserTurnsTheCheckOff()
         {
-            NewChecker(new CompositionContainer()).ShowMissingPrivileges(new ConnectionProfile(), new List<FunctionPrivileges>(), new List<string>(), true);
-
-            Assert.Null(view.Shown);
-            Assert.True(new GeneralOptionService().Options.CheckPrivilegesWhenConnect);
-        }
-
-        [Fact]
-        public void OnConnect_TheFunctionsAUserLacksAreReported_UntilTheUserTurnsTheCheckOff()
-        {
-            using (var bed = new ConnectionTestBed(null))
+            using (var program = new ProgramParts().Start())
             {
-                var container = new CompositionContainer();
-                container.ComposeExportedValue<IGeneralOptionService>(generalOptions);
-                container.ComposeExportedValue<IModulePrivilegesService>(new SqlTuningOptions.SqlTuningModulePrivileges());
-                container.ComposeExportedValue<IPrivilegesController>(NewChecker(container));
-                var nodeService = new App.NavigationConnectionNodeService(bed.Service, null, container);
-                var connection = bed.Saved("privileges", true);
+                // SYSTEM holds the module's privileges through its roles, but EXECUTE on the shared pool package
+                var system = connections.NewConnection("System ", savePassword: true);
+                var report = ReportOnConnect(program, system);
+                Assert.Equal(new[] { "GRANT EXECUTE ON SYS.DBMS_SHARED_POOL TO SYSTEM" }, report.GrantScript);
+                Assert.True(report.IsShowNextTimeOptionVisible);
 
-                bed.Service.Connect(connection);
+                // a user without grants lacks all of them
+                using (var session = new DatabaseSession(system.Connection))
+                {
+                    session.ExecuteNonQuery("INSERT INTO STANDIN_USERS (USER_ID, USERNAME, PASSWORD) VALUES (100, 'SCOTT', 'tiger')");
+                }
+                var scott = connections.NewConnection("Scott ", savePassword: true);
+                scott.Connection.User = "SCOTT";
+                scott.Connection.Password = "tiger";
+                report = ReportOnConnect(program, scott, showNextTime: false);
+                var module = program.Get<IModulePrivilegesService>();
+                Assert.Equal(module.RequiredSystemPrivileges.Count + module.RequiredObjectPrivileges.Count, report.GrantScript.Count);
+                Assert.Contains("GRANT SELECT ON SYS.V_$SQL TO SCOTT", report.GrantScript);
 
-                Assert.NotEmpty(view.Shown.MissingPrivileges);
-                Assert.All(view.Shown.MissingPrivileges, f => Assert.Equal(ProductModule.SQLTuning, f.Module));
-                Assert.Contains(view.Shown.MissingPrivileges, f => f.ObjectPrivileges.Count > 0);
-                Assert.NotEmpty(view.Shown.GrantScript);
-                Assert.True(view.Shown.IsShowNextTimeOptionVisible);
-                Assert.False(generalOptions.Options.CheckPrivilegesWhenConnect); // the user unticked "next time"
-
-                view.Shown = null;
-                bed.Service.Disconnect(connection);
-                bed.Service.Connect(connection);
-                Assert.Null(view.Shown);
+                // unticked "show next time": saved, and the next connection is not checked
+                Assert.False(new GeneralOptionService().Options.CheckPrivilegesWhenConnect);
+                Assert.Null(ReportOnConnect(program, connections.NewConnection("Again ", savePassword: true)));
             }
         }
     }

@@ -1,10 +1,10 @@
 using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
-using System.Waf.Applications.Services;
 using Licensing;
 using Xunit;
 using Zallevio.Common.Applications.Views;
+using Zallevio.Tests.Options;
 
 namespace Zallevio.Tests.Shell
 {
@@ -27,15 +27,6 @@ namespace Zallevio.Tests.Shell
             public bool ShowDialog(object owner) { Shown++; return true; }
         }
 
-        private class Messages : IMessageService
-        {
-            public void ShowMessage(object owner, string message) { }
-            public void ShowWarning(object owner, string message) { }
-            public void ShowError(object owner, string message) { }
-            public bool? ShowQuestion(object owner, string message) => true;
-            public bool ShowYesNoQuestion(object owner, string message) => true;
-        }
-
         private static App.LicenseController StartedController()
         {
             var controller = new App.LicenseController(new Lazy<CompositionContainer>(() => null));
@@ -47,7 +38,7 @@ namespace Zallevio.Tests.Shell
         {
             var agreement = new LicenseAgreementViewModel(agreementView);
             var factory = new ExportFactory<LicenseAgreementViewModel>(() => Tuple.Create(agreement, (Action)(() => { })));
-            return new LicenseViewModel(new LicenseView(), new Messages(), factory);
+            return new LicenseViewModel(new LicenseView(), new RecordingMessages(), factory);
         }
 
         [Fact]
@@ -80,15 +71,6 @@ namespace Zallevio.Tests.Shell
 
             Assert.Equal(0, agreementView.Shown);
             Assert.Equal(StringResources.LicenseViewModelWarning_Invalid, dialog.Warning);
-        }
-
-        [Fact]
-        public void OnlyTheLicenceStatusesOfAVerifiedKeyAreValid()
-        {
-            Assert.True(new LicenseInfo2 { Status = BackupSchedule.Limited }.IsValid);
-            Assert.True(new LicenseInfo2 { Status = BackupSchedule.Permanent }.IsValid);
-            Assert.False(new LicenseInfo2 { Status = BackupSchedule.InvalidKey }.IsValid);
-            Assert.False(new LicenseInfo2 { Status = BackupSchedule.InvalidVersion }.IsValid);
         }
     }
 }

@@ -29,8 +29,10 @@ namespace Zallevio.Infrastructure.Business.Privileges
         {
             // the system privileges the session holds, directly or through roles
             "SELECT PRIVILEGE FROM SESSION_PRIVS",
-            // the object privileges granted to the user (bound by DatabaseSession.PaGrantee)
-            "SELECT TABLE_NAME, GRANTOR, PRIVILEGE FROM ALL_TAB_PRIVS WHERE GRANTEE = :" + DatabaseSession.PaGrantee
+            // the object privileges the session holds: granted to the user (bound by DatabaseSession.PaGrantee), to PUBLIC
+            // or to an enabled role
+            "SELECT TABLE_NAME, GRANTOR, PRIVILEGE FROM ALL_TAB_PRIVS WHERE GRANTEE IN (:" + DatabaseSession.PaGrantee
+                + ", 'PUBLIC') OR GRANTEE IN (SELECT ROLE FROM SESSION_ROLES)"
         };
     }
 }
