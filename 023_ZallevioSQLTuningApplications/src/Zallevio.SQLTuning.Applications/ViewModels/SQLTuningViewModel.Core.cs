@@ -133,9 +133,12 @@ namespace SqlTuningOptions
                     toolBarCommands = new List<ToolBarCommand>
                     {
                         new ToolBarCommand(refreshCommand, Icon("New"), StringResources.ToolBar_SQLTuning_New, StringResources.ToolBar_SQLTuning_New_ToolTip),
+                        new ToolBarCommand(generateCommand, Icon("GetPlan"), StringResources.ToolBar_SQLTuning_GetPlan, StringResources.ToolBar_SQLTuning_GetPlan_ToolTip),
                         toolBarCommand,
                         new GroupToolBarCommand(abortCommand, Icon("TestRun"), StringResources.ToolBar_TestRunGroup_Caption, testRuns, StringResources.ToolBar_TestRunGroup_ToolTip),
                         new ToolBarCommand(comparePlanCommand, Icon("ComparePlan"), StringResources.ToolBar_SQLTuning_ComparePlan, StringResources.ToolBar_SQLTuning_ComparePlan_ToolTip),
+                        new ToolBarCommand(stopCommand, Icon("ClearAndKeepOriginal"), StringResources.ToolBar_SQLTuning_ClearAndKeepOriginal, StringResources.ToolBar_SQLTuning_ClearAndKeepOriginal_ToolTip),
+                        new ToolBarCommand(importCommand, Icon("Clear"), StringResources.ToolBar_SQLTuning_Clear, StringResources.ToolBar_SQLTuning_Clear_ToolTip),
                         new ToolBarCommand(clearPendingCommand, Icon("Abort"), StringResources.ToolBar_SQLTuning_Abort, StringResources.ToolBar_SQLTuning_Abort_ToolTip),
                         new ToolBarCommand(saveCommand, Icon("Save"), StringResources.ToolBar_SQLTuning_Save, StringResources.ToolBar_SQLTuning_Save_ToolTip, true)
                     };
