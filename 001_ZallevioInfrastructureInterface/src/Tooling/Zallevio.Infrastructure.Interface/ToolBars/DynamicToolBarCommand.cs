@@ -11,7 +11,7 @@ namespace Zallevio.Infrastructure.Interface
         public void UpdateCaption(string aCaption)
         {
             Caption = aCaption;
-            OnPropertyChanged();
+            OnPropertyChanged(nameof(Caption));
         }
 
         private void OnPropertyChanged([CallerMemberName] string aPropertyName = "")
