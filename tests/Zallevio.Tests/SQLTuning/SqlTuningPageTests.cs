@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using Zallevio.Infrastructure.Applications.DataModel;
@@ -20,6 +21,15 @@ namespace Zallevio.Tests.SQLTuning
     {
         private const string Join = "SELECT E.ENAME, D.DNAME FROM EMP E, DEPT D WHERE E.DEPTNO = D.DEPTNO AND E.DEPTNO = 10";
 
+        static SqlTuningPageTests()
+        {
+            // the toolbar's icons are pack:// URIs: WPF's PackUriHelper registers the scheme when WPF starts
+            if (!UriParser.IsKnownScheme("pack"))
+            {
+                UriParser.Register(new GenericUriParser(GenericUriParserOptions.GenericAuthority), "pack", -1);
+            }
+        }
+
         private sealed class CompareView : ICompareTuningSimulationView
         {
             public object DataContext { get; set; }
@@ -32,14 +42,22 @@ namespace Zallevio.Tests.SQLTuning
             using (var bed = new SqlTuningTestBed())
             {
                 var level = (IntelligenceLevelOptions)bed.Options.Options.IntelligenceLevelOption;
+                var page = bed.Open(bed.NewSession());
+
+                // the toolbar's Auto Tune names the level it uses, and follows it
+                var autoTune = page.ToolBarCommands.OfType<DynamicToolBarCommand>().Single();
+                var changed = new List<string>();
+                autoTune.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
                 level.PredefinedLevel = PredefinedLevels.LevelTwo;
                 level.Quota = 100;
-                var page = bed.Open(bed.NewSession());
-                Assert.False(page.AutoTuneCommand.CanExecute(null));
-                page.SQLEditorDisplayText = Join;
-                Assert.True(page.AutoTuneCommand.CanExecute(null));
+                Assert.Contains(nameof(autoTune.Caption), changed);
+                Assert.Contains(StringResources.SQLTuning_IntelligentLevel_LevelTwo, autoTune.Caption);
 
-                page.AutoTuneCommand.Execute(null);
+                Assert.False(autoTune.Command.CanExecute(null));
+                page.SQLEditorDisplayText = Join;
+                Assert.True(autoTune.Command.CanExecute(null));
+
+                autoTune.Command.Execute(null);
                 SqlTuningTestBed.WaitUntilIdle(page);
 
                 var simulations = page.DataModel.ListSQLSimulation;
@@ -89,11 +107,14 @@ namespace Zallevio.Tests.SQLTuning
             using (var bed = new SqlTuningTestBed())
             {
                 var page = bed.Open(bed.NewSession());
+                // through the page's toolbar, the Test Run group's drop-down included
+                var toolBar = page.ToolBarCommands.Concat(page.ToolBarCommands.OfType<GroupToolBarCommand>().SelectMany(g => g.ToolBars))
+                    .ToDictionary(c => c.Caption, c => c.Command);
                 page.SQLEditorDisplayText = Join;
-                page.GetPlanCommand.Execute(null);
+                toolBar[StringResources.ToolBar_SQLTuning_GetPlan].Execute(null);
                 Assert.Equal(PlanGenerationType.Original, page.SelectedSimulation.Type);
 
-                page.TestRunCurrentCommand.Execute(null);
+                toolBar[StringResources.ToolBar_SQLTuning_TestRunCurrent_Caption].Execute(null);
                 SqlTuningTestBed.WaitUntilIdle(page);
 
                 // the stand-in cannot give run statistics: the run is stopped and says why
@@ -102,8 +123,8 @@ namespace Zallevio.Tests.SQLTuning
                 Assert.False(run.IsCompleted);
                 Assert.NotEqual(TestRunAbortType.NULL, run.AbortType);
                 Assert.False(page.IsProgressVisible);
-                Assert.False(page.AbortCommand.CanExecute(null));
-                Assert.True(page.TestRunCurrentCommand.CanExecute(null));
+                Assert.False(toolBar[StringResources.ToolBar_SQLTuning_Abort].CanExecute(null));
+                Assert.True(toolBar[StringResources.ToolBar_SQLTuning_TestRunCurrent_Caption].CanExecute(null));
             }
         }
 
