@@ -2,12 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Xunit;
+using Zallevio.Infrastructure.Applications.Views;
 using Zallevio.Infrastructure.Interface;
+using Zallevio.Interfaces;
 using Zallevio.SQLTuning.Interfaces;
+using Zallevio.Tests.Options;
 
 namespace Zallevio.Tests.Shell
 {
-    public class OptionsTests
+    [Collection("Registry")]
+    public class OptionsTests : RegistryTest
     {
         /// <summary>What the three kinds of options share.</summary>
         private class Option : IBaseOption
@@ -75,6 +79,14 @@ namespace Zallevio.Tests.Shell
             public Action OpenIntelligentLevelOptionWindow { set { } }
         }
 
+        private class OptionsView : IOptionsView
+        {
+            public object DataContext { get; set; }
+            public bool IsClosed;
+            public void ShowDialog(object owner) { }
+            public void Close() => IsClosed = true;
+        }
+
         private readonly GeneralService general = new GeneralService();
         private readonly LogService log = new LogService();
         private readonly TuningService tuning = new TuningService();
@@ -115,6 +127,29 @@ namespace Zallevio.Tests.Shell
             coordinator.ReleaseOptions();
             general.Live.Switch(true);
             Assert.Equal(false, ((Option)snapshot.GeneralOption).EnabledBySnapshot);
+        }
+
+        [Fact]
+        public void ASpecifiedPlanTableWithoutSchemaAndNameIsNotSaved_TheUserIsToldWhy()
+        {
+            var generalService = new App.StrongName.GeneralOptionService();
+            var options = new App.OptionsCoordinator(null, new App.StrongName.LogOptionService(), generalService,
+                new SqlTuningOptions.SqlTuningOptionService());
+            var messages = new RecordingMessages();
+            var view = new OptionsView();
+            var optionsViewModel = new App.OptionsViewModel(view, messages, new Lazy<ILayoutRestorer>(() => null));
+            var snapshot = options.CreateSnapshot();
+            optionsViewModel.OpenOptions(null, OptionTabType.EXPLAIN, snapshot.GeneralOption, snapshot.LogOption, snapshot.SQLTuningOption,
+                options.ApplyAndSaveOptions);
+
+            ((App.StrongName.GeneralOption)snapshot.GeneralOption).PlanTableSource = PlanTableType.UseSpecifiedPlanTable;
+            optionsViewModel.SaveCommand.Execute(null);
+
+            Assert.Equal(new[] { App.Resources2.SpecifiedPlanTable_Incomplete_Warning }, messages.Messages);
+            Assert.Same(snapshot.GeneralOption, optionsViewModel.SelectedTab.Options);
+            Assert.False(view.IsClosed);
+            Assert.Equal(PlanTableType.UseOraclePlanTable, generalService.Options.PlanTableSource);
+            Assert.Equal(PlanTableType.UseOraclePlanTable, new App.StrongName.GeneralOptionService().Options.PlanTableSource);
         }
     }
 }

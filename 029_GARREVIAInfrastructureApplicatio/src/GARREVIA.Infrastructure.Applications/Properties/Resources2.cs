@@ -28,5 +28,7 @@ namespace App
         internal static string NavigationNode_Delete_Confirm => ResourceManager.GetString("NavigationNode_Delete_Confirm");
 
         internal static string Navigation_Duplicated => ResourceManager.GetString("Navigation_Duplicated");
+
+        internal static string SpecifiedPlanTable_Incomplete_Warning => ResourceManager.GetString("SpecifiedPlanTable_Incomplete_Warning");
     }
 }

@@ -15,7 +15,7 @@ namespace App
 {
     /// <summary>
     /// The options window: the General, Log, SQL tuning and Intelligence level tabs over a snapshot of the options;
-    /// Save applies and saves the snapshot.
+    /// Save applies and saves the snapshot once the General tab's option is filled in.
     /// </summary>
     [Export, PartCreationPolicy(CreationPolicy.NonShared)]
     internal class OptionsViewModel : ViewModel<IOptionsView>
@@ -77,6 +77,13 @@ namespace App
 
         private void Save()
         {
+            var generalTab = optionTabs.OfType<GeneralOptionTab>().Single();
+            if (!generalTab.Options.IsFullFilled)
+            {
+                SelectedTab = generalTab;
+                messageService.ShowWarning(View, Resources2.SpecifiedPlanTable_Incomplete_Warning);
+                return;
+            }
             applyAndSave?.Invoke();
             ViewCore.Close();
         }

@@ -31,6 +31,10 @@ namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
             {
                 CurrentSelectedID = GetLevelSelectedID(mOptions.PredefinedLevel);
             }
+            else if (e.PropertyName == Licensing.PropertyExpressions.GetPropertyName(() => mOptions.Quota))
+            {
+                RaisePropertyChanged(Licensing.PropertyExpressions.GetPropertyName(() => Quota));
+            }
         }
 
         private void IntelligenceLevelOptionsTab_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -99,6 +103,25 @@ namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
                 }
 
                 return mPredefinedLevelList;
+            }
+        }
+
+        /// <summary>
+        /// The quota of the options; a value outside their QuotaRange is refused with the options window's error tooltip.
+        /// </summary>
+        public int Quota
+        {
+            get { return mOptions.Quota; }
+            set
+            {
+                var options = (SqlTuningOptions.IntelligenceLevelOptions)mOptions;
+                if (value < options.QuotaRange.MinValue || value > options.QuotaRange.MaxValue)
+                {
+                    throw new ArgumentException(string.Format(GARREVIA.Infrastructure.Presentation.Properties.Resources.OptionsWindowSpinEdit_ErrorTooltip,
+                        options.QuotaRange.MinValue, options.QuotaRange.MaxValue));
+                }
+
+                options.Quota = value;
             }
         }
 
