@@ -1,5 +1,6 @@
 // Stand-in for DevExpress WPF, written from the program's calls: the rich-edit control, a plain-text editor
-// (a WPF TextBox) kept in step with one Document, with its options, views, services, commands and menu.
+// (a WPF TextBox) kept in step with one Document and showing its highlight colours, with its options, views,
+// services, commands and menu.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -7,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using DevExpress.Office.Drawing;
@@ -165,7 +167,9 @@ namespace DevExpress.Xpf.RichEdit
 
     /// <summary>
     /// A plain-text editor: a TextBox kept in step with Document. Services (command factory, syntax highlighter,
-    /// importers, exporters) are looked up by type; the highlighter runs after each change of the text.
+    /// importers, exporters) are looked up by type; the highlighter runs after each change of the text. The text box
+    /// keeps the keys, caret, selection and undo, but its text is transparent: the control draws the visible text
+    /// under it, each piece where the text box puts it, in the colour of its highlight token.
     /// </summary>
     public class RichEditControl : UserControl, IRichEditControl
     {
@@ -192,11 +196,13 @@ namespace DevExpress.Xpf.RichEdit
                 AcceptsReturn = true,
                 AcceptsTab = true,
                 Background = Brushes.Transparent,
+                Foreground = Brushes.Transparent,
                 BorderThickness = new Thickness(0),
                 FontFamily = new FontFamily(RichEditControlCompatibility.DefaultFontName),
                 FontSize = RichEditControlCompatibility.DefaultFontSize * 96 / 72,
                 ContextMenu = menu,
             };
+            KeyCodeConverter.SetBinding(TextBoxBase.CaretBrushProperty, new System.Windows.Data.Binding(nameof(Foreground)) { Source = this });
             Content = KeyCodeConverter;
             Options = new RichEditControlOptions();
             Views = new RichEditViews(this);
@@ -345,6 +351,7 @@ namespace DevExpress.Xpf.RichEdit
         {
             base.OnRender(drawingContext);
             double pixelsPerDip = VisualTreeHelper.GetDpi(this).PixelsPerDip;
+            DrawText(drawingContext, pixelsPerDip);
             if (BeforePagePaint != null)
             {
                 var origin = KeyCodeConverter.TranslatePoint(new Point(KeyCodeConverter.Padding.Left, KeyCodeConverter.Padding.Top), this);
@@ -368,6 +375,51 @@ namespace DevExpress.Xpf.RichEdit
                 var at = KeyCodeConverter.TranslatePoint(new Point(0, rect.Top), this);
                 drawingContext.DrawText(number, new Point(GutterWidth - 4 - number.Width, at.Y));
             }
+        }
+
+        /// <summary>
+        /// Draws the visible lines of the text box's text in the control's foreground, a highlighted piece in its
+        /// token's colour; a piece ends at a token's edge, a tab or a line break, and starts where the text box shows it.
+        /// </summary>
+        void DrawText(DrawingContext drawingContext, double pixelsPerDip)
+        {
+            var box = KeyCodeConverter;
+            string text = box.Text;
+            if (text.Length == 0)
+                return;
+            var brushes = new Brush[text.Length];
+            foreach (var token in Document.SyntaxHighlightTokens.Where(t => t.Properties?.ForeColor != null))
+            {
+                var color = token.Properties.ForeColor.Value;
+                var brush = new SolidColorBrush(Color.FromArgb(color.A, color.R, color.G, color.B));
+                for (int i = Math.Max(token.Start, 0); i < Math.Min(token.End, text.Length); i++)
+                    brushes[i] = brush;
+            }
+            var typeface = new Typeface(box.FontFamily, box.FontStyle, box.FontWeight, box.FontStretch);
+            drawingContext.PushClip(new RectangleGeometry(new Rect(box.TranslatePoint(new Point(), this), box.RenderSize)));
+            int first = box.GetFirstVisibleLineIndex(), last = box.GetLastVisibleLineIndex();
+            for (int line = Math.Max(first, 0); line <= last; line++)
+            {
+                int at = box.GetCharacterIndexFromLineIndex(line);
+                if (at < 0)
+                    continue;
+                int end = Math.Min(at + box.GetLineLength(line), text.Length);
+                while (at < end)
+                {
+                    int to = at;
+                    while (to < end && "\t\r\n".IndexOf(text[to]) < 0 && brushes[to] == brushes[at])
+                        to++;
+                    var rect = to > at ? box.GetRectFromCharacterIndex(at) : Rect.Empty;
+                    if (!rect.IsEmpty)
+                    {
+                        var piece = new FormattedText(text.Substring(at, to - at), CultureInfo.CurrentUICulture, box.FlowDirection,
+                            typeface, box.FontSize, brushes[at] ?? Foreground, pixelsPerDip);
+                        drawingContext.DrawText(piece, box.TranslatePoint(rect.TopLeft, this));
+                    }
+                    at = Math.Max(to, at + 1);
+                }
+            }
+            drawingContext.Pop();
         }
 
         static int ToDocuments(double dips) { return (int)Math.Round(dips * 300 / 96); }
