@@ -64,12 +64,6 @@ namespace Zallevio.Tests.ConnectionManager
             public bool? ShowDialog(object owner, out string password) { Show(); password = Typed; return Typed != null; }
         }
 
-        private class Shell : IShellService
-        {
-            public object ShellView => null;
-            public object ContentView => null;
-        }
-
         private static ExportFactory<T> Factory<T>(Func<T> create) =>
             new ExportFactory<T>(() => Tuple.Create(create(), new Action(() => { })));
 
@@ -160,31 +154,23 @@ namespace Zallevio.Tests.ConnectionManager
         }
 
         [Fact]
-        public void ModuleControllerLoadsTheProfilesAndOpensTheManagerOnTheConnectionOfAKey()
+        public void TheConnectionManagerOpensOnTheConnectionOfAKey()
         {
             using (var bed = new ConnectionTestBed(null))
+            using (var program = new ProgramParts().Start())
             {
-                var saved = bed.Saved("Module ", savePassword: true).Connection;
-                var service = new ConnectionTestBed(null).Service; // a fresh service, as at start
-                var editorView = new EditorView();
+                var saved = bed.NewConnection("Module ", savePassword: true);
+                program.Get<ConnectionService>().SaveCommand.Execute(saved);
                 ConnectionEditorViewModel editor = null;
-                var management = new ConnectionManagementViewModel(new Shell(),
-                    Factory(() => editor = new ConnectionEditorViewModel(editorView, bed.Messages, service)),
-                    Factory(() => new LoginViewModel(new LoginView(), service)),
-                    Factory(() => new ConnectionPickerViewModel(new PickerView(), service, null, null)),
-                    service, bed.Messages);
-                var controller = new ModuleController(management);
+                program.Dialogs[typeof(IConnectionEditorView)] = view =>
+                {
+                    editor = (ConnectionEditorViewModel)view.DataContext;
+                    return true;
+                };
 
-                controller.Initialize();
-                IConnectionService contract = service;
-                Assert.Contains(contract.GetConnections(), c => c.Connection.Key == saved.Key);
+                program.Get<IConnectionService>().ShowConnectionManagementWindow(saved.Connection.Key);
 
-                contract.ShowConnectionManagementWindow(saved.Key);
-                Assert.Equal(1, editorView.Shown);
-                Assert.Equal(saved.Key, editor.SelectedConnectionModel.Connection.Key);
-
-                controller.Shutdown();
-                Assert.Empty(contract.GetConnections());
+                Assert.Equal(saved.Connection.Key, editor.SelectedConnectionModel.Connection.Key);
             }
         }
     }

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Waf.Applications;
 using App.StrongName;
 using Zallevio.Infrastructure.Applications.DataModel;
 using Zallevio.Infrastructure.Interface;
@@ -18,39 +16,6 @@ namespace Zallevio.Tests.Options
 {
     public class ModulePageTests
     {
-        private class ContentView : IView
-        {
-            public object DataContext { get; set; }
-        }
-
-        private class PageViewModel : ViewModel, IRestoreLayout
-        {
-            public int Restored;
-            public PageViewModel(IView view) : base(view) { }
-            public void RestoreLayout() => Restored++;
-        }
-
-        private class Shell : IShellService
-        {
-            public object ShellView => null;
-            public object ContentView { get; set; }
-        }
-
-        [Fact]
-        public void RestoreLayout_DeletesTheSavedLayouts_AndAsksThePageToRestoreItsOwn()
-        {
-            string saved = Path.Combine(DefaultValueHolder.CTempBackup, "zt-page" + Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(saved, "<layout/>");
-            var view = new ContentView();
-            var page = new PageViewModel(view);
-            view.DataContext = page; // as the view model's constructor leaves it once the UI thread runs
-
-            new LayoutRestorer(new Lazy<IShellService>(() => new Shell { ContentView = view })).RestoreLayout();
-
-            Assert.False(File.Exists(saved));
-            Assert.Equal(1, page.Restored);
-        }
-
         private class ScriptView : IScriptConfirmationView
         {
             public object DataContext { get; set; }

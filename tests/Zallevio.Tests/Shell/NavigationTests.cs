@@ -8,6 +8,7 @@ using Zallevio.ConnectionManager.Applications.DataModels;
 using Zallevio.ConnectionManager.Interfaces;
 using Zallevio.Infrastructure.Interface;
 using Zallevio.Interfaces;
+using Zallevio.Module.Common.Applications;
 using Zallevio.Tests.ConnectionManager;
 using Zallevio.Tests.Options;
 
@@ -83,6 +84,8 @@ namespace Zallevio.Tests.Shell
                 shell.NewSessionCommand.Execute(null);
                 var node = shell.ConnectionFileNavigations.Single().NavigationNodeSource.Single();
 
+                node.RenameCommand.Execute("");
+                Assert.Equal(new[] { LocalizedStrings.Navigation_Caption_Rename_Empty_Warning }, program.Messages.Errors);
                 node.RenameCommand.Execute("Monthly report");
                 Assert.Equal("Monthly report", sessions.BuildNavigationNodeList(shell.CurrentConnection).Single().Caption);
 
