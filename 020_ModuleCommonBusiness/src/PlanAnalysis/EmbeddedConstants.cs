@@ -158,17 +158,18 @@ namespace PlanAnalysis
                      "    RETURN NULL;\n  END;\n" },
             { 39050, "BEGIN\n{1}\n" },
             { 41071, "  CURSOR c_run IS {1};\nBEGIN\n{2}\n" },
-            { 42379, "  c_run SYS_REFCURSOR;\nBEGIN\n{1}\n" },
+            // the cursor variable of the dynamic form is declared in an inner block: no variable may follow the procedures above
+            { 42379, "BEGIN\n{1}\nDECLARE\n  c_run SYS_REFCURSOR;\nBEGIN\n" },
             { 30872, ";" },
             { 32769, "\n" },
             { 32644, "  read_stats(v_begin);\n  v_start := DBMS_UTILITY.GET_TIME" },
             { 32774, "  v_stop := DBMS_UTILITY.GET_TIME;\n  SELECT PREV_SQL_ID INTO v_sql_id FROM V$SESSION WHERE SID = SYS_CONTEXT('USERENV', 'SID');\n  read_stats(v_end)" },
             { 39077, "  FOR r IN ({2}) LOOP\n    v_rows := v_rows + 1;\n    IF v_rows = 1 THEN v_first := DBMS_UTILITY.GET_TIME; END IF;\n  END LOOP;\n" },
-            { 39967, "  EXECUTE IMMEDIATE q'[{2}]' USING {3};\n  v_rows := SQL%ROWCOUNT;\n  v_first := DBMS_UTILITY.GET_TIME;\n" },
+            { 39967, "  EXECUTE IMMEDIATE q'[{2}]'{3};\n  v_rows := SQL%ROWCOUNT;\n  v_first := DBMS_UTILITY.GET_TIME;\n" },
             { 41146, "  OPEN c_run;\n  LOOP\n    FETCH c_run INTO {3};\n    EXIT WHEN c_run%NOTFOUND;\n    v_rows := v_rows + 1;\n" +
                      "    IF v_rows = 1 THEN v_first := DBMS_UTILITY.GET_TIME; END IF;\n  END LOOP;\n  CLOSE c_run;\n" },
-            { 42452, "  OPEN c_run FOR q'[{2}]' USING {3};\n  LOOP\n    FETCH c_run INTO {4};\n    EXIT WHEN c_run%NOTFOUND;\n    v_rows := v_rows + 1;\n" +
-                     "    IF v_rows = 1 THEN v_first := DBMS_UTILITY.GET_TIME; END IF;\n  END LOOP;\n  CLOSE c_run;\n" },
+            { 42452, "  OPEN c_run FOR q'[{2}]'{3};\n  LOOP\n    FETCH c_run INTO {4};\n    EXIT WHEN c_run%NOTFOUND;\n    v_rows := v_rows + 1;\n" +
+                     "    IF v_rows = 1 THEN v_first := DBMS_UTILITY.GET_TIME; END IF;\n  END LOOP;\n  CLOSE c_run;\nEND;\n" },
             { 32897, "  :ResponseTime := NVL(v_first, v_stop) - v_start;\n  :ElapsedTime := v_stop - v_start;\n  :RowCount := v_rows;\n  :SQLID := v_sql_id;\n" +
                      "  :LogicalReads := delta('session logical reads');\n  :CPUUsedByThisSession := delta('CPU used by this session');\n" +
                      "  :ConsistentGets := delta('consistent gets');\n  :PhysicalReads := delta('physical reads');\n" +

@@ -238,12 +238,12 @@ namespace PlanAnalysis
                 }
                 else
                 {
-                    statementNoSpace += replaceList[binds[i - 1].ToUpper()] + " ";
+                    statementNoSpace += replaceList[binds[i - 1].ToUpper()] + ", ";
                 }
             }
             if (!String.IsNullOrEmpty(statementNoSpace))
             {
-                statementNoSpace = String.Format("({0})", statementNoSpace);
+                statementNoSpace = String.Format(" USING {0}", statementNoSpace);
             }
             return statementNoSpace;
         }
