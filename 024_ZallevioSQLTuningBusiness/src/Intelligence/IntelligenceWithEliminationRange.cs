@@ -187,7 +187,7 @@ namespace App.Content
                 {
                     break;
                 }
-                string fullHint = string.Format("FULL({0} {1})", hint, tableForHint.Alias);
+                string fullHint = string.Format("{0}({1})", hint, tableForHint.Alias);
                 string result = OracleHintRewriter.GetPrimaryText(topStatement, fullHint);
 
                 if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
@@ -211,7 +211,7 @@ namespace App.Content
                 {
                     break;
                 }
-                string fullHint = string.Format("FULL({0} {1})", hint, tableForHint.Alias);
+                string fullHint = string.Format("{0}({1})", hint, tableForHint.Alias);
                 string result = OracleHintRewriter.GetPrimaryText(topStatement, fullHint);
 
                 if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
@@ -406,7 +406,7 @@ namespace App.Content
                 {
                     break;
                 }
-                string fullHint = string.Format("FULL({0} {1})", hint, tableForHint.Alias);
+                string fullHint = string.Format("{0}({1})", hint, tableForHint.Alias);
                 string result = OracleHintRewriter.GetPrimaryText(topStatement, fullHint);
 
                 if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))

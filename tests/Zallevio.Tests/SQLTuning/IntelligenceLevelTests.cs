@@ -54,13 +54,14 @@ namespace Zallevio.Tests.SQLTuning
 
             Assert.Equal(new HashSet<string> { "ALL_ROWS", "ADAPTIVE_PLAN", "XMLINDEX_REWRITE_IN_SELECT", "INDEX" }, OnHints(hints, PredefinedLevels.LevelOne));
             Assert.Equal(93, OnHints(hints, PredefinedLevels.LevelFive).Count);
-            for (int i = 1; i < levels.Length; i++)
+            // from LevelTwo on (LevelOne's statement-wide hints would use up LevelTwo's quota before its access paths)
+            for (int i = 2; i < levels.Length; i++)
             {
                 var lower = OnHints(hints, levels[i - 1]);
                 var higher = OnHints(hints, levels[i]);
                 Assert.True(lower.IsProperSubsetOf(higher), levels[i] + " must try every hint of " + levels[i - 1] + " and more");
             }
-            Assert.Contains("FULL", OnHints(hints, PredefinedLevels.LevelTwo));
+            Assert.Contains("NO_INDEX", OnHints(hints, PredefinedLevels.LevelTwo));
             Assert.Contains("USE_HASH", OnHints(hints, PredefinedLevels.LevelThree));
             Assert.DoesNotContain("USE_HASH", OnHints(hints, PredefinedLevels.LevelTwo));
         }
@@ -76,22 +77,22 @@ namespace Zallevio.Tests.SQLTuning
             option.PredefinedLevel = PredefinedLevels.LevelOne;
             Assert.Equal(1, option.Quota);
             Assert.True(hints.INDEX);
-            Assert.False(hints.FULL);
+            Assert.False(hints.NO_INDEX);
 
             option.PredefinedLevel = PredefinedLevels.LevelTwo;
             Assert.Equal(3, option.Quota);
-            Assert.True(hints.FULL);
+            Assert.True(hints.NO_INDEX);
 
             option.IsUserDefine = true;
-            hints.FULL = false;
+            hints.NO_INDEX = false;
             option.PredefinedLevel = PredefinedLevels.LevelFive;
-            Assert.False(hints.FULL);
+            Assert.False(hints.NO_INDEX);
 
             service.Save();
             var reloaded = new SqlTuningOptionService().Options.IntelligenceLevelOption;
             Assert.True(reloaded.IsUserDefine);
             Assert.Equal(PredefinedLevels.LevelFive, reloaded.PredefinedLevel);
-            Assert.False(reloaded.Hints.FULL);
+            Assert.False(reloaded.Hints.NO_INDEX);
             Assert.True(reloaded.Hints.INDEX);
         }
     }

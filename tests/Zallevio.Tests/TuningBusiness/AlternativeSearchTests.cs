@@ -19,13 +19,13 @@ namespace Zallevio.Tests.TuningBusiness
     {
         private const string Join = "SELECT E.ENAME, D.DNAME FROM EMP E, DEPT D WHERE E.DEPTNO = D.DEPTNO AND E.DEPTNO = 10";
 
-        private static List<string> Search(CommonBusinessTestBed bed, bool isLimited, out List<PlanViewerSource> plans)
+        private static List<string> Search(CommonBusinessTestBed bed, bool isLimited, out List<PlanViewerSource> plans, PredefinedLevels level = PredefinedLevels.LevelTwo, int? quota = 100)
         {
             IndexedObjectGroupList blocks;
             ParserFactory.GetOracleSQLParser().Parse(Join, CommonBusinessTestBed.User, bed.Profile, out blocks);
             var options = new SqlTuningOptionService().Options.IntelligenceLevelOption;
-            ((IntelligenceLevelOptions)options).PredefinedLevel = PredefinedLevels.LevelTwo;
-            ((IntelligenceLevelOptions)options).Quota = 100;
+            ((IntelligenceLevelOptions)options).PredefinedLevel = level;
+            ((IntelligenceLevelOptions)options).Quota = quota ?? options.Quota;
 
             var known = new List<PlanViewerSource> { SimulationRunner.LoadExecutionPlan(new PlanQueryContext(bed.Session, "PLAN_TABLE", Join, CommonBusinessTestBed.User, new CancellationTokenSource())) };
             var accepted = new List<string>();
@@ -39,16 +39,21 @@ namespace Zallevio.Tests.TuningBusiness
             return accepted;
         }
 
+        private static void AddEmployees(CommonBusinessTestBed bed)
+        {
+            bed.Session.ExecuteNonQuery("CREATE INDEX EMP_DEPTNO_IDX ON EMP (DEPTNO)");
+            for (int i = 1; i <= 40; i++)
+            {
+                bed.Session.ExecuteNonQuery("INSERT INTO EMP VALUES (" + i + ", 'E" + i + "', " + (i % 4 * 10) + ")");
+            }
+        }
+
         [Fact]
         public void AutoTuneKeepsHintedAlternativesWithNewPlansAndTheLimitedVersionStopsAtItsCount()
         {
             using (var bed = new CommonBusinessTestBed())
             {
-                bed.Session.ExecuteNonQuery("CREATE INDEX EMP_DEPTNO_IDX ON EMP (DEPTNO)");
-                for (int i = 1; i <= 40; i++)
-                {
-                    bed.Session.ExecuteNonQuery("INSERT INTO EMP VALUES (" + i + ", 'E" + i + "', " + (i % 4 * 10) + ")");
-                }
+                AddEmployees(bed);
 
                 List<PlanViewerSource> plans;
                 var alternatives = Search(bed, false, out plans);
@@ -57,6 +62,19 @@ namespace Zallevio.Tests.TuningBusiness
                 Assert.Equal(alternatives.Count + 1, plans.Count);
 
                 Assert.Single(Search(bed, true, out plans));
+            }
+        }
+
+        [Fact]
+        public void EachLevelFindsAnotherPlanOfAJoinWithinItsDefaultQuota()
+        {
+            using (var bed = new CommonBusinessTestBed())
+            {
+                AddEmployees(bed);
+                foreach (var level in new[] { PredefinedLevels.LevelTwo, PredefinedLevels.LevelThree, PredefinedLevels.LevelFour })
+                {
+                    Assert.True(Search(bed, false, out _, level, null).Count > 0, level + " spends its quota before the access paths");
+                }
             }
         }
     }

@@ -30,26 +30,27 @@ namespace SqlTuningOptions
             "NO_QUERY_TRANSFORMATION LEADING ORDERED USE_NL_WITH_INDEX NATIVE_FULL_OUTER_JOIN NO_NATIVE_FULL_OUTER_JOIN NO_USE_HASH USE_HASH NO_USE_MERGE " +
             "USE_MERGE NO_USE_NL USE_NL").Split(' ');
 
-        // Each level searches wider than the one before it. LevelOne (Moderate, readable in GetHintFlags) tries only
-        // ALL_ROWS, ADAPTIVE_PLAN, XMLINDEX_REWRITE_IN_SELECT and INDEX; LevelFive (all-true, BuildHintConditions2) tries all.
-        private static readonly string LevelOne = "ALL_ROWS ADAPTIVE_PLAN XMLINDEX_REWRITE_IN_SELECT INDEX";
+        // LevelOne (Moderate, readable in GetHintFlags) tries only ALL_ROWS, ADAPTIVE_PLAN, XMLINDEX_REWRITE_IN_SELECT and INDEX;
+        // LevelFive (all-true, BuildHintConditions2) tries all. The quota counts explained statements: the search explains each
+        // query-transformation hint first (once per query block), then the access paths in GetAccessPathHints order, CLUSTER,
+        // FULL and HASH once per query block (their hint names the block, not a table), INDEX, NO_INDEX … once per table. So
+        // LevelTwo to LevelFour leave those three to LevelFive and take as few of the first kind as let their default quota
+        // (3, 5, 5) reach NO_INDEX of a join's tables; each searches wider than the one before.
 
-        // LevelTwo: the access paths of each table and the join order.
-        private static readonly string LevelTwo = LevelOne +
-            " FIRST_ROWS CLUSTER FULL HASH NO_INDEX INDEX_ASC INDEX_DESC INDEX_COMBINE INDEX_JOIN INDEX_FFS INDEX_SS INDEX_SS_ASC INDEX_SS_DESC" +
-            " NO_INDEX_FFS NO_INDEX_SS INDEX_RS NO_INDEX_RS INDEX_RS_ASC INDEX_RS_DESC LEADING ORDERED";
+        // LevelTwo: the index access paths of each table and the join order.
+        private static readonly string LevelTwo =
+            "INDEX NO_INDEX INDEX_ASC INDEX_DESC INDEX_COMBINE INDEX_JOIN INDEX_FFS INDEX_SS INDEX_SS_ASC INDEX_SS_DESC" +
+            " NO_INDEX_FFS NO_INDEX_SS INDEX_RS NO_INDEX_RS INDEX_RS_ASC INDEX_RS_DESC LEADING";
 
-        // LevelThree: with the join methods and the query transformations.
+        // LevelThree: with the join methods, the ordered join and the transformations of a query block.
         private static readonly string LevelThree = LevelTwo +
-            " USE_NL_WITH_INDEX NATIVE_FULL_OUTER_JOIN NO_NATIVE_FULL_OUTER_JOIN NO_USE_HASH USE_HASH NO_USE_MERGE USE_MERGE NO_USE_NL USE_NL" +
-            " PUSH_PRED NO_PUSH_PRED REWRITE NO_REWRITE PUSH_SUBQ NO_PUSH_SUBQ NO_EXPAND USE_CONCAT UNNEST NO_UNNEST STAR_TRANSFORMATION" +
-            " NO_STAR_TRANSFORMATION PRECOMPUTE_SUBQUERY MERGE NO_MERGE FACT NO_FACT NO_QUERY_TRANSFORMATION";
+            " ORDERED USE_NL_WITH_INDEX NO_USE_HASH USE_HASH NO_USE_MERGE USE_MERGE NO_USE_NL USE_NL" +
+            " PUSH_PRED NO_PUSH_PRED PUSH_SUBQ NO_PUSH_SUBQ NO_EXPAND USE_CONCAT UNNEST NO_UNNEST MERGE NO_MERGE";
 
-        // LevelFour: with every optimizer approach and parallel execution; only the model clause, XML rewrite and
-        // the DML-load hints (APPEND, CLUSTERING, PUSH_JOIN_PRED) wait for LevelFive.
+        // LevelFour: with the first-rows approach, materialized-view rewrite, star queries and parallel access.
         private static readonly string LevelFour = LevelThree +
-            " CPU_COSTING NO_CPU_COSTING CHOOSE RULE AUTO_REOPTIMIZE NO_AUTO_REOPTIMIZE NO_ADAPTIVE_PLAN BIND_AWARE NO_BIND_AWARE CURSOR_SHARING_EXACT" +
-            " PX_JOIN_FILTER NO_PX_JOIN_FILTER PARALLEL_INDEX NO_PARALLEL_INDEX NO_PARALLEL PARALLEL ENABLE_PARALLEL_DML DISABLE_PARALLEL_DML";
+            " FIRST_ROWS REWRITE NO_REWRITE STAR_TRANSFORMATION NO_STAR_TRANSFORMATION PRECOMPUTE_SUBQUERY FACT NO_FACT" +
+            " PX_JOIN_FILTER NO_PX_JOIN_FILTER PARALLEL_INDEX NO_PARALLEL_INDEX NO_PARALLEL PARALLEL";
 
         private static readonly HashSet<string>[] LevelHints =
         {
