@@ -170,6 +170,7 @@ namespace OracleDataAccess
         {
             get
             {
+                if (GetConnection().State != System.Data.ConnectionState.Open) m_connection.Open(); // a reader closes it when it is closed
                 return new DatabaseVersion(m_connection.ServerVersion);
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 
 using Oracle.ManagedDataAccess.Client;
 
@@ -180,6 +181,12 @@ namespace PlanAnalysis
                     };
 
                     session.ExecuteWithStatistics(cancellation.Token, statementText, parameters);
+
+                    // a statistic the server does not keep comes back NULL (the block's delta): it counts as 0, as the in-memory ones do
+                    foreach (var nullParameter in parameters.Where(p => p.Status == OracleParameterStatus.NullFetched && p.OracleDbType == OracleDbType.Int64))
+                    {
+                        nullParameter.Value = 0;
+                    }
 
                     result.ResponseTime = long.Parse(responseTimeParameter.Value.ToString())
                                           * LookupValue;

@@ -1,6 +1,6 @@
 // Part of the Oracle server stand-in: EXPLAIN PLAN [SET STATEMENT_ID = '…'] [INTO table] FOR statement writes the plan
 // that SQLite's EXPLAIN QUERY PLAN shows as Oracle plan-table rows (operations, objects, costs from table row counts),
-// and table(dbms_xplan.display(table, statement_id)) formats the rows of the plan table.
+// and table(dbms_xplan.display(table, statement_id)) formats the rows of the plan table (display_cursor those of V$SQL_PLAN).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -263,8 +263,9 @@ namespace Oracle.ManagedDataAccess.StandIn
             Insert(root, 0, 0, 1);
         }
 
-        /// <summary>Fills temp.STANDIN_XPLAN (column PLAN_TABLE_OUTPUT) with the formatted plan that dbms_xplan.display(arguments) shows.</summary>
-        internal static void Display(OracleSession session, string arguments, OracleCommand command)
+        /// <summary>Fills temp.STANDIN_XPLAN (column PLAN_TABLE_OUTPUT) with the formatted plan that dbms_xplan.display(arguments) shows,
+        /// or display_cursor(sql_id) from the plans of the measured statements (MeasuringBlock.cs).</summary>
+        internal static void Display(OracleSession session, string arguments, bool cursor)
         {
             var values = new SqlText(arguments);
             var args = new List<string>();
@@ -279,8 +280,8 @@ namespace Oracle.ManagedDataAccess.StandIn
                     args.Add(null); // NULL, or a bind: the defaults
                 }
             }
-            string table = Bare(args.ElementAtOrDefault(0) ?? "PLAN_TABLE");
-            string statementId = args.ElementAtOrDefault(1);
+            string table = cursor ? "STANDIN_SQL_PLAN" : Bare(args.ElementAtOrDefault(0) ?? "PLAN_TABLE");
+            string statementId = args.ElementAtOrDefault(cursor ? 0 : 1);
             var output = new List<string>();
             var rows = new List<object[]>();
             try

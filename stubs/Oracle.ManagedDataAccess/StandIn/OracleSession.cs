@@ -1,7 +1,8 @@
 // Part of the Oracle server stand-in: one logged-on session on a SQLite database. It runs the program's plain SQL with
 // :name binds, owner prefixes, the Oracle functions its queries use (NVL, DECODE, SYSDATE, USER), TRUNCATE TABLE,
-// ALTER SESSION SET CURRENT_SCHEMA and the parameters in V$PARAMETER, COMMIT / ROLLBACK, EXPLAIN PLAN (also inside BEGIN EXECUTE IMMEDIATE '…'; END;) and
-// table(dbms_xplan.display(…)); PL/SQL, stored procedures and other server features get ORA-03001.
+// ALTER SESSION SET CURRENT_SCHEMA and the parameters in V$PARAMETER, COMMIT / ROLLBACK, EXPLAIN PLAN (also inside BEGIN EXECUTE IMMEDIATE '…'; END;),
+// table(dbms_xplan.display(…)) and display_cursor(…), the program's test-run measuring block (MeasuringBlock.cs); other PL/SQL,
+// stored procedures and other server features get ORA-03001.
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -20,7 +21,7 @@ namespace Oracle.ManagedDataAccess.StandIn
         private static readonly Regex SessionParameter = new Regex(@"^\s*ALTER\s+SESSION\s+SET\s+(\w+)\s*=\s*'?([\w$#]+)'?\s*;?\s*$", RegexOptions.IgnoreCase);
         private static readonly Regex CurrentSchema = new Regex(@"^\s*ALTER\s+SESSION\s+SET\s+CURRENT_SCHEMA\s*=\s*(""[^""]+""|[\w$#]+)\s*;?\s*$", RegexOptions.IgnoreCase);
         private static readonly Regex Ddl = new Regex(@"^\s*(CREATE|DROP)\s+(?:UNIQUE\s+)?(TABLE|VIEW|INDEX)\s+(?:IF\s+(?:NOT\s+)?EXISTS\s+)?(?:(""[^""]+""|[\w$#]+)\s*\.\s*)?(""[^""]+""|[\w$#]+)", RegexOptions.IgnoreCase);
-        private static readonly Regex Display = new Regex(@"table\s*\(\s*dbms_xplan\s*\.\s*display\s*\(((?:[^()']|'(?:[^']|'')*')*)\)\s*\)", RegexOptions.IgnoreCase);
+        private static readonly Regex Display = new Regex(@"table\s*\(\s*dbms_xplan\s*\.\s*display(_cursor)?\s*\(((?:[^()']|'(?:[^']|'')*')*)\)\s*\)", RegexOptions.IgnoreCase);
 
         internal OracleSession(SqliteConnection database, string service, string user)
         {
@@ -93,7 +94,7 @@ namespace Oracle.ManagedDataAccess.StandIn
             return Run(command.CommandText, command, out affected);
         }
 
-        private DbDataReader Run(string text, OracleCommand command, out int affected)
+        internal DbDataReader Run(string text, OracleCommand command, out int affected)
         {
             affected = 0;
             var sql = new SqlText(text);
@@ -104,11 +105,11 @@ namespace Oracle.ManagedDataAccess.StandIn
                 case "DECLARE":
                     match = ExecuteImmediate.Match(text);
                     string statement = match.Success ? SqlText.Concatenation(match.Groups[1].Value) : null;
-                    if (statement == null)
+                    if (statement == null && !MeasuringBlock.Answer(this, text, command))
                     {
                         throw OracleException.Unsupported("PL/SQL blocks");
                     }
-                    return Run(statement, command, out affected);
+                    return statement == null ? null : Run(statement, command, out affected);
                 case "EXPLAIN":
                     ExplainPlan.Explain(this, text, command);
                     return null;
@@ -161,7 +162,7 @@ namespace Oracle.ManagedDataAccess.StandIn
             match = Display.Match(text);
             if (match.Success)
             {
-                ExplainPlan.Display(this, match.Groups[1].Value, command);
+                ExplainPlan.Display(this, match.Groups[2].Value, match.Groups[1].Success);
                 text = text.Substring(0, match.Index) + "temp.STANDIN_XPLAN" + text.Substring(match.Index + match.Length);
                 sql = new SqlText(text);
             }

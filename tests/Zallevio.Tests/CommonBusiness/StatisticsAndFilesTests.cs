@@ -42,7 +42,7 @@ namespace Zallevio.Tests.CommonBusiness
             using (var bed = new CommonBusinessTestBed())
             using (var cancel = new CancellationTokenSource())
             {
-                string block = DatabaseStatistics.BuildStatement(bed.Session, "SELECT ENAME FROM EMP", new List<string>(), new List<BindVariable>(), TestRunExecuteMode.Static);
+                string block = DatabaseStatistics.BuildStatement(bed.Session, "SELECT ENAME FROM NO_SUCH_TABLE", new List<string>(), new List<BindVariable>(), TestRunExecuteMode.Static);
                 var remaining = new List<int>();
 
                 Assert.ThrowsAny<Exception>(() => DatabaseStatistics.RunExecutionPlan(bed.Session, block, 60000, 2, cancel, abort => { }, remaining.Add,

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using Zallevio.Infrastructure.Applications.DataModel;
@@ -27,7 +28,7 @@ namespace Zallevio.Tests.SQLTuning
         }
 
         [Fact]
-        public void AutoTuneKeepsAlternativesWithNewPlansThenTheirTestRunEndsInTheErrorPath()
+        public void AutoTuneKeepsAlternativesWithNewPlansThenTestRunsThemAll()
         {
             using (var bed = new SqlTuningTestBed())
             {
@@ -76,15 +77,45 @@ namespace Zallevio.Tests.SQLTuning
                 Assert.Equal(original.Name, compare.DataModel.CompareSource.LeftCompareItem.Key);
                 Assert.Equal(alternatives[0].Name, compare.DataModel.CompareSource.RightCompareItem.Key);
 
-                // the stand-in refuses the PL/SQL of the run statistics: the run ends in the page's error path
-                Assert.NotEmpty(bed.Messages.Errors);
+                // the search is followed by a test run of all: each simulation is measured, and the best is the fastest
+                Assert.Empty(bed.Messages.Errors);
+                AssertMeasured(simulations);
+                Assert.Equal(simulations.Min(s => s.Statistic.ElapsedTime), page.DataModel.BestSimulation.Statistic.ElapsedTime);
                 Assert.False(page.IsProgressVisible);
                 Assert.False(page.AbortCommand.CanExecute(null));
             }
         }
 
+        /// <summary>Each simulation ran to its end and gave the rows of the join (ten employees of department 10).</summary>
+        private static void AssertMeasured(IEnumerable<SQLSimulation> simulations)
+        {
+            Assert.All(simulations, s =>
+            {
+                Assert.True(((TestRunStatistic)s.RunStatistic).IsCompleted, s.Name);
+                Assert.Equal(TestRunAbortType.NULL, ((TestRunStatistic)s.RunStatistic).AbortType);
+                Assert.Equal(10, s.Statistic.RowCount);
+                Assert.True(s.Statistic.ElapsedTime >= 0 && s.Statistic.ResponseTime <= s.Statistic.ElapsedTime);
+            });
+        }
+
         [Fact]
-        public void TestRunOfTheCurrentSqlEndsWithoutStatisticsAndLeavesThePageReady()
+        public void AutoTuneAtTheDefaultLevelKeepsAnAlternativeWithAnotherPlan()
+        {
+            using (var bed = new SqlTuningTestBed())
+            {
+                var page = bed.Open(bed.NewSession());
+                page.SQLEditorDisplayText = Join;
+
+                page.AutoTuneCommand.Execute(null);
+                SqlTuningTestBed.WaitUntilIdle(page);
+
+                var original = page.DataModel.OriginalSimulation;
+                Assert.Contains(page.DataModel.ListSQLSimulation, s => s.Type == PlanGenerationType.Next && !s.EstimatePlanViewData.Equals(original.EstimatePlanViewData.Steps));
+            }
+        }
+
+        [Fact]
+        public void TestRunOfTheCurrentSqlMeasuresItAndLeavesThePageReady()
         {
             using (var bed = new SqlTuningTestBed())
             {
@@ -96,12 +127,70 @@ namespace Zallevio.Tests.SQLTuning
                 page.TestRunCurrentCommand.Execute(null);
                 SqlTuningTestBed.WaitUntilIdle(page);
 
-                // the stand-in cannot give run statistics: the run is stopped and says why
-                var run = (TestRunStatistic)page.SelectedSimulation.RunStatistic;
-                Assert.Null(page.SelectedSimulation.Statistic);
-                Assert.False(run.IsCompleted);
-                Assert.NotEqual(TestRunAbortType.NULL, run.AbortType);
+                Assert.Empty(bed.Messages.Errors);
+                AssertMeasured(new[] { page.SelectedSimulation });
+                Assert.NotNull(page.SelectedSimulation.ActualPlanViewData);
+                Assert.Same(page.SelectedSimulation, page.DataModel.BestSimulation);
                 Assert.False(page.IsProgressVisible);
+                Assert.False(page.AbortCommand.CanExecute(null));
+                Assert.True(page.TestRunCurrentCommand.CanExecute(null));
+            }
+        }
+
+        [Fact]
+        public void TestRunOfTheSelectedAlternativesMeasuresThemAgainAndOnlyThem()
+        {
+            using (var bed = new SqlTuningTestBed())
+            {
+                var page = bed.Open(bed.NewSession());
+                page.SQLEditorDisplayText = Join;
+                page.AutoTuneCommand.Execute(null);
+                SqlTuningTestBed.WaitUntilIdle(page);
+                var simulations = page.DataModel.ListSQLSimulation.ToList();
+                var before = simulations.Select(s => s.Statistic).ToList();
+
+                page.SelectedSimulationList = new List<SQLSimulation> { simulations[1] };
+                page.TestRunSelectedAlternativesCommand.Execute(null);
+                SqlTuningTestBed.WaitUntilIdle(page);
+
+                Assert.Empty(bed.Messages.Errors);
+                AssertMeasured(simulations);
+                Assert.NotSame(before[1], simulations[1].Statistic);
+                Assert.Same(before[0], simulations[0].Statistic);
+            }
+        }
+
+        [Fact]
+        public void AbortDuringATestRunOfAllStopsIt()
+        {
+            using (var bed = new SqlTuningTestBed())
+            {
+                var page = bed.Open(bed.NewSession());
+                page.SQLEditorDisplayText = Join;
+                page.AutoTuneCommand.Execute(null);
+                SqlTuningTestBed.WaitUntilIdle(page);
+                var original = page.DataModel.OriginalSimulation;
+                var alternatives = page.DataModel.ListSQLSimulation.Where(s => s.Type == PlanGenerationType.Next).ToList();
+                Assert.NotEmpty(alternatives);
+
+                // the user aborts as soon as the original, which runs first, is measured
+                original.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == "Statistic" && original.Statistic != null)
+                    {
+                        page.AbortCommand.Execute(null);
+                    }
+                };
+                page.SelectedSimulationList = page.DataModel.ListSQLSimulation.ToList();
+                page.TestRunAllSimulationsCommand.Execute(null);
+                SqlTuningTestBed.WaitUntilIdle(page);
+
+                Assert.NotNull(original.Statistic);
+                Assert.All(alternatives, a =>
+                {
+                    Assert.Null(a.Statistic);
+                    Assert.Equal(TestRunAbortType.UserAborted, ((TestRunStatistic)a.RunStatistic).AbortType);
+                });
                 Assert.False(page.AbortCommand.CanExecute(null));
                 Assert.True(page.TestRunCurrentCommand.CanExecute(null));
             }

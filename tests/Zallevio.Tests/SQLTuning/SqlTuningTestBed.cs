@@ -52,6 +52,7 @@ namespace Zallevio.Tests.SQLTuning
             Container.ComposeExportedValue<IShellService>(new Shell());
             Container.ComposeExportedValue<IGeneralOptionService>(new GeneralOptionService());
             Container.ComposeExportedValue<IMessageService>(Messages);
+            Container.ComposeExportedValue(new TestRunSelectedSettingViewModel(new SettingsView()));
             Node = new BaseConnectionNode(m => Connections.Service.Connect((ConnectionDataModel)m), m => Connections.Service.Disconnect((ConnectionDataModel)m), Connection);
         }
 
@@ -118,8 +119,9 @@ namespace Zallevio.Tests.SQLTuning
         }
 
         /// <summary>A settings dialog the user confirms with OK.</summary>
-        private sealed class SettingsView : ITestRunSingleSettingView, ITestRunAllSettingView
+        private sealed class SettingsView : ITestRunSingleSettingView, ITestRunAllSettingView, ITestRunSelectedSettingView
         {
+            public event EventHandler Closed { add { } remove { } }
             public object DataContext { get; set; }
             public bool? ShowDialog(object owner) => true;
         }

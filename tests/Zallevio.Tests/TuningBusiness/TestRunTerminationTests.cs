@@ -26,7 +26,6 @@ namespace Zallevio.Tests.TuningBusiness
 
             long limit = -1;
             var stopped = TestRunAbortType.NULL;
-            string message = null;
             var parameter = new TestRunMultiAlternativesParameter(bed.Profile, "PLAN_TABLE", new List<ISQLSimulation> { simulation }, CommonBusinessTestBed.User,
                 new List<string>(), new List<BindVariable>(), options, (name, abortType) => stopped = abortType,
                 (callback, arguments) =>
@@ -37,14 +36,11 @@ namespace Zallevio.Tests.TuningBusiness
                         limit = (long)arguments[5];
                         simulation.RunStatistic = new TestRunStatistic { Termination = new TerminationStatistic((TestRunMode)arguments[2], mode, limit) };
                     }
-                    if (callback == typeof(UpdateSimulationRunMessage)) message = (string)arguments[1];
                 },
                 new CancellationTokenSource(), new SynchronizationContext(), fastest, original);
 
-            // the server stand-in runs no PL/SQL, so the measuring block fails: the run stops with the server's message
-            Assert.ThrowsAny<Exception>(() => SimulationRunner.RunMultiAlternatives(parameter));
-            Assert.Equal(TestRunAbortType.Other, stopped);
-            Assert.False(string.IsNullOrEmpty(message));
+            SimulationRunner.RunMultiAlternatives(parameter);
+            Assert.Equal(TestRunAbortType.NULL, stopped);
             return limit;
         }
 
