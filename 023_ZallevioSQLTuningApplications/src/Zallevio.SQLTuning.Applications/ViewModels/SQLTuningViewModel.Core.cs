@@ -598,6 +598,7 @@ namespace SqlTuningOptions
             return new Task(() => context.Send(o => ShowComparePlan(), null));
         }
 
+        /// <summary>Called only by StartWorkContext.StartTestRun, and nothing creates a StartWorkContext: no run comes here.</summary>
         private Task CreateTestRunTask(SynchronizationContext context)
         {
             return new Task(() => { });
