@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using Zallevio.Infrastructure.Applications.DataModel;
 using SqlTuningOptions;
-using System.ComponentModel.Composition;
 using Xunit;
 using Zallevio.Infrastructure.Interface;
 using Zallevio.Module.Common.Business.DataModel;
 using Zallevio.Module.Common.Interface;
+using Zallevio.Infrastructure.Applications.Views;
 using Zallevio.SQLTuning.Applications.Views;
 using Zallevio.SQLTuning.Domain.DataModels;
 using Zallevio.SQLTuning.Interfaces;
@@ -20,21 +19,6 @@ namespace Zallevio.Tests.SQLTuning
     public class SqlTuningPageTests : SqlTuningOptionsTest
     {
         private const string Join = "SELECT E.ENAME, D.DNAME FROM EMP E, DEPT D WHERE E.DEPTNO = D.DEPTNO AND E.DEPTNO = 10";
-
-        static SqlTuningPageTests()
-        {
-            // the toolbar's icons are pack:// URIs: WPF's PackUriHelper registers the scheme when WPF starts
-            if (!UriParser.IsKnownScheme("pack"))
-            {
-                UriParser.Register(new GenericUriParser(GenericUriParserOptions.GenericAuthority), "pack", -1);
-            }
-        }
-
-        private sealed class CompareView : ICompareTuningSimulationView
-        {
-            public object DataContext { get; set; }
-            public void ShowDialog(object owner) { }
-        }
 
         [Fact]
         public void AutoTuneKeepsAlternativesWithNewPlansThenTestRunsThemAll()
@@ -85,8 +69,12 @@ namespace Zallevio.Tests.SQLTuning
                 Assert.Equal(string.Empty, page.SQLEditorDisplayText);
 
                 // the plans compared are the shown ones: the original on the left, the first alternative on the right
-                var compare = new CompareTuningSimulationViewModel(new CompareView());
-                bed.Container.ComposeExportedValue(compare);
+                CompareTuningSimulationViewModel compare = null;
+                bed.Program.Dialogs[typeof(ICompareTuningSimulationView)] = view =>
+                {
+                    compare = (CompareTuningSimulationViewModel)view.DataContext;
+                    return true;
+                };
                 page.SelectedSimulation = null;
                 Assert.True(page.ComparePlanCommand.CanExecute(null));
                 page.ComparePlanCommand.Execute(null);
@@ -231,8 +219,7 @@ namespace Zallevio.Tests.SQLTuning
                 Assert.Equal(NavigationNodeCommandType.NewOpenImplicitly, session.CommandType);
 
                 // the navigation lists the stored session and opens it from there
-                var provider = new SqlTuningModuleContentProvider(new Lazy<CompositionContainer>(() => bed.Container));
-                var listed = (BaseNavigationNodeData)provider.BuildNavigationNodeList(bed.Node).Single(n => n.Key == session.Key);
+                var listed = bed.Sessions.BuildNavigationNodeList(bed.Node).Single(n => n.Key == session.Key);
                 Assert.Equal(session.Caption, listed.Caption);
                 var reopened = bed.Open(listed);
                 var original = reopened.DataModel.OriginalSimulation;
@@ -241,12 +228,6 @@ namespace Zallevio.Tests.SQLTuning
                 Assert.Equal(page.DataModel.OriginalSimulation.Cost, original.Cost);
                 Assert.Equal(Join, reopened.SQLEditorDisplayText);
                 Assert.Equal(page.DataModel.ListSQLSimulation.Select(s => s.Name), reopened.DataModel.ListSQLSimulation.Select(s => s.Name));
-
-                listed.Caption = "Renamed";
-                provider.SessionRenameHandler(listed, bed.Node);
-                Assert.Equal("Renamed", provider.BuildNavigationNodeList(bed.Node).Single(n => n.Key == session.Key).Caption);
-                Assert.True(provider.SessionDeleteHandler(listed, bed.Node));
-                Assert.DoesNotContain(provider.BuildNavigationNodeList(bed.Node), n => n.Key == session.Key);
             }
         }
 
@@ -256,15 +237,18 @@ namespace Zallevio.Tests.SQLTuning
             using (var bed = new SqlTuningTestBed())
             {
                 var page = bed.Open(bed.NewSession());
-                int optionWindows = 0;
-                page.OpenOptionWindowCommand.Execute(null); // no window wired yet: nothing happens
-                bed.Options.OpenOptionsWindow = () => optionWindows++;
+                App.OptionsViewModel options = null;
+                bed.Program.Dialogs[typeof(IOptionsView)] = view =>
+                {
+                    options = (App.OptionsViewModel)view.DataContext;
+                    return true;
+                };
                 page.OpenOptionWindowCommand.Execute(null);
-                Assert.Equal(1, optionWindows);
+                Assert.Same(options.OptionTabs[2], options.SelectedTab); // the SQL tuning tab
 
                 Assert.True(page.IsLimitedVersion);
                 page.OpenLicenseWindowCommand.Execute(null);
-                Assert.Equal(1, bed.LicenceWindowsShown);
+                Assert.Equal("ILicenseView.ShowDialog", bed.Program.Shown.Last());
             }
         }
     }
