@@ -91,6 +91,16 @@ namespace Zallevio.Tests.SQLTuning
             }
         }
 
+        /// <summary>A new session's page after Auto Tune of the join at the default level.</summary>
+        private static SQLTuningViewModel AutoTuned(SqlTuningTestBed bed)
+        {
+            var page = bed.Open(bed.NewSession());
+            page.SQLEditorDisplayText = Join;
+            page.AutoTuneCommand.Execute(null);
+            SqlTuningTestBed.WaitUntilIdle(page);
+            return page;
+        }
+
         /// <summary>Each simulation ran to its end and gave the rows of the join (ten employees of department 10).</summary>
         private static void AssertMeasured(IEnumerable<SQLSimulation> simulations)
         {
@@ -108,11 +118,7 @@ namespace Zallevio.Tests.SQLTuning
         {
             using (var bed = new SqlTuningTestBed())
             {
-                var page = bed.Open(bed.NewSession());
-                page.SQLEditorDisplayText = Join;
-
-                page.AutoTuneCommand.Execute(null);
-                SqlTuningTestBed.WaitUntilIdle(page);
+                var page = AutoTuned(bed);
 
                 var original = page.DataModel.OriginalSimulation;
                 Assert.Contains(page.DataModel.ListSQLSimulation, s => s.Type == PlanGenerationType.Next && !s.EstimatePlanViewData.Equals(original.EstimatePlanViewData.Steps));
@@ -150,10 +156,7 @@ namespace Zallevio.Tests.SQLTuning
         {
             using (var bed = new SqlTuningTestBed())
             {
-                var page = bed.Open(bed.NewSession());
-                page.SQLEditorDisplayText = Join;
-                page.AutoTuneCommand.Execute(null);
-                SqlTuningTestBed.WaitUntilIdle(page);
+                var page = AutoTuned(bed);
                 var simulations = page.DataModel.ListSQLSimulation.ToList();
                 var before = simulations.Select(s => s.Statistic).ToList();
 
@@ -173,10 +176,7 @@ namespace Zallevio.Tests.SQLTuning
         {
             using (var bed = new SqlTuningTestBed())
             {
-                var page = bed.Open(bed.NewSession());
-                page.SQLEditorDisplayText = Join;
-                page.AutoTuneCommand.Execute(null);
-                SqlTuningTestBed.WaitUntilIdle(page);
+                var page = AutoTuned(bed);
                 var original = page.DataModel.OriginalSimulation;
                 var alternatives = page.DataModel.ListSQLSimulation.Where(s => s.Type == PlanGenerationType.Next).ToList();
                 Assert.NotEmpty(alternatives);
