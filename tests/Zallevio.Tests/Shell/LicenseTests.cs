@@ -1,76 +1,56 @@
-using System;
-using System.ComponentModel.Composition;
-using System.ComponentModel.Composition.Hosting;
+using System.Linq;
 using Licensing;
 using Xunit;
 using Zallevio.Common.Applications.Views;
+using Zallevio.Interfaces;
 using Zallevio.Tests.Options;
 
 namespace Zallevio.Tests.Shell
 {
-    [Collection("Licence")]
-    public class LicenseTests
+    [Collection("Registry")]
+    public class LicenseTests : RegistryTest
     {
-        private class LicenseView : ILicenseView
+        /// <summary>Opens the licence dialog from the Help menu of the started program; the user applies a key in it.</summary>
+        private static LicenseViewModel ApplyKey(ProgramParts program, string key)
         {
-            public object DataContext { get; set; }
-            public event EventHandler Closed { add { } remove { } }
-            public void Show() { }
-            public void ShowDialog(object owner) { }
-            public void Close() { }
-        }
-
-        private class AgreementView : ILicenseAgreementView
-        {
-            public int Shown;
-            public object DataContext { get; set; }
-            public bool ShowDialog(object owner) { Shown++; return true; }
-        }
-
-        private static App.LicenseController StartedController()
-        {
-            var controller = new App.LicenseController(new Lazy<CompositionContainer>(() => null));
-            controller.Initialize();
-            return controller;
-        }
-
-        private static LicenseViewModel LicenseDialog(AgreementView agreementView)
-        {
-            var agreement = new LicenseAgreementViewModel(agreementView);
-            var factory = new ExportFactory<LicenseAgreementViewModel>(() => Tuple.Create(agreement, (Action)(() => { })));
-            return new LicenseViewModel(new LicenseView(), new RecordingMessages(), factory);
+            LicenseViewModel dialog = null;
+            program.Dialogs[typeof(ILicenseView)] = view =>
+            {
+                dialog = (LicenseViewModel)view.DataContext;
+                Assert.True(dialog.IsLicenseEditing);
+                dialog.Key = key;
+                dialog.SiteMessage = "site";
+                dialog.ApplyCommand.Execute(null);
+                return true;
+            };
+            program.Get<IApplicationService>().ShowLicense();
+            return dialog;
         }
 
         [Fact]
         public void AKeyIsRefusedWithoutTheLicenceFilesAndTheProgramStaysLimited()
         {
-            var controller = StartedController();
-            var agreementView = new AgreementView();
-            var dialog = LicenseDialog(agreementView);
-            Assert.True(dialog.IsLicenseEditing);
+            using (var program = new ProgramParts().Start())
+            {
+                var dialog = ApplyKey(program, "GARREVIA=0001-0002");
 
-            dialog.Key = "GARREVIA=0001-0002";
-            dialog.SiteMessage = "site";
-            dialog.ApplyCommand.Execute(null);
-
-            Assert.Equal(1, agreementView.Shown);
-            Assert.Equal(StringResources.LicenseViewModelWarning_Invalid, dialog.Warning);
-            Assert.True(dialog.IsLicenseEditing);
-            Assert.False(controller.IsNeverExpire);
+                Assert.Single(program.Shown, "ILicenseAgreementView.ShowDialog");
+                Assert.Equal(StringResources.LicenseViewModelWarning_Invalid, dialog.Warning);
+                Assert.True(dialog.IsLicenseEditing);
+                Assert.True(program.Get<IApplicationService>().IsLimitedVersion);
+            }
         }
 
         [Fact]
         public void AnEmptyKeyIsRefusedBeforeTheAgreementIsShown()
         {
-            StartedController();
-            var agreementView = new AgreementView();
-            var dialog = LicenseDialog(agreementView);
+            using (var program = new ProgramParts().Start())
+            {
+                var dialog = ApplyKey(program, "");
 
-            dialog.SiteMessage = "site";
-            dialog.ApplyCommand.Execute(null);
-
-            Assert.Equal(0, agreementView.Shown);
-            Assert.Equal(StringResources.LicenseViewModelWarning_Invalid, dialog.Warning);
+                Assert.DoesNotContain("ILicenseAgreementView.ShowDialog", program.Shown);
+                Assert.Equal(StringResources.LicenseViewModelWarning_Invalid, dialog.Warning);
+            }
         }
     }
 }
