@@ -9,6 +9,9 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Waf.Applications;
 using System.Waf.Applications.Services;
+using ConnectionManager.Services;
+using Zallevio.ConnectionManager.Applications.DataModels;
+using Zallevio.Infrastructure.Applications.DataModel;
 using Zallevio.Interfaces;
 using Zallevio.Tests.Options;
 
@@ -58,6 +61,15 @@ namespace Zallevio.Tests
         }
 
         public T Get<T>() => Container.GetExportedValue<T>();
+
+        /// <summary>Saves a profile as the manage-connections dialog does and connects its node from the navigation.</summary>
+        public BaseConnectionNode Connect(ConnectionDataModel profile)
+        {
+            Get<ConnectionService>().SaveCommand.Execute(profile);
+            var node = Get<App.ShellViewModel>().AllConnections.Single(c => c.Model.Connection.Name == profile.Connection.Name);
+            node.Connect();
+            return node;
+        }
 
         /// <summary>BaseApplication.OnStartup once the container is built: help, licence, the module controllers.</summary>
         public ProgramParts Start()

@@ -1,7 +1,6 @@
 using System.Linq;
 using App.Resources;
 using App.StrongName;
-using ConnectionManager.Services;
 using Zallevio.Connection.Oracle;
 using Zallevio.ConnectionManager.Applications.DataModels;
 using Zallevio.Infrastructure.Applications.Views;
@@ -33,8 +32,7 @@ namespace Zallevio.Tests.Options
                 report.CheckPrivilegesWhenConnect = showNextTime;
                 return true;
             };
-            program.Get<ConnectionService>().SaveCommand.Execute(profile);
-            program.Get<App.ShellViewModel>().AllConnections.Single(c => c.Model.Connection.Name == profile.Connection.Name).Connect();
+            program.Connect(profile);
             return report;
         }
 

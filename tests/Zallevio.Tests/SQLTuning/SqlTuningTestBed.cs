@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Waf.Applications;
-using ConnectionManager.Services;
 using SqlTuningOptions;
 using Zallevio.Infrastructure.Applications.DataModel;
 using Zallevio.Infrastructure.Interface;
@@ -29,9 +28,7 @@ namespace Zallevio.Tests.SQLTuning
             SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
             Program = new ProgramParts().Start();
             var profile = Connections.NewConnection("Tuning ", savePassword: true);
-            Program.Get<ConnectionService>().SaveCommand.Execute(profile);
-            Node = Program.Get<App.ShellViewModel>().AllConnections.Single(c => c.Model.Connection.Name == profile.Connection.Name);
-            Node.Connect();
+            Node = Program.Connect(profile);
             using (var session = new DatabaseSession(Node.Model.Connection))
             {
                 session.ExecuteNonQuery("CREATE TABLE DEPT (DEPTNO NUMBER(2) PRIMARY KEY, DNAME VARCHAR2(14))");

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Waf.Applications;
-using ConnectionManager.Services;
 using SqlTuningOptions;
 using Xunit;
 using Zallevio.ConnectionManager.Applications.DataModels;
@@ -30,9 +29,8 @@ namespace Zallevio.Tests.Shell
         /// open session with the plan of a statement.</summary>
         private static string SaveSession(ProgramParts program, ConnectionDataModel profile)
         {
-            program.Get<ConnectionService>().SaveCommand.Execute(profile);
+            program.Connect(profile);
             var shell = program.Get<App.ShellViewModel>();
-            shell.AllConnections.Single(c => c.Model.Connection.Name == profile.Connection.Name).Connect();
             var page = (SQLTuningViewModel)shell.SelectedContent.ContentView.GetViewModel();
             page.SQLEditorDisplayText = "SELECT DUMMY FROM DUAL";
             page.GetPlanCommand.Execute(null);
