@@ -178,7 +178,7 @@ namespace SqlTuningOptions
         }
         private bool CanExecuteAllTestRun()
         {
-            return this.SelectedSimulationList?.Count > 1 ? this.abortCommand.CanExecute(null) : false;
+            return this.DataModel.ListSQLSimulation.Count > 1 ? this.abortCommand.CanExecute(null) : false;
         }
         public System.Waf.Applications.DelegateCommand TestRunAllSimulationsCommand { get { return this.allSimulationsCommand; } }
         private void RunAllSimulations()

@@ -189,7 +189,7 @@ namespace Zallevio.Tests.SQLTuning
                         page.AbortCommand.Execute(null);
                     }
                 };
-                page.SelectedSimulationList = page.DataModel.ListSQLSimulation.ToList();
+                page.SelectedSimulationList = new List<SQLSimulation> { page.SelectedSimulation }; // the grid's row after Auto Tune
                 page.TestRunAllSimulationsCommand.Execute(null);
                 SqlTuningTestBed.WaitUntilIdle(page);
 

@@ -373,6 +373,7 @@ namespace ConnectionManager.Services
 
             if (SaveCommand.CanExecute(conn))
                 SaveCommand.Execute(conn);
+            cloned.Connection.Key = conn.Connection.Key;
 
             if (conn.IsChanged == false)
             {
