@@ -71,6 +71,46 @@ namespace Zallevio.Tests.Shell
         }
 
         [Fact]
+        public void SwitchingASavedSessionToAnotherConnectionKeepsTheOriginalAndSavesTheCopyApart()
+        {
+            using (var program = new ProgramParts().Start())
+            {
+                var shop = connections.NewConnection("Shop ", savePassword: true);
+                var stock = connections.NewConnection("Stock ", savePassword: true);
+                string original = SaveSession(program, shop);
+                var stockNode = program.Connect(stock);
+                var shell = program.Get<App.ShellViewModel>();
+                var session = shell.SelectedContent.NavigationNode.NavigationData;
+                var page = (SQLTuningViewModel)shell.SelectedContent.ContentView.GetViewModel();
+
+                // the window asks before the combo's pick reaches the shell: refused, the session stays on Shop
+                program.Messages.Answer = false;
+                Assert.False(shell.ConnectionChangingConfirm(stockNode));
+                Assert.Equal(new[] { StringResources.ConnectionChange_Confirm_Message_Copy }, program.Messages.Questions);
+                Assert.Equal(shop.Connection.Name, session.Connection.Model.Connection.Name);
+
+                program.Messages.Answer = true;
+                Assert.True(shell.ConnectionChangingConfirm(stockNode));
+                shell.CurrentConnection = stockNode;
+                Assert.Same(stockNode, session.Connection);
+                Assert.NotEqual(original, session.Key);
+                Assert.DoesNotContain(":", session.Key); // it names the copy's data folder
+                Assert.True(page.SaveCommand.CanExecute(null)); // the copy is offered for saving
+
+                page.SQLEditorDisplayText = "SELECT COUNT(*) FROM DUAL";
+                page.GetPlanCommand.Execute(null);
+                page.SaveCommand.Execute(null);
+                Assert.Equal(new[] { original }, Listed(program, shop));
+                Assert.Equal(new[] { session.Key }, Listed(program, stock));
+
+                // the original, opened from Shop's tree, loads its own SQL
+                shell.SelectedChangedCommand.Execute(shell.ConnectionFileNavigations.Single(f => f.ConnectionNode.Model.Connection.Name == shop.Connection.Name).NavigationNodeSource.Single());
+                Assert.Equal(original, shell.SelectedContent.NavigationNode.NavigationData.Key);
+                Assert.Equal("SELECT DUMMY FROM DUAL", ((SQLTuningViewModel)shell.SelectedContent.ContentView.GetViewModel()).SQLEditorDisplayText);
+            }
+        }
+
+        [Fact]
         public void ASavedSessionIsRenamedThroughItsNodeAndDeletedOnlyWhenConfirmed()
         {
             using (var program = new ProgramParts().Start())

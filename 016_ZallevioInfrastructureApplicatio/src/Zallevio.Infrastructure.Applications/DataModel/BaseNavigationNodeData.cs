@@ -173,14 +173,17 @@ namespace Zallevio.Infrastructure.Applications.DataModel
 		{
 			ConnectionChanged?.Invoke(aOldConnect, aNewConnect);
 
-			if (!aIsReed)
+			if (!aIsReed && aOldConnect != null)
 			{
 				//重新生成canceled的唯一ID，称不被commit直接删除掉了／
 				CreateTime = System.DateTime.Now;
 
 				Caption = Caption + "-Copy";
 				var time = CreateTime;
-				Key = time.ToString("yyyy-MM-dd HH:mm:ss:ffff");
+				Key = time.ToString(Zallevio.Module.Common.Applications.LocalizedStrings.TimeStampLogFormatString);
+				// the copy has no data folder of its own until it is saved, and is offered for saving
+				Value = null;
+				CommandType = NavigationNodeCommandType.UPDATE;
 			}
 		}
 

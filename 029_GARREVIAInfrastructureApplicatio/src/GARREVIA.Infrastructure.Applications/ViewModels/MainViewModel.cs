@@ -302,7 +302,7 @@ namespace App
             base.OnPropertyChanged( e );
             if ( e.PropertyName == Licensing.PropertyExpressions.GetPropertyName( ( ) => this.CurrentConnection ) ) {
                 var connectionChange = m_ConnectionNodeService.ConnectionNodeChanging(CurrentConnection);
-                if ( SelectedContent?.NavigationNode.NavigationData.Connection == null)
+                if ( CurrentConnection != null && SelectedContent?.NavigationNode.NavigationData.Connection == null)
                     SelectedContent?.NavigationNode.NavigationData.ChangeConnection( CurrentConnection);
             } else if ( e.PropertyName == Licensing.PropertyExpressions.GetPropertyName( () => this.SelectedContent ) ) {
                 this.ContentView = SelectedContent?.ContentView;
