@@ -4,17 +4,19 @@ using System.Linq;
 using System.Waf.Applications;
 using App.StrongName;
 using GARREVIA.Infrastructure.Applications.DataModels.OptionTabs;
+using GARREVIA.Infrastructure.Presentation.DataModel;
 using SqlTuningOptions;
 using Xunit;
 using Zallevio.Infrastructure.Applications.Views;
 using Zallevio.Infrastructure.Interface;
 using Zallevio.Interfaces;
-using Zallevio.Tests.Options;
+using Zallevio.SQLTuning.Interfaces;
+using Zallevio.Tests.SQLTuning;
 
 namespace Zallevio.Tests.Shell
 {
     [Collection("Registry")]
-    public class OptionsTests : RegistryTest
+    public class OptionsTests : SqlTuningOptionsTest
     {
         /// <summary>Opens the options window as the Options menu does; what the user does in it.</summary>
         private static void ShowOptions(ProgramParts program, Action<App.OptionsViewModel> user)
@@ -45,6 +47,34 @@ namespace Zallevio.Tests.Shell
                 Assert.Equal(PlanTableType.UseZallevioPlanTable, new GeneralOptionService().Options.PlanTableSource);
                 Assert.Equal(42, program.Get<SqlTuningOptionService>().Options.IntelligenceLevelOption.Quota);
                 Assert.Equal("IOptionsView.Close", program.Shown.Last());
+            }
+        }
+
+        [Fact]
+        public void AUserDefinedQuotaAndHintSurviveSaveAndARestart()
+        {
+            using (var program = new ProgramParts().Start())
+            {
+                ShowOptions(program, window =>
+                {
+                    ((SqlTuningOptions2)window.OptionTabs[2].Options).Criteria = BestSQLCriteria.CPUUsed;
+                    var level = window.OptionTabs.OfType<IntelligenceLevelOptionsTab>().Single();
+                    Assert.Equal("Level 3", level.CurrentLevelCaption);
+                    ((IntelligenceLevelOptions)level.IntelligenceLevelOption).IsUserDefine = true;
+                    level.Quota = 42;
+                    level.OracleHintNodes.OfType<OracleHintTreeNodeDataModel>().Single(n => n.Caption == "USE_HASH").IsChecked = false;
+                    window.SaveCommand.Execute(null);
+                });
+            }
+
+            using (var program = new ProgramParts().Start())
+            {
+                var options = program.Get<SqlTuningOptionService>().Options;
+                Assert.Equal(BestSQLCriteria.CPUUsed, options.Criteria);
+                Assert.Equal(42, options.IntelligenceLevelOption.Quota);
+                Assert.False(options.IntelligenceLevelOption.Hints.USE_HASH);
+                var page = (SQLTuningViewModel)((IView)program.Get<App.ShellViewModel>().ContentView).GetViewModel();
+                Assert.Contains(StringResources.SQLTuning_IntelligentLevel_UserDefine, page.ToolBarCommands.OfType<DynamicToolBarCommand>().Single().Caption);
             }
         }
 

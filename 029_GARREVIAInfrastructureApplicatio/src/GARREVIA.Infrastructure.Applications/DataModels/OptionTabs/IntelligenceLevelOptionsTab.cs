@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Zallevio.SQLTuning.Interfaces;
 using System.Reflection;
 using System.Waf.Foundation;
 using App;
 using System.ComponentModel.Composition;
 using System.ComponentModel;
+using GARREVIA.Infrastructure.Presentation.DataModel;
 
 namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
 {
@@ -14,6 +16,7 @@ namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
         private PropertyInfo mSetter;
         private int _CurrentSelectedID;
         private List<PredefinedLevels> mPredefinedLevelList;
+        private List<BaseTreeNodeDataModel> mOracleHintNodes;
         private IIntelligenceLevelOption mOptions;
 
         public IntelligenceLevelOptionsTab(IIntelligenceLevelOption aOption, string aTabTitle)
@@ -64,6 +67,7 @@ namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
                 {
                     SetProperty(ref _CurrentSelectedID, value);
                     RaisePropertyChanged(Licensing.PropertyExpressions.GetPropertyName(() => CurrentLevelSelected));
+                    RaisePropertyChanged(Licensing.PropertyExpressions.GetPropertyName(() => CurrentLevelCaption));
                 }
             }
         }
@@ -81,6 +85,11 @@ namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
         public PredefinedLevels CurrentLevelSelected
         {
             get { return PredefinedLevelList[CurrentSelectedID]; }
+        }
+
+        public string CurrentLevelCaption
+        {
+            get { return GARREVIA.Infrastructure.Presentation.Properties.Resources.ResourceManager.GetString("OracleHintsLevel_" + CurrentLevelSelected, GARREVIA.Infrastructure.Presentation.Properties.Resources.Culture); }
         }
 
         public int GetLevelSelectedID(PredefinedLevels aPredefinedLevel)
@@ -122,6 +131,28 @@ namespace GARREVIA.Infrastructure.Applications.DataModels.OptionTabs
                 }
 
                 options.Quota = value;
+            }
+        }
+
+        /// <summary>
+        /// The hints of the options, each group's node followed by a check-box node for each of its hints.
+        /// </summary>
+        public List<BaseTreeNodeDataModel> OracleHintNodes
+        {
+            get
+            {
+                if (mOracleHintNodes == null)
+                {
+                    mOracleHintNodes = new List<BaseTreeNodeDataModel>();
+                    var hints = mOptions.Hints.GetOracleHintsProperty().Select(p => new OracleHintTreeNodeDataModel(p, mOptions.Hints));
+                    foreach (var group in hints.GroupBy(n => n.GroupName))
+                    {
+                        mOracleHintNodes.Add(new TreeGroupNodeDataModel(group.Key, null));
+                        mOracleHintNodes.AddRange(group);
+                    }
+                }
+
+                return mOracleHintNodes;
             }
         }
 
