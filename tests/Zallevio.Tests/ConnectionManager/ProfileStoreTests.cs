@@ -35,6 +35,7 @@ namespace Zallevio.Tests.ConnectionManager
             {
                 ConnectionProfileManager.UpdateExsitedConnectionProfile(kept);
                 ConnectionProfileManager.UpdateExsitedConnectionProfile(dropped);
+                Assert.Equal("manager", dropped.Password);
 
                 string onDisk = FileIsolator.Load<ConnectionProfile>(Path.Combine(folder, kept.FileName + ".profile")).Password;
                 Assert.False(string.IsNullOrEmpty(onDisk));

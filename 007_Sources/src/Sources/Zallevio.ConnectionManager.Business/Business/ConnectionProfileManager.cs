@@ -181,13 +181,13 @@ namespace App.Protection
                 //獲取該檔案的完整目錄名稱
                 var strPath = Path.Combine(ConnectionFolder, strOldName + ProfileFileNameExtension);
 
+                string strCachePassword = entity.Password;
                 if (!entity.SavePassword)
                 {
                     entity.Password = string.Empty;
                 }
 
                 //在存檔時檢查若有勾選密碼則存檔，若未勾選密碼則不存
-                string strCachePassword = entity.Password;
                 try
                 {
                     //若有輸入密碼時就做加密的動作
