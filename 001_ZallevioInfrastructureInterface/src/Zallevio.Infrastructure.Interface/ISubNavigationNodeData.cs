@@ -36,7 +36,7 @@ namespace Zallevio.Infrastructure.Interface
         // the names the other parts use: the same commands, and the states of a session's node (a session saved
         // for the first time is created in the navigation tree)
         None = Null, Create = New, Removal = Delete, UPDATE = Updated,
-        SelfCommand, Analysis, CommandAnalyzed, NewOpenExplicitly, ChangeConnection, ConnectionChanged = ChangeConnection, RED, UNCHANGE,
+        SelfCommand = UNCHANGE + 1, Analysis = Saved + 1, CommandAnalyzed, NewOpenExplicitly, ChangeConnection, ConnectionChanged = ChangeConnection, RED, UNCHANGE,
         NewOpenImplicitly = Create
     }
 }
