@@ -50,6 +50,8 @@ namespace Zallevio.Common.Business.DataIsolate
 		public T Load(string aItemName)
 		{
 			var module = FIndexData.FindEntry(aItemName, connectionKey);
+			if (module == null)
+				return default(T);
 			return LoadModuleData(module.DataPath);
 		}
 
