@@ -48,7 +48,7 @@ namespace Licensing
 				return this.GetKeyValue(this.RootKey, keyName, defaultValueIfMissing, true);
 			}
 
-			RegistryKey subKey = this.RootKey.OpenSubKey(subKeyPath);
+			RegistryKey subKey = this.RootKey.OpenSubKey(subKeyPath, true);
 			try
 			{
 				if(subKey == null)
