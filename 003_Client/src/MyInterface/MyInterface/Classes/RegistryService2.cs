@@ -11,7 +11,7 @@ namespace Licensing
             {
                 if (registryKey2 != null)
                 {
-                    result = (T)((object)registryKey2.GetValue(key));
+                    result = (T)(registryKey2.GetValue(key) ?? (object)default(T));
                 }
             }
             return result;
@@ -59,6 +59,10 @@ namespace Licensing
         {
             using (RegistryKey registryKey2 = registryKey.OpenSubKey(subKey, (ResourceBytes.ReadInt32(580) != 0)))
             {
+                if (registryKey2 == null)
+                {
+                    return;
+                }
                 string[] subKeyNames = registryKey2.GetSubKeyNames();
                 for (int i = ResourceBytes.ReadInt32(584); i < subKeyNames.Length; i += ResourceBytes.ReadInt32(588))
                 {
