@@ -88,6 +88,6 @@ namespace Zallevio.Common.Presentation.Converters
 
     public class BoolToVisibilityConverter : BoolToSomethingConverter<System.Windows.Visibility>
     {
-        public BoolToVisibilityConverter() : base(System.Windows.Visibility.Collapsed, System.Windows.Visibility.Visible) { }
+        public BoolToVisibilityConverter() : base(System.Windows.Visibility.Visible, System.Windows.Visibility.Collapsed) { }
     }
 }
