@@ -227,7 +227,16 @@ namespace Zallevio.Common.Presentation
 
         void AppDomainUnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            this.ReportUnhandledException(e.ExceptionObject as Exception, e.IsTerminating);
+            Exception exception = e.ExceptionObject as Exception;
+            bool isTerminating = e.IsTerminating;
+            if (this.Dispatcher.CheckAccess())
+            {
+                this.ReportUnhandledException(exception, isTerminating);
+            }
+            else
+            {
+                this.Dispatcher.Invoke(new Action(() => this.ReportUnhandledException(exception, isTerminating)));
+            }
         }
 
         void ReportUnhandledException(Exception pException, bool IsTerminating)
