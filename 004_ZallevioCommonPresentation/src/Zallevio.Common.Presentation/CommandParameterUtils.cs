@@ -17,7 +17,7 @@ namespace Zallevio.Common.Presentation.Utils
         /// </summary>
         public static readonly DependencyProperty IsCommandRequeriedOnChangeProperty = DependencyProperty.RegisterAttached(
             "IsCommandRequeriedOnChange", typeof(bool), typeof(CommandParameterUtils),
-            new UIPropertyMetadata(true, IsCommandRequeriedOnChangeChanged));
+            new UIPropertyMetadata(false, IsCommandRequeriedOnChangeChanged));
         /// <summary>
         /// Gets the value of the attached property <see cref="CommandParameterUtils.IsCommandRequeriedOnChangeProperty"/>.
         /// </summary>
@@ -115,6 +115,35 @@ namespace Zallevio.Common.Presentation.Utils
         private static void CommandRequeryHandlerUnload(object sender, RoutedEventArgs e)
         {
             UnhookCommandParameterChange(sender);
+            CommandRequeryLoadHook(sender, true);
+        }
+
+        private static void CommandRequeryHandlerLoad(object sender, RoutedEventArgs e)
+        {
+            CommandRequeryLoadHook(sender, false);
+            if (GetIsCommandRequeriedOnChange((DependencyObject)sender))
+            {
+                UnhookCommandParameterChange(sender);
+                HookCommandParameterChange(sender);
+                CommandRequeryHandler(sender, null);
+            }
+        }
+
+        private static void CommandRequeryLoadHook(object d, bool add)
+        {
+            var feSender = d as FrameworkElement;
+            if (feSender != null)
+            {
+                feSender.Loaded -= CommandRequeryHandlerLoad;
+                if (add) feSender.Loaded += CommandRequeryHandlerLoad;
+                return;
+            }
+            var fceSender = d as FrameworkContentElement;
+            if (fceSender != null)
+            {
+                fceSender.Loaded -= CommandRequeryHandlerLoad;
+                if (add) fceSender.Loaded += CommandRequeryHandlerLoad;
+            }
         }
 
         private static void CommandRequeryHandler(object sender, EventArgs e)
