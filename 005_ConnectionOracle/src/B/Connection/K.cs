@@ -45,6 +45,7 @@ namespace Zallevio.Connection.Oracle.Utils
         public static void ExecuteSqlTran(Func<OracleConnection> GetConnection, List<string> aSQLList)
         {
             OracleConnection conn = GetConnection();
+            if (conn.State != ConnectionState.Open) conn.Open();
 
             using (OracleTransaction oraTran = conn.BeginTransaction())
             {
@@ -157,6 +158,7 @@ namespace Zallevio.Connection.Oracle.Utils
         public static void ExecuteSqlTran(Func<OracleConnection> GetConnection, Dictionary<string, object> aSQLList)
         {
             OracleConnection conn = GetConnection();
+            if (conn.State != ConnectionState.Open) conn.Open();
 
             using (OracleTransaction oraTran = conn.BeginTransaction())
             {
