@@ -1,6 +1,7 @@
 using System.Linq;
 using SqlTuningOptions;
 using Zallevio.Connection.Oracle;
+using Zallevio.ConnectionManager.Business;
 using Zallevio.ConnectionManager.Interfaces;
 using Xunit;
 
@@ -71,6 +72,25 @@ namespace Zallevio.Tests.ConnectionManager
                 conn.Connection.Password = "wrong";
                 bed.Service.ReconnectCommand.Execute(conn);
                 Assert.Equal(ConnectionStatus.Error, conn.Status);
+            }
+        }
+
+        [Fact]
+        public void RenamingAProfileToAnothersNameMergesThemAfterAsking()
+        {
+            using (var bed = new ConnectionTestBed(null))
+            {
+                var first = bed.Saved("First ", savePassword: true);
+                var second = bed.Saved("Second ", savePassword: true);
+                string secondKey = second.Connection.Key;
+
+                second.Connection.Name = first.Connection.Name;
+                bed.Service.SaveCommand.Execute(second);
+
+                Assert.Empty(bed.Messages.Errors);
+                Assert.Single(bed.Messages.Questions);
+                Assert.Equal(secondKey, bed.Service.Connections.Single(c => c.Connection.Name == first.Connection.Name).Connection.Key);
+                Assert.Single(ConnectionProfileManager.GetAllConnntions(), p => p.Name == first.Connection.Name);
             }
         }
     }

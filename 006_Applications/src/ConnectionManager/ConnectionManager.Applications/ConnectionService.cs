@@ -477,7 +477,9 @@ namespace ConnectionManager.Services
                         EnableForceDelete();
                         try
                         {
-                            IConnectionDataModel otherSame = FindConnetionWithSameName(conn.Connection.Name);
+                            IConnectionDataModel otherSame = conn.Connection.IsNew
+                                ? this.Connections.FirstOrDefault(cc => cc.Connection.Equals(conn.Connection))
+                                : this.Connections.FirstOrDefault(cc => cc.Connection.Name == conn.Connection.Name && cc.Connection.Key != conn.Connection.Key);
                             OverwriteConnection(conn, saveTargetFileName, otherSame);
                         }
                         finally
