@@ -65,6 +65,9 @@ namespace AntiDebug
                 AssociatedObject_Loaded;
             AssociatedObject.ItemsSourceChanged -=
                 AssociatedObject_ItemsSourceChanged;
+            System.ComponentModel.DependencyPropertyDescriptor.FromProperty(
+                FitTreeListViewTriggerProperty, typeof(FitTreeListViewBehavior))
+                .RemoveValueChanged(this, OnFitTreeListViewTriggerChanged);
         }
         #endregion
         
