@@ -100,6 +100,11 @@ namespace Zallevio.ControlLibrary.ExecutionPlanViewer
         {
             DependencyObject parent = VisualTreeHelper.GetParent(aChild);
 
+            if (parent == null)
+            {
+                return null;
+            }
+
             if (parent is Window)
             {
                 return (Window)parent;
