@@ -30,7 +30,11 @@ namespace Zallevio.ControlLibrary.ExecutionPlanViewer.Model.Utils
             var stepStack = new Stack<PlanStep>();
 
             // Get root step.
-            var rootStep = aSteps.Single(step => step.IsRoot);
+            var rootStep = aSteps.SingleOrDefault(step => step.IsRoot);
+            if (rootStep == null)
+            {
+                return;
+            }
 
             // Init step order.
             FStepOrder = 0;
