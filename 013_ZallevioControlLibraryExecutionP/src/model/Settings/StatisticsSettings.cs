@@ -19,6 +19,7 @@ namespace Zallevio.ControlLibrary.ExecutionPlanViewer.Model.Settings
             FIsIOCostVisible = true;
             FIsTempSpaceVisible = false;
             FIsTimeVisible = false;
+            FVisibleCostCount = (FIsCostVisible == true ? 1 : 0) + (FIsBytesVisible == true ? 1 : 0) + (FIsCardilityVisible == true ? 1 : 0) + (FIsCpuCostVisible == true ? 1 : 0) + (FIsIOCostVisible == true ? 1 : 0) + (FIsTempSpaceVisible == true ? 1 : 0) + (FIsTimeVisible == true ? 1 : 0);
         }
 
         #endregion
