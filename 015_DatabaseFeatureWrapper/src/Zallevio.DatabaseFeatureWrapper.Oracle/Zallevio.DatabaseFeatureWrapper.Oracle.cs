@@ -34,12 +34,18 @@ namespace OracleDataAccess
 
         ~OracleSession2()
         {
-            this.Dispose();
+            this.Dispose(false);
         }
 
         public void Dispose()
         {
-            if (m_connection != null)
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        private void Dispose(bool disposing)
+        {
+            if (disposing && m_connection != null)
             {
                 if (m_connection.State != System.Data.ConnectionState.Closed)
                 {
@@ -82,7 +88,7 @@ namespace OracleDataAccess
             get
             {
                 if (m_ActiveConn != null)
-                    return m_ActiveConn.User.ToUpper();
+                    return m_ActiveConn.User.ToUpperInvariant();
                 else
                     return string.Empty;
             }
