@@ -74,6 +74,11 @@ namespace Zallevio.Module.Common.Applications.ViewModels
     /// </summary>
     private List<string> FGrantScript;
 
+    /// <summary>
+    /// StatusChanged olayına abone olunan bağlantı
+    /// </summary>
+    private IConnectionDataModel FSubscribedConnectionModel;
+
    /// <summary>
    /// cTor
    /// </summary>
@@ -177,6 +182,8 @@ namespace Zallevio.Module.Common.Applications.ViewModels
     protected virtual void OnConnectionNodeChanged()
     {
       this.RaisePropertyChanged(ExpressionHelper.GetPropertyName(() => this.ConnectionNode));
+      if (FSubscribedConnectionModel != null) FSubscribedConnectionModel.StatusChanged -= ConnectionStatusChanged;
+      FSubscribedConnectionModel = ConnectionNode?.Model;
       if (ConnectionNode == null) return;
       ConnectionNode.Model.StatusChanged += ConnectionStatusChanged;
       IsConnected = CheckConnection(false);
@@ -414,7 +421,7 @@ namespace Zallevio.Module.Common.Applications.ViewModels
         FNavigationNodeData.CommandType = NavigationNodeCommandType.None;
       }
 
-      ConnectionNode.Model.StatusChanged -= ConnectionStatusChanged;
+      if (FSubscribedConnectionModel != null) FSubscribedConnectionModel.StatusChanged -= ConnectionStatusChanged;
 
     }
 

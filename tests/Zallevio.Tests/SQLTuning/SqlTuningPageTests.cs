@@ -228,6 +228,10 @@ namespace Zallevio.Tests.SQLTuning
                 Assert.Equal(page.DataModel.OriginalSimulation.Cost, original.Cost);
                 Assert.Equal(Join, reopened.SQLEditorDisplayText);
                 Assert.Equal(page.DataModel.ListSQLSimulation.Select(s => s.Name), reopened.DataModel.ListSQLSimulation.Select(s => s.Name));
+
+                // its connection deleted, the session keeps its tab, which still closes
+                Assert.True(((BaseNavigationNodeData)listed).ChangeConnection(null));
+                reopened.Close();
             }
         }
 
