@@ -117,7 +117,7 @@ namespace PlanAnalysis
                 DBObjectBase dbObject = dbObjects.Where(p => p.Alias == variableName).FirstOrDefault();
                 owner = dbObject?.Owner;
                 tbl_name = dbObject?.Name;
-                col_name = node.EndToken.AsText;
+                col_name = tokenList[tokenList.Count() - 3].AsText;
 
             }
             else if (IsTrailingOwnerTableColumn(tokenList))
