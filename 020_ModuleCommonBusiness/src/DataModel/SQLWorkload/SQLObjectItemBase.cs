@@ -82,7 +82,9 @@ namespace Zallevio.Module.Common.Business.DataModel.SQLWorkload
 
         public override bool Equals(object obj)
         {
-            SQLObjectItemBase ItemBase = (SQLObjectItemBase)obj;
+            SQLObjectItemBase ItemBase = obj as SQLObjectItemBase;
+            if (ItemBase == null)
+                return false;
 
             return Key.Equals(ItemBase.Key);
         }
