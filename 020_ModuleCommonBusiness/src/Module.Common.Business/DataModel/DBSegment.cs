@@ -83,7 +83,9 @@ namespace Zallevio.Module.Common.Business.DataModel
             get { return FIMOptions; }
             set
             {
+                FIMOptions.PropertyChanged -= ImOptions_PropertyChanged;
                 SetProperty(ref FIMOptions, value);
+                FIMOptions.PropertyChanged += ImOptions_PropertyChanged;
                 UpdateTableIMStatus();
             }
         }
@@ -157,8 +159,9 @@ namespace Zallevio.Module.Common.Business.DataModel
 
         public void UpdateOriginalData(bool aOutOfMemory)
         {
-            UpdateTableIMStatus(IMOptions.EnableInmemory, PopulateData, aOutOfMemory);
+            bool lPopulateData = PopulateData;
             OnApplied();
+            UpdateTableIMStatus(IMOptions.EnableInmemory, lPopulateData, aOutOfMemory);
         }
     }
 }
