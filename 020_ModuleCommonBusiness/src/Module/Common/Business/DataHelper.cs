@@ -43,7 +43,13 @@ namespace Zallevio.Module.Common.Business
         {
             using (DatabaseSession helper = new DatabaseSession(aConnectNode.Model.Connection))
             {
-                return long.Parse(helper.ExecuteScalar(@"select alloc_bytes/POPULATE_SIZE_PCT as POPULATE_SIZE_PCT from v$inmemory_area WHERE POOL = '1MB POOL'", CommandType.Text).ToString());
+                var result = helper.ExecuteScalar(@"select alloc_bytes/POPULATE_SIZE_PCT as POPULATE_SIZE_PCT from v$inmemory_area WHERE POOL = '1MB POOL'", CommandType.Text);
+                if (result == null || result == DBNull.Value)
+                {
+                    return 0;
+                }
+
+                return (long)decimal.Parse(result.ToString());
             }
         }
         #endregion
