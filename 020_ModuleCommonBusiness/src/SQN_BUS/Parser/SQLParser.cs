@@ -256,7 +256,7 @@ namespace PlanAnalysis
                     string viewSql = ModuleDataHeper.GetViewText(worker, tableOwner, tableName);
 
                     SqlStatementParser sqlParser = new SqlStatementParser();
-                    sqlParser.ParseText(viewSql, _sqlParserSchema);
+                    sqlParser.ParseText(viewSql, tableOwner);
                     var baseObject = sqlParser.GetTableWithHints(alterScripts, aConnProfile);
 
                     dbObjWithHint.AddToBaseObjects(baseObject);
@@ -350,7 +350,7 @@ namespace PlanAnalysis
                     string viewSql = ModuleDataHeper.GetViewText(worker, tableOwner, tableName);
 
                     SqlStatementParser sqlParser = new SqlStatementParser();
-                    sqlParser.ParseText(viewSql, _sqlParserSchema);
+                    sqlParser.ParseText(viewSql, tableOwner);
 
                     var baseObject = sqlParser.GetQueryBlocks(aConnProfile);//no hints
 
