@@ -216,13 +216,11 @@ namespace PlanAnalysis
                     {
                         return false;
                     }
-                    else if (populateStatus != PopulateStatus.POPULATING)
+                    else if (populateStatus == PopulateStatus.POPULATING)
                     {
-                        continue;
+                        parmt.UpdatedAction(parmt.PopulateObject, PopulateStatus.POPULATED, 1, 1, "populating");
+                        return true;
                     }
-
-                    parmt.UpdatedAction(parmt.PopulateObject, PopulateStatus.POPULATED, 1, 1, "populating");
-                    return true;
                 }
                 else //Cannot get populate status
                 {
