@@ -60,9 +60,9 @@ namespace Zallevio.Module.Common.Business.Hints
 
         public override bool Equals(object obj)
         {
-            if (!obj.GetType().IsSubclassOf(typeof(OracleHint)))
+            if (!(obj is OracleHint))
             {
-                throw new ArgumentException("参数类型不匹配！");
+                return false;
             }
             var item = (OracleHint)obj;
             return this.HintUsage == item.HintUsage;
