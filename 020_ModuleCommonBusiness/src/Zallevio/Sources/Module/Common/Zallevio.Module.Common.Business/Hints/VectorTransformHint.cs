@@ -53,7 +53,7 @@ namespace Zallevio.Module.Common.Business.Hints
             }
             if (obj.GetType() != typeof(VectorTransformHint))
             {
-                throw new ArgumentException("参数类型不匹配！");
+                return false;
             }
             var item = (VectorTransformHint)obj;
             return this.HasGroupBy == item.HasGroupBy;
