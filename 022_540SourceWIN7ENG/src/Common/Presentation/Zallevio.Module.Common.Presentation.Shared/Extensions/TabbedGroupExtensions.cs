@@ -60,8 +60,8 @@ namespace Zallevio.Module.Common.Presentation.Extensions
 
             var bindingExpression = tabControl.GetBindingExpression(SelectedTabItemKeyProperty);
             if (bindingExpression != null &&
-                bindingExpression.ParentBinding.Mode ==
-                BindingMode.TwoWay
+                (bindingExpression.ParentBinding.Mode == BindingMode.TwoWay ||
+                 bindingExpression.ParentBinding.Mode == BindingMode.Default)
                 )
             {
                 tabControl.SelectedItemChanged -= TabControlTargetUpdated;
@@ -132,9 +132,10 @@ namespace Zallevio.Module.Common.Presentation.Extensions
         {
             if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
             {
+                var page = e.NewItems[e.NewItems.Count - 1] as BaseLayoutItem;
                 var tabControl =
-                    (TabbedGroup) ((FrameworkElement) (e.NewItems[e.NewItems.Count - 1] as BaseLayoutItem)).Parent;
-                tabControl.SelectedTabIndex = tabControl.VisiblePagesCount;
+                    (TabbedGroup) ((FrameworkElement) page).Parent;
+                tabControl.SelectedTabIndex = tabControl.Items.IndexOf(page);
             }
         }
 
