@@ -78,8 +78,6 @@ namespace Zallevio.Module.Common.Presentation.Behaviors
         private void AssociatedObject_Unloaded(object sender, RoutedEventArgs e)
         {
             SaveLayout(AssociatedObject, GetFileName(AssociatedObject));
-
-            base.Detach();
         }
 
         private void OnRestoreLayoutTriggerChanged(object d, EventArgs e)
