@@ -81,6 +81,11 @@ namespace Zallevio.Tests.SQLTuning
                 Assert.Equal(3, compare.DataModel.CompareSource.LeftCompareItemsSource.Count);
                 Assert.Equal(original.Name, compare.DataModel.CompareSource.LeftCompareItem.Key);
                 Assert.Equal(alternatives[0].Name, compare.DataModel.CompareSource.RightCompareItem.Key);
+                // the original alone picked: the same two
+                page.SelectedSimulationList = new List<SQLSimulation> { original };
+                page.ComparePlanCommand.Execute(null);
+                Assert.Equal(original.Name, compare.DataModel.CompareSource.LeftCompareItem.Key);
+                Assert.Equal(alternatives[0].Name, compare.DataModel.CompareSource.RightCompareItem.Key);
 
                 // the search is followed by a test run of all: each simulation is measured, and the best is the fastest
                 Assert.Empty(bed.Messages.Errors);

@@ -109,7 +109,7 @@ namespace SqlTuningOptions
 
             if (this.IsLimitedVersion)
             {
-                resultList = this.SelectedSimulationList?.Where(s => SQLSimulation.NotLimitedSimulation(s)).ToList();
+                resultList = this.SelectedSimulationList?.Where(s => SQLSimulation.NotLimitedSimulation(s)).ToList() ?? new List<SQLSimulation>();
                 resultList.Sort();
                 if (resultList.Count > SQLSimulation.MAX_LIST_SIZE)
                 {
@@ -119,7 +119,7 @@ namespace SqlTuningOptions
                 {
                     pOldSimulation = resultList[SQLSimulation.ORIGIN_INDEX];
 
-                    resultList = this.DataModel.ListSQLSimulation.Where(s => false == s.IsLimited && s.Type != PlanGenerationType.Original).ToList();
+                    resultList = this.DataModel.ListSQLSimulation.Where(s => false == s.IsLimited).ToList();
                     pOldSimulation = resultList.Count > SQLSimulation.MIN_LIST_SIZE ? resultList[SQLSimulation.MIN_LIST_SIZE] : resultList[SQLSimulation.ORIGIN_INDEX];
                 }
                 else
