@@ -37,7 +37,7 @@ namespace SqlTuningOptions
             if (CollectionHelper.IsEmpty(aAllCompareItems))
                 throw new ArgumentNullException("aAllCompareItems");
 
-            PlanCompareItem aDefaultLeftCompareItem = aAllCompareItems.SingleOrDefault(c => (object)c.Key == (object)aItem.CompareItemKey);
+            PlanCompareItem aDefaultLeftCompareItem = aAllCompareItems.SingleOrDefault(c => object.Equals(c.Key, aItem.CompareItemKey));
             if (aDefaultLeftCompareItem == null)
                 throw new ArgumentException("Can not find SQL simulation for " + aItem.Name + ".");
 
