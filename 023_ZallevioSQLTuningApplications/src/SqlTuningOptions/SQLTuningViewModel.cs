@@ -228,6 +228,10 @@ namespace SqlTuningOptions
             base.Close(true);
 
             this.FNavigationNodeData.PropertyChanged -= OnNavigationNodePropertyChanged;
+            this.FNavigationNodeData.ConnectionChanging -= OnConnectionChanging;
+            this.FNavigationNodeData.ConnectionChanged -= OnConnectionChanged;
+            optionService.Options.PropertyChanged -= OnOptionsPropertyChanged;
+            optionService.Options.IntelligenceLevelOption.PropertyChanged -= OnIntelligenceLevelOptionChanged;
         }
 
         void OnNavigationNodePropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -266,7 +270,7 @@ namespace SqlTuningOptions
                 return true;
             }
 
-            if (this.FNavigationNodeData.CommandType != NavigationNodeCommandType.Analysis)
+            if (this.FNavigationNodeData.CommandType == NavigationNodeCommandType.Analysis)
             {
 
                 if (this.DataModel.ListSQLSimulation.Count == 0)
