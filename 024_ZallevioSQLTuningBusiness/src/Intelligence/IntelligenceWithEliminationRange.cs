@@ -319,7 +319,7 @@ namespace App.Content
                 List<DBObjectWithIndex> indexWithIndexTemp = indexWithIndex;
 
                 int indexWithIndexIndex = 0;
-                int indexWithIndexLastIndexin = indexWithIndex.Count - 2;
+                int indexWithIndexLastIndexin = indexWithIndex.Count - 1;
 
                 while (indexWithIndexIndex < indexWithIndexLastIndexin)
                 {
@@ -327,7 +327,7 @@ namespace App.Content
                     {
                         break;
                     }
-                    for (int indexWithIndexTempIndex = indexWithIndexIndex + 1; indexWithIndexTempIndex < indexWithIndexTemp.Count; indexWithIndexTempIndex += 2)
+                    for (int indexWithIndexTempIndex = indexWithIndexIndex + 1; indexWithIndexTempIndex < indexWithIndexTemp.Count; indexWithIndexTempIndex += 1)
                     {
                         if (this.IsStop)
                         {
@@ -337,7 +337,7 @@ namespace App.Content
                         string secondIndex = DbObjectExtensions.BuildQualifiedName(indexWithIndex[indexWithIndexTempIndex]);
                         if (firstIndex != secondIndex)
                         {
-                            string iks = string.Format("INDEX_SS({0} {1} {2} {3})", hint, tableWithIndex.Alias, firstIndex, secondIndex);
+                            string iks = string.Format("{0}({1} {2} {3})", hint, tableWithIndex.Alias, firstIndex, secondIndex);
                             string result = OracleHintRewriter.GetPrimaryText(topStatement, iks);
 
                             if (this.zCompare_ExecutePlan_With_CurrentExecutionPlanFromOracle(result))
@@ -347,17 +347,17 @@ namespace App.Content
                             this.NumberOfPermitedQueue -= 1;
                         }
                     }
-                    indexWithIndexIndex += 2;
+                    indexWithIndexIndex += 1;
                 }
             }
 
-            for (int tableWithIndexIndex = 0; tableWithIndexIndex < tableInfoList.Count - 1; tableWithIndexIndex += 2)
+            for (int tableWithIndexIndex = 0; tableWithIndexIndex < tableInfoList.Count - 1; tableWithIndexIndex += 1)
             {
                 if (this.IsStop)
                 {
                     break;
                 }
-                for (int tableWithIndexTemp = tableWithIndexIndex + 1; tableWithIndexTemp < tableInfoList.Count; tableWithIndexTemp += 2)
+                for (int tableWithIndexTemp = tableWithIndexIndex + 1; tableWithIndexTemp < tableInfoList.Count; tableWithIndexTemp += 1)
                 {
                     if (this.IsStop)
                     {
