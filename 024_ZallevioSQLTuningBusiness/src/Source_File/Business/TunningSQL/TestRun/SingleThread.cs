@@ -60,12 +60,18 @@ namespace App.Content
                         finally
                         {
                             registration.Dispose();
-                            timeoutSource.Dispose();
-                            timeoutSource = null;
                             if (timer != null)
                             {
-                                timer.Dispose();
+                                using (var timerDone = new ManualResetEvent(false))
+                                {
+                                    if (timer.Dispose(timerDone))
+                                    {
+                                        timerDone.WaitOne();
+                                    }
+                                }
                             }
+                            timeoutSource.Dispose();
+                            timeoutSource = null;
                         }
 
                         planCount += 1;
