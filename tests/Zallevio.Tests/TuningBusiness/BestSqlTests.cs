@@ -37,6 +37,17 @@ namespace Zallevio.Tests.TuningBusiness
             model.Criteria = BestSQLCriteria.CPUUsed;
             Assert.Same(light, model.BestSimulation);
             Assert.Equal(35, model.MaxPlanStatisticValue);
+
+            // the best one measured again, and worse than another
+            model.Criteria = BestSQLCriteria.ElapsedTime;
+            fast.Statistic = Statistic(500, 60, 20, 35, 5);
+            Assert.Same(light, model.BestSimulation);
+            // the slowest removed, then all cleared
+            model.ListSQLSimulation.Remove(fast);
+            Assert.Equal(100, model.MaxPlanStatisticValue);
+            model.ListSQLSimulation.Clear();
+            Assert.Null(model.BestSimulation);
+            Assert.Equal(0, model.MaxPlanStatisticValue);
         }
 
         [Fact]

@@ -177,9 +177,9 @@ namespace Zallevio.SQLTuning.Domain.DataModels
                     {
                         var oldSimulation = (SQLSimulation)item;
                         oldSimulation.PropertyChanged -= SimulationPropertyChanged;
+                        FindMaxValue();
                         if (oldSimulation.Equals(BestSimulation) || oldSimulation.Equals(BestAlternativeInLimitation))
                         {
-                            FindMaxValue();
                             FindBestSimulation();
                         }
                     }
@@ -187,6 +187,8 @@ namespace Zallevio.SQLTuning.Domain.DataModels
             }
             else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
+                FindMaxValue();
+                FindBestSimulation();
                 RaisePropertyChanged(PropertyExtension.GetPropertyName(() => OriginalSimulation));
             }
         }
@@ -308,7 +310,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
                 }
                 else
                 {
-                    if (currentSimulation == null)
+                    if (currentSimulation == null || currentSimulation.Equals(newSimulation))
                     {
                         return GetBestSQLBasedOnCriteria(simulations, bestSQLCriteria);
                     }
