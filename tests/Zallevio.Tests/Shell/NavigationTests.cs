@@ -127,6 +127,14 @@ namespace Zallevio.Tests.Shell
                 node.RenameCommand.Execute("Monthly report");
                 Assert.Equal("Monthly report", sessions.BuildNavigationNodeList(shell.CurrentConnection).Single().Caption);
 
+                // a session at work cannot be deleted, and its node's menu hears so
+                int refreshed = 0;
+                node.DeleteCommand.CanExecuteChanged += (s, e) => refreshed++;
+                node.NavigationData.IsWorking = true;
+                Assert.Equal(1, refreshed);
+                Assert.False(node.DeleteCommand.CanExecute(null));
+                node.NavigationData.IsWorking = false;
+
                 program.Messages.Answer = false;
                 node.DeleteCommand.Execute(null);
                 Assert.Equal(2, shell.ContentSource.Count);

@@ -3,6 +3,7 @@ using System.Waf.Foundation;
 using Zallevio.Infrastructure.Applications.DataModel;
 using System.Waf.Applications;
 using System.Windows.Input;
+using System.ComponentModel;
 using Zallevio.Infrastructure.Interface;
 
 namespace GARREVIA.Infrastructure.Applications.DataModels
@@ -39,6 +40,19 @@ namespace GARREVIA.Infrastructure.Applications.DataModels
                 {
                     return NavigationData.IsWorking == false;
                 });
+
+            var notifier = aNavigationData as INotifyPropertyChanged;
+            if (notifier != null)
+            {
+                notifier.PropertyChanged += (sender, e) =>
+                {
+                    if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == "IsWorking")
+                    {
+                        ((DelegateCommand)deleteCommand).RaiseCanExecuteChanged();
+                        ((DelegateCommand)closeConnectionCommand).RaiseCanExecuteChanged();
+                    }
+                };
+            }
         }
 
         public BaseNavigationNodeData NavigationData
