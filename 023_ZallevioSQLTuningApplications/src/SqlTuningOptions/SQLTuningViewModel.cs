@@ -326,7 +326,7 @@ namespace SqlTuningOptions
 
         private bool MatchesConnectionUser(DatabaseUser user)
         {
-            return user.UserName.ToUpper() == this.ConnectionNode.Model.Connection.User.ToUpper();
+            return user.UserName.ToUpperInvariant() == this.ConnectionNode.Model.Connection.User.ToUpperInvariant();
         }
 
         private void OnTestRunFinished(object param)
@@ -370,7 +370,7 @@ namespace SqlTuningOptions
 
         private bool IsConnectionUserSchema(DatabaseUser user)
         {
-            return user.UserName.ToUpper() == this.ConnectionNode.Model.Connection.User.ToUpper();
+            return user.UserName.ToUpperInvariant() == this.ConnectionNode.Model.Connection.User.ToUpperInvariant();
         }
 
         private bool MatchesSelectedSchema(DatabaseUser user)

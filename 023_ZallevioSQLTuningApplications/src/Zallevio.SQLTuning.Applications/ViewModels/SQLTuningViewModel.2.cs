@@ -17,7 +17,7 @@ namespace SqlTuningOptions
     {
         private bool IsConnectionUser(DatabaseUser x)
         {
-            return x.UserName.ToUpper() == this.ConnectionNode.Model.Connection.User.ToUpper();
+            return x.UserName.ToUpperInvariant() == this.ConnectionNode.Model.Connection.User.ToUpperInvariant();
         }
 
         [Serializable]

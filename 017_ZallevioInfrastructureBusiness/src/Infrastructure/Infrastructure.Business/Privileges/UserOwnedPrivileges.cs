@@ -67,7 +67,7 @@ namespace Zallevio.Infrastructure.Business.Privileges
             {
                 access.OpenSession();   
                 OracleParameter param = new OracleParameter(DatabaseSession.PaGrantee, OracleDbType.Varchar2, System.Data.ParameterDirection.Input);
-                param.Value = EditorConnectNode.User.ToUpper();
+                param.Value = EditorConnectNode.User.ToUpperInvariant();
 
                 OracleParameter[] parameters = new OracleParameter[1] { param };
                 OracleDataReader reader = access.Select(QueryCollection.CommandList[(int)Query.PrivilegesCloseUpdatableSelectListOwner], parameters);

@@ -45,7 +45,7 @@ namespace Zallevio.Infrastructure.Business
         /// <exception cref="System.Exception">Не укомплектованные входные параметры приводит к запрету построение/отображения плана</exception>
         public static string GetPlanTableFullName(string aLoginUser, PlanTableType aPlanTableType, string aUserSpecifiedPlanTableOwner, string aUserSpecifiedPlanTableName)
         {
-            string aUseLoginUser = aLoginUser.ToUpper();
+            string aUseLoginUser = aLoginUser.ToUpperInvariant();
             switch (aPlanTableType)
             {
                 case PlanTableType.Default:
