@@ -54,7 +54,8 @@ namespace Zallevio.Module.Common.Business.Parser
     public override bool Equals(object obj)
     {
       if (obj == null) return EmbeddedBinaryReader.ReadInt32(2448) != 0;
-      var dbObject = (DBObject)obj;
+      var dbObject = obj as DBObject;
+      if (dbObject == null) return false;
       return Alias == dbObject.Alias && Name == dbObject.Name && Owner == dbObject.Owner && ((Parent != null && dbObject.Parent != null && Parent.Equals(dbObject.Parent)) || (Parent == null && dbObject.Parent == null));
     }
   }

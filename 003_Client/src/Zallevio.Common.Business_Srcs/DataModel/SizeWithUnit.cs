@@ -56,11 +56,11 @@ namespace Zallevio.Common.Business.DataModel
 
         public override bool Equals(object obj)
         {
-            if(obj == null)
+            SizeWithUnit size = obj as SizeWithUnit;
+            if(size == null)
             {
                 return false;
             }
-            SizeWithUnit size = (SizeWithUnit)obj; 
             if (Math.Round(Value,2) ==Math.Round(size.Value,2))
             {   
                 return Unit==size.Unit ;

@@ -60,7 +60,7 @@ namespace Zallevio.Module.Common.Business.DataModel.SQLWorkload
             if (obj.GetType() != typeof(PlanCosts))
             {
                 if(!obj.GetType().IsSubclassOf(typeof(PlanCosts)))
-                    throw new ArgumentException("Object type does not match");
+                    return false;
             }
             PlanCosts tPlanCosts = (PlanCosts)obj;
             return (Cost == tPlanCosts.Cost) && (CPU_Cost == tPlanCosts.CPU_Cost) && (IO_Cost == tPlanCosts.IO_Cost) && (ElapsedTime_s == tPlanCosts.ElapsedTime_s);

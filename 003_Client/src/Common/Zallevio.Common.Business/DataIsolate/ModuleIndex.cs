@@ -56,7 +56,9 @@ namespace Zallevio.Common.Business.DataIsolate
 
 		public override bool Equals(object obj)
 		{
-			ModuleIndexData index= (ModuleIndexData)obj;
+			ModuleIndexData index= obj as ModuleIndexData;
+			if (index == null)
+				return false;
 			if (index.Key == Key && index.ConnectionKey == ConnectionKey)
 				return true;
 			return false;

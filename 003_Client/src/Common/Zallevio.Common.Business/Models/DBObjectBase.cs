@@ -96,12 +96,11 @@ public class DBObjectBase
     /// <returns>true if key value and name and owner matches</returns>
     public override bool Equals(object obj)
     {
-        if (obj == null)
+        DBObjectBase o = obj as DBObjectBase;
+        if (o == null)
         {
             return false;
         }
-
-        DBObjectBase o = (DBObjectBase)obj;
 
         if (this.UniqueIdentifierString == o.UniqueIdentifierString)
         {
