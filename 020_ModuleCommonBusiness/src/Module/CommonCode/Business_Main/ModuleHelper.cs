@@ -100,7 +100,13 @@ namespace PlanAnalysis
             {
                 if (allWaitTimer != null)
                 {
-                    allWaitTimer.Dispose();
+                    using (var timerDone = new ManualResetEvent(false))
+                    {
+                        if (allWaitTimer.Dispose(timerDone))
+                        {
+                            timerDone.WaitOne();
+                        }
+                    }
                 }
             }
 
