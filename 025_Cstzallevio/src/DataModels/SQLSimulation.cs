@@ -78,7 +78,7 @@ namespace Zallevio.SQLTuning.Domain.DataModels
         {
             if (asteps != null)
             {
-                Cost = (asteps.First((cstep) => cstep.IsRoot)).Cost;
+                Cost = (asteps.FirstOrDefault((cstep) => cstep.IsRoot))?.Cost ?? decimal.Zero;
             }
             else if (asteps == null)
             {
