@@ -228,6 +228,10 @@ namespace SqlTuningOptions
             base.Close(true);
 
             this.FNavigationNodeData.PropertyChanged -= OnNavigationNodePropertyChanged;
+            this.FNavigationNodeData.ConnectionChanging -= OnConnectionChanging;
+            this.FNavigationNodeData.ConnectionChanged -= OnConnectionChanged;
+            optionService.Options.PropertyChanged -= OnOptionsPropertyChanged;
+            optionService.Options.IntelligenceLevelOption.PropertyChanged -= OnIntelligenceLevelOptionChanged;
         }
 
         void OnNavigationNodePropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -266,7 +270,7 @@ namespace SqlTuningOptions
                 return true;
             }
 
-            if (this.FNavigationNodeData.CommandType != NavigationNodeCommandType.Analysis)
+            if (this.FNavigationNodeData.CommandType == NavigationNodeCommandType.Analysis)
             {
 
                 if (this.DataModel.ListSQLSimulation.Count == 0)
@@ -322,7 +326,7 @@ namespace SqlTuningOptions
 
         private bool MatchesConnectionUser(DatabaseUser user)
         {
-            return user.UserName.ToUpper() == this.ConnectionNode.Model.Connection.User.ToUpper();
+            return user.UserName.ToUpperInvariant() == this.ConnectionNode.Model.Connection.User.ToUpperInvariant();
         }
 
         private void OnTestRunFinished(object param)
@@ -366,7 +370,7 @@ namespace SqlTuningOptions
 
         private bool IsConnectionUserSchema(DatabaseUser user)
         {
-            return user.UserName.ToUpper() == this.ConnectionNode.Model.Connection.User.ToUpper();
+            return user.UserName.ToUpperInvariant() == this.ConnectionNode.Model.Connection.User.ToUpperInvariant();
         }
 
         private bool MatchesSelectedSchema(DatabaseUser user)
