@@ -42,7 +42,7 @@ namespace Licensing
         {
             var ret = items[aKey];
             var node = order.Find(aKey);
-            if ((object) node != order.First)
+            if (node != order.First)
             {
                 order.Remove(node);
                 order.AddFirst(node);

@@ -88,7 +88,7 @@ namespace SqlTuningOptions
                     else if ((int)task.Status == EmbeddedDataReader.ReadInt32(1036))
                     {
                         this.Owner.HideProgress();
-                        this.Owner.MessageService.ShowError((object)this.Owner.ShellService.ShellView, task.Exception.InnerException.Message);
+                        this.Owner.MessageService.ShowError(this.Owner.ShellService.ShellView, task.Exception.InnerException.Message);
                     }
                     if ((int)task.Status == EmbeddedDataReader.ReadInt32(1040))
                     {
@@ -140,7 +140,7 @@ namespace SqlTuningOptions
                     report.Parent = this;
                     Exception e = ex;
                     report.Error = e;
-                    this.SyncContext.Send(new SendOrPostCallback(report.ReportFailure), (object)null);
+                    this.SyncContext.Send(new SendOrPostCallback(report.ReportFailure), null);
                 }
             }
         }
@@ -167,7 +167,7 @@ namespace SqlTuningOptions
 
             internal void RunProgress(object state)
             {
-                this.Source.Context.Send(this.PostCallback ?? (this.PostCallback = new SendOrPostCallback(this.ShowBusy)), (object)null);
+                this.Source.Context.Send(this.PostCallback ?? (this.PostCallback = new SendOrPostCallback(this.ShowBusy)), null);
                 this.Owner.SetProgressMessage(StringResources.ProgressBar_ExploringSQLAlternatives);
                 try
                 {
@@ -189,7 +189,7 @@ namespace SqlTuningOptions
             public string Detail;
             public SQLTuningViewModel Owner;
 
-            internal void ShowFailure(object state) => this.Owner.MessageService.ShowError((object)this.Owner.ShellService.ShellView, string.Format(ResourceStringReader.ReadString(5827), (object)StringResources.ErrMessage, (object)this.Detail));
+            internal void ShowFailure(object state) => this.Owner.MessageService.ShowError(this.Owner.ShellService.ShellView, string.Format(ResourceStringReader.ReadString(5827), StringResources.ErrMessage, this.Detail));
         }
 
         private sealed class PlanFilter
@@ -258,7 +258,7 @@ namespace SqlTuningOptions
             public string Detail;
             public SQLTuningViewModel Owner;
 
-            internal void ShowError(object state) => this.Owner.MessageService.ShowError((object)this.Owner.ShellService.ShellView, string.Format(ResourceStringReader.ReadString(5827), (object)StringResources.ErrMessage, (object)this.Detail));
+            internal void ShowError(object state) => this.Owner.MessageService.ShowError(this.Owner.ShellService.ShellView, string.Format(ResourceStringReader.ReadString(5827), StringResources.ErrMessage, this.Detail));
         }
 
         private sealed class ConfirmState
@@ -282,7 +282,7 @@ namespace SqlTuningOptions
             public string Detail;
             public SQLTuningViewModel Owner;
 
-            internal void ShowError(object state) => this.Owner.MessageService.ShowError((object)this.Owner.ShellService.ShellView, string.Format(ResourceStringReader.ReadString(5827), (object)StringResources.ErrMessage, (object)this.Detail));
+            internal void ShowError(object state) => this.Owner.MessageService.ShowError(this.Owner.ShellService.ShellView, string.Format(ResourceStringReader.ReadString(5827), StringResources.ErrMessage, this.Detail));
         }
 
         private sealed partial class NameHolder

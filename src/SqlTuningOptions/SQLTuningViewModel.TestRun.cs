@@ -64,21 +64,21 @@ namespace SqlTuningOptions
         private Zallevio.SQLTuning.Domain.DataModels.TestRunSingleOptions RequestSingleOptions()
         {
             var settings = this.singleOptionsFactory.CreateExport().Value;
-            if (settings.ShowTestRunSingleSettings((object)this.ShellService.ShellView))
+            if (settings.ShowTestRunSingleSettings(this.ShellService.ShellView))
                 return settings.Options;
             return null;
         }
         private Zallevio.SQLTuning.Domain.DataModels.TestRunSelectedOptions RequestSelectedOptions(bool containsOriginal, bool originalHasStatistic)
         {
             var settings = this.Container.GetExportedValue<TestRunSelectedSettingViewModel>();
-            if (settings.ShowTestRunSelectedSettings((object)this.ShellService.ShellView, containsOriginal, originalHasStatistic))
+            if (settings.ShowTestRunSelectedSettings(this.ShellService.ShellView, containsOriginal, originalHasStatistic))
                 return settings.Options;
             return null;
         }
         private Zallevio.SQLTuning.Domain.DataModels.TestRunAllOptions RequestAllOptions()
         {
             var settings = this.allOptionsFactory.CreateExport().Value;
-            if (settings.ShowTestRunAllSettings((object)this.ShellService.ShellView))
+            if (settings.ShowTestRunAllSettings(this.ShellService.ShellView))
                 return settings.Options;
             return null;
         }

@@ -243,7 +243,7 @@ namespace Zallevio.Common.Presentation
         {
             if (pException != null)
             {
-                Zallevio.Common.Business.Logging.Log.Platform.LogEvent((object)pException, Log.cPlatformLocation, string.Empty);
+                Zallevio.Common.Business.Logging.Log.Platform.LogEvent(pException, Log.cPlatformLocation, string.Empty);
                 this.ShowSupportBundle(pException);
             }
         }

@@ -115,7 +115,7 @@ namespace Zallevio.Module.Common.Presentation.Behaviors
 
         public static object GetRestoreLayoutTrigger(DependencyObject obj)
         {
-            return (object)obj.GetValue(RestoreLayoutTriggerProperty);
+            return obj.GetValue(RestoreLayoutTriggerProperty);
         }
 
         public static void SetRestoreLayoutTrigger(DependencyObject obj, object value)
