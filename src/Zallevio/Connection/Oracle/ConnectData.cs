@@ -209,7 +209,7 @@ namespace Zallevio.Connection.Oracle
         }
         #endregion
 
-        internal bool IsIdentifierMissing()
+        internal bool HasIdentifier()
         {
             if (IsUsingSID)
             {

@@ -121,7 +121,7 @@ namespace Zallevio.Connection.Oracle
             {
                 return false;
             }
-            if (!Data.IsIdentifierMissing())
+            if (!Data.HasIdentifier())
             {
                 return false;
             }
