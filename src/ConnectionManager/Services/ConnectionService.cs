@@ -503,11 +503,6 @@ namespace ConnectionManager.Services
             }
         }
 
-        private IConnectionDataModel FindConnetionWithSameName(string name)
-        {
-            return this.Connections.SingleOrDefault(cc => cc.Connection.Name == name);
-        }
-
         private enum SaveResolution
         {
             NewConnection, UpdateConnection, MergeExisting
