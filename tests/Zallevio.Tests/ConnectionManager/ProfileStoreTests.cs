@@ -48,6 +48,13 @@ namespace Zallevio.Tests.ConnectionManager
                 Assert.Equal(LoginAuthenticationMode.SYSDBA, keptBack.Authentication);
                 Assert.Equal(kept.Profile.ToFormatString(), keptBack.Profile.ToFormatString());
                 Assert.Equal("", all.Single(p => p.FileName == dropped.FileName).Password);
+
+                // a file that holds another type is refused before that type is made
+                string other = Path.GetTempFileName();
+                Licensing.FileSerializer<object>.SaveBinary(new System.Version(1, 2), other, true);
+                var refused = Assert.Throws<System.Runtime.Serialization.SerializationException>(() => FileIsolator.Load<ConnectionProfile>(other));
+                Assert.Contains("System.Version", refused.Message);
+                File.Delete(other);
             }
             finally
             {

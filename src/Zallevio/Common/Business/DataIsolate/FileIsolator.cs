@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Zallevio.Common.Business.DataIsolate
 {
@@ -34,7 +38,38 @@ namespace Zallevio.Common.Business.DataIsolate
         {
             if (!File.Exists(aFilePath))
                 return default(T);
-            return Licensing.FileSerializer<T>.LoadBinary(aFilePath, null, true);
+            return Licensing.FileSerializer<T>.LoadBinary(aFilePath, new DataTypeBinder(), true);
+        }
+
+        /// <summary>
+        /// Binds only the types that the saved data are made of: the program's own types, and the framework's
+        /// lists of them. A file changed outside the program can make no other type.
+        /// </summary>
+        private sealed class DataTypeBinder : SerializationBinder
+        {
+            private static readonly Type[] FrameworkTypes = { typeof(List<>), typeof(ObservableCollection<>), typeof(Nullable<>) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, true);
+                if (!IsDataType(type))
+                {
+                    throw new SerializationException("A data file may not hold the type " + type.FullName + ".");
+                }
+                return type;
+            }
+
+            private static bool IsDataType(Type aType)
+            {
+                if (aType.HasElementType)
+                    return IsDataType(aType.GetElementType());
+                if (aType.IsGenericType && !aType.GetGenericArguments().All(IsDataType))
+                    return false;
+                Type definition = aType.IsGenericType ? aType.GetGenericTypeDefinition() : aType;
+                return aType.IsPrimitive || aType == typeof(string) || aType == typeof(decimal) || aType == typeof(DateTime)
+                    || aType.Assembly == typeof(FileIsolator).Assembly
+                    || FrameworkTypes.Contains(definition) || FrameworkTypes.Contains(definition.DeclaringType);
+            }
         }
         #endregion
 
