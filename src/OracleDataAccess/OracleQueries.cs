@@ -30,7 +30,7 @@ namespace OracleDataAccess
             "SELECT NUM, NAME, VALUE, DISPLAY_VALUE, ISDEFAULT, ISSES_MODIFIABLE, ISSYS_MODIFIABLE, ISINSTANCE_MODIFIABLE, " +
             "ISMODIFIED, ISADJUSTED, ISDEPRECATED, ISBASIC, DESCRIPTION, UPDATE_COMMENT, HASH FROM V$PARAMETER";
 
-        /// <summary>{0}: the parameter numbers, comma separated.</summary>
+        /// <summary>{0}: the bind variables of the parameter numbers, comma separated.</summary>
         public const string PARAMETER_GET_BY_NAMES = " WHERE NUM IN ({0})";
 
         public const string GET_PLAN_RETENTION =

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Data;
 using Zallevio.Connection.Oracle.Utils;
 using Zallevio.DatabaseFeatureWrapper.Oracle.Interfaces;
+using System.Linq;
 using System.Text;
 
 namespace OracleDataAccess
@@ -27,15 +28,17 @@ namespace OracleDataAccess
         {
             var _returnValue = new List<OracleParameterModel>();
             StringBuilder _query = new StringBuilder(ParameterQueries.PARAMETER_GET);
+            var _parameters = new List<OracleParameter>();
 
             if (!CollectionHelper.IsNullOrEmpty(aParamNames))
             {
-                _query.AppendFormat(ParameterQueries.PARAMETER_GET_BY_NAMES, string.Join(",", aParamNames));
+                _parameters.AddRange(aParamNames.Select((name, index) => new OracleParameter("p" + index, name)));
+                _query.AppendFormat(ParameterQueries.PARAMETER_GET_BY_NAMES, string.Join(",", _parameters.Select(p => ":" + p.ParameterName)));
             }
 
             using (OracleSession2 _oracleHelper = new OracleSession2(aProfile))
             {
-                using (OracleDataReader dr = _oracleHelper.ExecuteReader(_query.ToString(), new OracleParameter[0]))
+                using (OracleDataReader dr = _oracleHelper.ExecuteReader(_query.ToString(), _parameters.ToArray()))
                 {
                     while (dr.Read())
                     {
