@@ -367,7 +367,7 @@ namespace Zallevio.Connection.Oracle.Utils
                 try
                 {
                     rowsAffected = cmd.ExecuteNonQuery();
-                    return (int)cmd.Parameters["ra_cursor"].Value;
+                    return int.Parse(cmd.Parameters["ra_cursor"].Value.ToString());
                 }
                 catch (OracleException e)
                 {
@@ -386,7 +386,7 @@ namespace Zallevio.Connection.Oracle.Utils
         private static OracleCommand CreateOutputCommand(OracleConnection conn, string cmdText,IDataParameter[] parameters)
         {
             OracleCommand cmd = CreateCommand(conn, cmdText, parameters);
-            OracleParameter parm = cmd.Parameters.Add(new OracleParameter("ra_cursor", OracleDbType.RefCursor, 0, ParameterDirection.Output, false, 0, 0, string.Empty, DataRowVersion.Default, null));
+            OracleParameter parm = cmd.Parameters.Add(new OracleParameter("ra_cursor", OracleDbType.Int32, 0, ParameterDirection.Output, false, 0, 0, string.Empty, DataRowVersion.Default, null));
             return cmd;
         }
     }
