@@ -52,7 +52,7 @@ namespace Zallevio.Infrastructure.Business.Privileges
                         }
                     }
                 }
-                reader.Close();
+                reader?.Close();
             }
         }
 
@@ -82,7 +82,7 @@ namespace Zallevio.Infrastructure.Business.Privileges
                         }
                     }
                 }
-                reader.Close();
+                reader?.Close();
             }
         }
     }
