@@ -19,7 +19,7 @@ namespace Zallevio.Module.Common.Business
     public static class ModuleDataHeper
     {
         // 数据库组件名称
-        public static readonly string IM_COMPONENT_NAME = "IM_STORE";
+        public static readonly string IM_COMPONENT_NAME = "In Memory Store";
 
         private static readonly int _DEFAULT_TIMEOUT = 300; // second
 
